@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () 
+	{
+		// Checked every frame. An object spawned with no children is destroyed on its first
+		// Update.
+		if(transform.childCount == 0) 
+		{
+            Destroy(gameObject);
+		}
+	}
+}

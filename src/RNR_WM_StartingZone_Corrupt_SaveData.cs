@@ -1,0 +1,65 @@
+using UnityEngine;
+using System;
+
+using RelationalResonance;
+using EventsDelegatesAndEnums;
+using System.Linq;
+
+/// <summary>
+/// Restores the corrupted starting zone's cutscene triggers, tutorial props and skull switch.
+/// </summary>
+public class RNR_WM_StartingZone_Corrupt_SaveData : RNRLevelInitializer 
+{
+    public RNRPlayerTrigger ThirdNihilCinTrigger;
+    public RNRPlayerTrigger FirstAmonCinTrigger;
+    public RNRDamageSwitchHelper SkullSwitch;
+
+    public GameObject PS4TutorialPieces;
+    public GameObject StandAloneTutorialPieces;
+
+    public override void InitializeZone()
+    {
+        if (HasProperty(RNRSaveStrings.WM_Starting_ThirdNihilCinDone))
+        {
+            DisablePlayerTrigger(ThirdNihilCinTrigger);
+
+            // Both tutorial prop sets are hidden together, since the completion flag applies on
+            // every platform.
+            PS4TutorialPieces.SetActive(false);
+            StandAloneTutorialPieces.SetActive(false);
+        }
+
+        if (HasProperty(RNRSaveStrings.WM_Starting_FirstAmonCinDone))
+        {
+            DisablePlayerTrigger(FirstAmonCinTrigger);
+        }
+
+        // The skull switch goes dead whenever KEY_13 has been found, even without a zone flag.
+        if (GlobalData.Instance.ActiveSaveData.FoundKeys.Contains("KEY_13"))
+        {
+            SkullSwitch.KillSwitch();
+        }
+    }
+
+    public override void SaveZoneState()
+    {
+        // A disabled trigger collider is taken to mean the cutscene has already played.
+        if (!ThirdNihilCinTrigger.collider.enabled)
+        {
+            SaveProperty(RNRSaveStrings.WM_Starting_ThirdNihilCinDone);
+        }
+
+        if (!FirstAmonCinTrigger.collider.enabled)
+        {
+            SaveProperty(RNRSaveStrings.WM_Starting_FirstAmonCinDone);
+        }
+
+        base.SaveZoneState();
+    }
+
+    [RNRMessengableAttribute]
+    public void GiveCastleSaveString()
+    {
+        SaveProperty("ThirdNihilCinDone");
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using RelationalResonance;
+using RelationalResonance.NewHUD;
+using EventsDelegatesAndEnums;
+
+/// <summary>
+/// Adds nothing to the base initializer.
+/// </summary>
+public class WM_TownCorrupt_SaveData : RNRLevelInitializer 
+{
+}
