@@ -1,5 +1,4 @@
 using UnityEngine;
-using RelationalResonance;
 using EventsDelegatesAndEnums;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using scgui;
 using UnityEngine;
 
 /// <summary>

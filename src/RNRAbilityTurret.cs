@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ChronosNights;
 
 /// <summary>
 /// Player-summoned turret that fires at the nearest visible non-player actor, then kills itself

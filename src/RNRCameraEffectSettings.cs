@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ext;
 
 /// <summary>
 /// Holds one group of six Inspector fields per camera effect state: particle prefab, light colour,

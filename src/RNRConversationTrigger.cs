@@ -6,7 +6,7 @@ using EventsDelegatesAndEnums;
 
 public class RNRConversationTrigger : RNRInteractableObject
 {
-    public ConversationSelectMode SelectionMode = ConversationSelectMode.INDEX;
+    public ConversationSelectMode SelectionMode = ConversationSelectMode.Default;
     /// <summary>
     /// Index into Conversations used by the base selection; it must be within the array bounds.
     /// </summary>

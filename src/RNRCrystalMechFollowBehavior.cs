@@ -152,7 +152,7 @@ public class RNRCrystalMechFollowBehavior : RNRPatternBehavior
             _attackType = (CoreAttackType)(((int)_attackType + UnityEngine.Random.Range(1, 4)) % 4);
         }
         
-        if (_attackType == CoreAttackType.LobBombs)
+        if (_attackType == CoreAttackType.Bombs)
         {
             _maxAttacks = LobBombCount;
         }
@@ -225,7 +225,7 @@ public class RNRCrystalMechFollowBehavior : RNRPatternBehavior
 		if (!_isExtraAttack)
 			return;
 
-		if (_attackType == CoreAttackType.LobBombs)
+		if (_attackType == CoreAttackType.Bombs)
 		{
 			// Fires when the timer passes the next slot; at most one shot per frame.
 			if (_attackCount < _maxAttacks && _timer > _attackCount * _attackInterval)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ex2D.Detail;
 
 public class RNRHealthBarUIManager : MonoBehaviour 
 {

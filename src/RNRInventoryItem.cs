@@ -1,5 +1,4 @@
 using System;
-using scgui;
 using UnityEngine;
 
 [Serializable]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using ChronosNights;
 
 /// <summary>
 /// Beam that warms up in width over WarmUpLength seconds and only gets its collider once fully

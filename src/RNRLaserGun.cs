@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChronosNights;
 
 /// <summary>
 /// Cycles through LaserOrigins in turn at a random interval between MinFireInterval and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChronosNights;
 
 /// <summary>
 /// Drifts in random directions on the XY plane, dropping lightning crawlers at a fixed interval.

@@ -15,7 +15,7 @@ public class RNRShopSlot : MonoBehaviour {
 	/// flag says.
 	/// </summary>
 	public bool IsPurchasable(RNRMerchant aMerchant) {
-		if (aMerchant.MerchantType == MERCHANT_TYPE.BABA_YAGA && GlobalData.Instance.ActiveSaveData.BabaYagaItems.Contains(ItemName)) {
+		if (aMerchant.MerchantType == EventsDelegatesAndEnums.MerchantType.BabaYaga && GlobalData.Instance.ActiveSaveData.BabaYagaItems.Contains(ItemName)) {
 			return true;
 		}
 		return _isPurchasable;

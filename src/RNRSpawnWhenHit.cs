@@ -18,12 +18,12 @@ public class RNRSpawnWhenHit : MonoBehaviour
     }
 
     /// <summary>
-    /// Only RECLAIMER damage spawns the prefab; any damage is healed straight back when
+    /// Only Reclaimer damage spawns the prefab; any damage is healed straight back when
     /// IsInvinsible is set.
     /// </summary>
     void SpawnObject(RNRDamageInfo aDamageInfo)
     {
-        if (aDamageInfo.DamageType == RNRDamageType.RECLAIMER)
+        if (aDamageInfo.DamageType == EventsDelegatesAndEnums.DamageType.Reclaimer)
         {
             GameObject SpawnedObject = (GameObject)Instantiate(PrefabtoSpawn, ShotOrigin.position, ShotOrigin.rotation);
             RNRPlayArea.AddSecondaryObject(SpawnedObject);

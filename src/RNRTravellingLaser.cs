@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChronosNights;
 
 /// <summary>
 /// Short beam segment that moves from its start to an end point, shrinking at both ends and

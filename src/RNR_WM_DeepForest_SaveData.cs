@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using RelationalResonance;
 using EventsDelegatesAndEnums;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using RelationalResonance;
 using EventsDelegatesAndEnums;
 using System.Linq;
 

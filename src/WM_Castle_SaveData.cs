@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using JsonFx.Json;
 
-using RelationalResonance;
-using RelationalResonance.NewHUD;
 using EventsDelegatesAndEnums;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using RelationalResonance;
-using RelationalResonance.NewHUD;
 using EventsDelegatesAndEnums;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 	using UnityEngine;
 	using System;
-	using RelationalResonance;
 	using EventsDelegatesAndEnums;
 	using System.Linq;
 	

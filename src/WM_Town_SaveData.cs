@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using RelationalResonance;
-using RelationalResonance.NewHUD;
 using EventsDelegatesAndEnums;
 
 /// <summary>

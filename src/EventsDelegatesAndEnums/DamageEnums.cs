@@ -7,7 +7,9 @@ namespace EventsDelegatesAndEnums
         Ice,
         Poison,
         Shadow,
-        Light
+        Light,
+        Undefined,
+        Reclaimer
     }
 
     /// <summary>

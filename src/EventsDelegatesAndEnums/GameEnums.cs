@@ -28,10 +28,11 @@ namespace EventsDelegatesAndEnums
 	}
 
 	/// <summary>
-	/// Starts at 1, so a zero GameLanguage matches no named language.
+	/// Languages start at 1; zero is Undefined, a value no language uses.
 	/// </summary>
 	public enum GameLanguage
 	{
+		Undefined = 0,
 		English = 1,
 		French,
 		German,

@@ -49,5 +49,6 @@ namespace EventsDelegatesAndEnums
 		iOS,
 		Android,
 		Xone,
+		PS3,
 	}
 }
