@@ -196,6 +196,8 @@ public class GlobalData : MonoBehaviour
         Find(ref _instance._soundManager);
         Find(ref _instance._cameraEffectSettings);
         Find(ref _instance._localization);
+        // Loads the strings and the saved language before any panel asks for a string.
+        Localization.Initialize();
     }
 
     /// <summary>

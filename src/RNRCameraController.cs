@@ -40,7 +40,7 @@ public class RNRCameraController : MonoBehaviour
 	#region Private Member Variables
 	private Camera			_camera				= null;
 	private Transform		_target				= null;
-	private Vector3			_followPosition		= Vector3.zero;
+	private Vector3			_shakeOffset		= Vector3.zero;
 	private float			_shakeIntensity		= 0.0f;
 	private float			_defaultZoom		= 0.0f;
 	private float			_desiredZoom		= 0.0f;
@@ -90,17 +90,8 @@ public class RNRCameraController : MonoBehaviour
 	#region Unity Interface Functions
 	private void Awake()
 	{
-		_followPosition = transform.position;
 		_defaultZoom = Camera.orthographicSize;
 		_desiredZoom = _defaultZoom;
-	}
-	
-	private void Start()
-	{
-		if( _target == null )
-		{
-			FollowPlayer();
-		}
 	}
 	
 	/// <summary>
@@ -108,9 +99,17 @@ public class RNRCameraController : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
+		// With no target, or one destroyed, the camera goes back to the player.
+		if( _target == null )
+		{
+			FollowPlayer();
+		}
+		
+		// Last frame's shake is taken off first, so it never builds up in the position.
+		Vector3 position = transform.position - _shakeOffset;
 		if( _target != null )
 		{
-			_followPosition = Vector3.Lerp( _followPosition, GetDesiredPosition( _target ), Mathf.Clamp01( Speed * Time.deltaTime ) );
+			position = Vector3.Lerp( position, GetDesiredPosition( _target, position.z ), Mathf.Clamp01( Speed * Time.deltaTime ) );
 		}
 		
 		if( !Mathf.Approximately( Camera.orthographicSize, _desiredZoom ) )
@@ -118,10 +117,10 @@ public class RNRCameraController : MonoBehaviour
 			Camera.orthographicSize = Mathf.Lerp( Camera.orthographicSize, _desiredZoom, Mathf.Clamp01( ZoomSpeed * Time.deltaTime ) );
 		}
 		
-		Vector3 shakeOffset = Vector3.zero;
+		_shakeOffset = Vector3.zero;
 		if( _shakeIntensity > 0.0f )
 		{
-			shakeOffset = (Vector3)( Random.insideUnitCircle * _shakeIntensity * ShakeScale );
+			_shakeOffset = (Vector3)( Random.insideUnitCircle * _shakeIntensity * ShakeScale );
 			_shakeIntensity = Mathf.Lerp( _shakeIntensity, 0.0f, Mathf.Clamp01( ShakeDamping * Time.deltaTime ) );
 			if( _shakeIntensity < 0.01f )
 			{
@@ -129,7 +128,7 @@ public class RNRCameraController : MonoBehaviour
 			}
 		}
 		
-		transform.position = _followPosition + shakeOffset;
+		transform.position = position + _shakeOffset;
 		_frustrumPlanes = null;
 	}
 	#endregion
@@ -153,8 +152,8 @@ public class RNRCameraController : MonoBehaviour
 	/// </summary>
 	public void	SnapToTarget( Transform aTarget )
 	{
-		_followPosition = GetDesiredPosition( aTarget );
-		transform.position = _followPosition;
+		transform.position = GetDesiredPosition( aTarget, transform.position.z - _shakeOffset.z );
+		_shakeOffset = Vector3.zero;
 		_frustrumPlanes = null;
 	}
 	
@@ -177,9 +176,9 @@ public class RNRCameraController : MonoBehaviour
 		Path = new Transform[0];
 	}
 	
-	private Vector3	GetDesiredPosition( Transform aTarget )
+	private Vector3	GetDesiredPosition( Transform aTarget, float aZ )
 	{
-		Vector3 position = new Vector3( aTarget.position.x - TargetOffset.x, aTarget.position.y - TargetOffset.y, transform.position.z );
+		Vector3 position = new Vector3( aTarget.position.x - TargetOffset.x, aTarget.position.y - TargetOffset.y, aZ );
 		position = KeepOnPath( position );
 		return( KeepInBounds( position ) );
 	}

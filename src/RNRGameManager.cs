@@ -78,6 +78,8 @@ public class RNRGameManager : MonoBehaviour {
         // The manager survives scene loads, so the static members keep working across zones and
         // the fade handler stays subscribed.
         DontDestroyOnLoad(this);
+        // A game manager made by the main menu scene opens the main menu.
+        if (Application.loadedLevelName.Contains("MainMenu")) { OpenMainMenu(); }
     }
 
     //------------------------

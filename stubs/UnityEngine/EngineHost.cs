@@ -89,7 +89,7 @@ namespace UnityEngine
 			{
 				Time.FixedAccumulator -= Time.fixedDeltaTime;
 				Time.InFixedUpdate = true;
-				try { ForEachScript("FixedUpdate"); }
+				try { ForEachScript("FixedUpdate"); Physics.Simulate(Time.fixedDeltaTime); }
 				finally { Time.InFixedUpdate = false; }
 			}
 			ForEachScript("Update");

@@ -44,7 +44,8 @@ namespace UnityEngine
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed = Infinity) =>
 			SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 
-		// Critically damped spring (the approximation Unity documents as "Game Programming Gems 4, 1.10").
+		// Eases towards the target over about smoothTime without overshooting it: a critically damped
+		// spring (Game Programming Gems 4, 1.10).
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);

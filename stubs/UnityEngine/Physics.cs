@@ -2,7 +2,6 @@
 // Physics does no collision detection: scene queries find nothing, and trigger and collision
 // messages reach scripts only when the host or a test sends them. Simulate moves bodies by their
 // velocity so that velocity-driven movement works.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -136,10 +135,11 @@ namespace UnityEngine
 			get
 			{
 				Transform t = transform;
-				Vector3 extents = Vector3.Scale(size * 0.5f, Physics.WorldScale(t));
-				Bounds b = new Bounds(t.position + t.rotation * Vector3.Scale(center, Physics.WorldScale(t)), Vector3.zero);
+				Vector3 scale = Physics.WorldScale(t), extents = Vector3.Scale(size * 0.5f, scale);
+				Vector3 middle = t.position + t.rotation * Vector3.Scale(center, scale);
+				Bounds b = new Bounds(middle, Vector3.zero);
 				for (int i = 0; i < 8; i++)
-					b.Encapsulate(b.center + t.rotation * new Vector3((i & 1) == 0 ? -extents.x : extents.x,
+					b.Encapsulate(middle + t.rotation * new Vector3((i & 1) == 0 ? -extents.x : extents.x,
 						(i & 2) == 0 ? -extents.y : extents.y, (i & 4) == 0 ? -extents.z : extents.z));
 				return b;
 			}
