@@ -87,6 +87,7 @@ public static class HostGame
 		Hud.Create(uiManager);
 
 		Menus.Create(globalData);
+		Items.Create(globalData);
 		globalData.Zones.Add(new RNRZoneInfo { ZoneName = FirstZone, NormalLevel = FirstZone, CorruptLevel = FirstZone + "_Corrupt", LocationNameID = "LOCATION_STARTING_ZONE" });
 		return root;
 	}

@@ -1,15 +1,13 @@
 // The UI manager's HUD parts, built the way their scripts' fields expect.
 using UnityEngine;
 
-public static partial class Hud
+public static class Hud
 {
 	public static void Create(RNRUIManager aUIManager)
 	{
 		GameObject ui = aUIManager.gameObject;
 		aUIManager.HUD = Build.Obj("HUD", ui);
 		aUIManager.HealthBarManager = Build.Add<RNRHealthBarUIManager>("HealthBars", ui);
-		BuildParts(aUIManager);
+		HudParts.Create(aUIManager);
 	}
-
-	static partial void BuildParts(RNRUIManager aUIManager);
 }

@@ -1,7 +1,7 @@
 // The menu panel prefabs that GlobalData hands out, built the way their scripts' fields expect.
 using UnityEngine;
 
-public static partial class Menus
+public static class Menus
 {
 	/// <summary>
 	/// The localization ID of a menu item's label, e.g. "Play Game" is MENU_PLAY_GAME.
@@ -36,12 +36,9 @@ public static partial class Menus
 		aGlobalData.PopupDialogPanel = DialogPrompt();
 		aGlobalData.SFXMenuUnable = Build.Sound("MenuUnable");
 		aGlobalData.SFXMenuSelect = Build.Sound("MenuSelect");
-		BuildOptions(aGlobalData);
-		BuildGamePanels(aGlobalData);
+		OptionsMenus.Create(aGlobalData);
+		GameMenus.Create(aGlobalData);
 	}
-
-	static partial void BuildOptions(GlobalData aGlobalData);
-	static partial void BuildGamePanels(GlobalData aGlobalData);
 
 	private static GameObject MainMenu()
 	{

@@ -1,15 +1,15 @@
 // The zone scenes: any level name other than the main menu and the intro.
 using UnityEngine;
 
-public static partial class Zones
+public static class Zones
 {
 	public static void BuildZone(string aLevelName)
 	{
 		RNRLevelData levelData = HostGame.LevelData(aLevelName);
 		GameObject entrance = Build.Obj("Entrance");
 		levelData.Entrances.Add(new RNRLevelEntrance { Name = "Start", Transform = entrance.transform });
-		BuildContents(levelData);
+		PlayerSetup.Create(levelData);
+		Enemies.Create(levelData);
+		Puzzles.Create(levelData);
 	}
-
-	static partial void BuildContents(RNRLevelData aLevelData);
 }
