@@ -1,9 +1,325 @@
-// The enemies and bosses of the zone scenes.
+// The enemies and bosses of the zone scenes: WM_Field holds monsters whose AI shows the behaviours at
+// work, DUN_Castle_Boss the dragon knight's fight; other zones get none. Art and sound are blank
+// placeholders; animation clips (see Sprites) stand for the art's by their names, lengths and events.
 using UnityEngine;
 
 public static class Enemies
 {
+	public const string FieldZone = "WM_Field";
+	public const string BossZone = "DUN_Castle_Boss";
+
+	private static readonly string[] MonsterStates = { "Idle", "Walk", "Melee", "Ranged", "Death" };
+
 	public static void Create(RNRLevelData aLevelData)
 	{
+		if (aLevelData.LevelName == FieldZone)
+			Field();
+		else if (aLevelData.LevelName == BossZone)
+			CastleBoss(aLevelData);
+	}
+
+	/// <summary>
+	/// A grunt east of the entrance and an archer north-west of it wander in their zones; once the
+	/// player comes near, the grunt chases him and swings (its touch hurts), the archer shoots.
+	/// </summary>
+	private static void Field()
+	{
+		Build.Add<AStarLite>("PathNodes", null);
+		Build.Add<Contacts>("Contacts", null);
+		GameObject soul = SoulPrefab();
+
+		RNRAIBehaviorHandler grunt = Monster("Grunt", new Vector3(8f, 0f, 0f), 6, 7, soul);
+		RNRChasePlayerBehavior chase = grunt.BehaviorContainer.AddComponent<RNRChasePlayerBehavior>();
+		chase.ActivateDistance = 5f;
+		chase.DeactivateDistance = 10f;
+		RNRMeleeAttackPlayerBehavior melee = grunt.BehaviorContainer.AddComponent<RNRMeleeAttackPlayerBehavior>();
+		melee.ActivateDistance = 0.9f;
+		melee.Priority = 2;
+		melee.BehaviorLength = 1f;
+		melee.IsResetMotor = true;
+		melee.DamageInfo = Damage(grunt.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+
+		RNRAIBehaviorHandler archer = Monster("Archer", new Vector3(-7f, 5f, 0f), 4, 5, soul);
+		RNRRangedAttackBehavior ranged = archer.BehaviorContainer.AddComponent<RNRRangedAttackBehavior>();
+		ranged.ActivateDistance = 6f;
+		ranged.AimAtPlayer = true;
+		ranged.HasCooldown = true;
+		ranged.MinCooldown = 1.5f;
+		ranged.MaxCooldown = 2.5f;
+		ranged.ProjectilePrefab = Shot("Arrow", EventsDelegatesAndEnums.DamageType.Normal);
+	}
+
+	/// <summary>
+	/// A monster that wanders in a zone around aPosition and idles in turn: actor, health, motor and
+	/// body, an animated sprite under the standard controller, touch damage, a soul drop, the freeze
+	/// effect, and the AI handler whose behaviours sit in its Behaviors child.
+	/// </summary>
+	private static RNRAIBehaviorHandler Monster(string aName, Vector3 aPosition, int aHitPoints, int aSouls, GameObject aSoul)
+	{
+		GameObject obj = Body(aName, "Enemy", 0.5f);
+		RNRHealthComponent health = obj.GetComponent<RNRHealthComponent>();
+		health.MaxHPNormal = aHitPoints;
+		health.MaxHPHard = aHitPoints * 2;
+		health.DeathAnim = "Death";
+		obj.AddComponent<PathFinder>();
+
+		exSprite sprite = Sprites.Animated("Sprite", obj, MonsterStates);
+		health.Sprite = sprite;
+		RNR_MON_Standard_Anim_Controller anim = obj.AddComponent<RNR_MON_Standard_Anim_Controller>();
+		anim.Sprite = sprite;
+		anim.AnimationStates = new RNRAnimationState[MonsterStates.Length];
+		for (int i = 0; i < MonsterStates.Length; i++)
+		{
+			string clip = MonsterStates[i];
+			anim.AnimationStates[i] = new RNRAnimationState { Name = clip, NorthAnimation = clip, WestAnimation = clip, SouthAnimation = clip };
+		}
+		anim.CurrentState = anim.AnimationStates[0];
+
+		RNRDropInventory drop = obj.AddComponent<RNRDropInventory>();
+		drop.SoulDropPrefab = aSoul;
+		drop.SoulDropCount = aSouls;
+		drop.IsDropItem = false;
+
+		RNRAIBehaviorHandler handler = Handler(obj);
+		RNRFreezeEffect freeze = obj.AddComponent<RNRFreezeEffect>();
+		freeze.Health = health;
+		freeze.SpriteAnim = sprite.spanim;
+		freeze.AIHandler = handler;
+		freeze.Motor = obj.GetComponent<RNRActorMotor>();
+		freeze.AnimController = anim;
+
+		RNRWanderZone zone = Build.Add<RNRWanderZone>(aName + "Zone", null);
+		zone.transform.position = aPosition;
+		RNRWanderBehavior wander = handler.BehaviorContainer.AddComponent<RNRWanderBehavior>();
+		wander.TargetReachedDistance = 0.3f;
+		wander.LengthMin = 1f;
+		wander.LengthMax = 3f;
+		RNRIdleBehavior idle = handler.BehaviorContainer.AddComponent<RNRIdleBehavior>();
+		idle.PatternIndex = 1;
+		idle.StaticLength = 1f;
+		obj.transform.position = aPosition;
+		return handler;
+	}
+
+	/// <summary>
+	/// What every fighter has: tag, rigidbody slowed by drag (the motor adds velocity each step),
+	/// collider, sounds, actor, health, motor, a target point, and touch damage to the player. It
+	/// stands at the origin, so that children keep their places when it is moved to its own.
+	/// </summary>
+	private static GameObject Body(string aName, string aTag, float aRadius)
+	{
+		GameObject obj = Build.Obj(aName);
+		obj.tag = aTag;
+		obj.AddComponent<Rigidbody>().drag = 2f;
+		obj.AddComponent<SphereCollider>().radius = aRadius;
+		obj.AddComponent<RNRSoundFX>();
+		obj.AddComponent<RNRActor>().Radius = aRadius;
+		obj.AddComponent<RNRHealthComponent>();
+		obj.AddComponent<RNRActorMotor>();
+		obj.AddComponent<RNRTargetable>();
+		obj.AddComponent<RNRContactDamage>().DamageInfo = Damage(obj.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+		return obj;
+	}
+
+	private static RNRAIBehaviorHandler Handler(GameObject aObj)
+	{
+		RNRAIBehaviorHandler handler = aObj.AddComponent<RNRAIBehaviorHandler>();
+		handler.BehaviorContainer = Build.Obj("Behaviors", aObj);
+		return handler;
+	}
+
+	private static RNRDamageInfo Damage(Transform aDamager, string aTarget, EventsDelegatesAndEnums.DamageType aType)
+	{
+		RNRDamageInfo info = new RNRDamageInfo { Damager = aDamager, DamageType = aType };
+		info.Targets.Add(aTarget);
+		return info;
+	}
+
+	/// <summary>
+	/// A shot that flies along its right axis and hurts the player once on touch.
+	/// </summary>
+	private static GameObject Shot(string aName, EventsDelegatesAndEnums.DamageType aType)
+	{
+		GameObject obj = EngineHost.CreatePrefab(aName);
+		obj.AddComponent<SphereCollider>().isTrigger = true;
+		obj.GetComponent<SphereCollider>().radius = 0.2f;
+		obj.AddComponent<RNRSoundFX>();
+		RNRContactDamage damage = obj.AddComponent<RNRContactDamage>();
+		damage.DamageInfo = Damage(obj.transform, "Player", aType);
+		damage.IsConstantDamage = false;
+		damage.IsDamageOnce = true;
+		RNRProjectile projectile = obj.AddComponent<RNRProjectile>();
+		projectile.MoveSpeed = 6f;
+		projectile.MaxLifeTime = 3f;
+		return obj;
+	}
+
+	/// <summary>
+	/// The soul orb that RNRDropInventory spawns; GlobalData's drop atlas names its three sizes.
+	/// </summary>
+	private static GameObject SoulPrefab()
+	{
+		if (GlobalData.Instance.DropAtlas == null)
+		{
+			exAtlas atlas = new exAtlas { name = "Drops" };
+			atlas.elements = new[] { Element("PICKUP_SoulPickup_Small"), Element("PICKUP_SoulPickup_Medium"), Element("PICKUP_SoulPickup_Large") };
+			GlobalData.Instance.DropAtlas = atlas;
+		}
+		GameObject obj = EngineHost.CreatePrefab("Soul");
+		obj.AddComponent<RNRSoundFX>();
+		RNRDropSoul soul = obj.AddComponent<RNRDropSoul>();
+		soul.PickupSFX = Build.Sound("SoulPickup");
+		soul.MinEjectionForce = 0.5f;
+		soul.MaxEjectionForce = 2f;
+		Build.Add<exSprite>("Sprite", obj);
+		return obj;
+	}
+
+	private static exAtlas.Element Element(string aName)
+	{
+		return new exAtlas.Element { name = aName, width = 16f, height = 16f };
+	}
+
+	/// <summary>
+	/// A clip of aName that plays once over aFrames frames, sending each event's method at its time.
+	/// </summary>
+	private static exSpriteAnimationClip Once(exSprite aSprite, string aName, int aFrames, params (float, string)[] aEvents)
+	{
+		exSpriteAnimationClip clip = Sprites.AddClip(aSprite.spanim, aName, false, aFrames);
+		foreach ((float time, string method) in aEvents)
+			clip.eventInfos.Add(new exSpriteAnimationClip.EventInfo { time = time, methodName = method });
+		return clip;
+	}
+
+	/// <summary>
+	/// The dragon knight waits north of the entrance until the player crosses the trigger before
+	/// it; then it follows him swinging, takes off, and either breathes fire from a tower or slams
+	/// down where he stands. Its lightning attack is not built: the launch draws again until it
+	/// gets one that is.
+	/// </summary>
+	private static void CastleBoss(RNRLevelData aLevelData)
+	{
+		aLevelData.IsBossLevel = true;
+		Build.Add<Contacts>("Contacts", null);
+		RNRDragonBossData data = Build.Add<RNRDragonBossData>("BossData", null);
+		data.FlightTop = Point("FlightTop", data.gameObject, 0f, 14f);
+		data.SlamTop = Point("SlamTop", data.gameObject, 0f, 12f);
+		data.WestTowerLand = Point("WestTowerLand", data.gameObject, -8f, 10f);
+		data.EastTowerLand = Point("EastTowerLand", data.gameObject, 8f, 10f);
+
+		GameObject boss = Body("DragonKnight", "Boss", 1.5f);
+		boss.AddComponent<RNRLayerElement>();
+		RNRHealthComponent health = boss.GetComponent<RNRHealthComponent>();
+		health.MaxHPNormal = 30;
+		health.MaxHPHard = 60;
+		health.IsFlashOnDeath = true;
+		health.DeathFlashTime = 1f;
+		RNRSpriteEffects effects = boss.AddComponent<RNRSpriteEffects>();
+		RNR_BOSS_Dragon_Knight_Anim_Controller anim = DragonSprites(boss);
+		RNRAIBehaviorHandler handler = Handler(boss);
+		anim.BehaviorHandler = handler;
+		GameObject behaviors = handler.BehaviorContainer;
+
+		behaviors.AddComponent<RNRBossActivateBehavior>().Priority = 10;
+		RNRDragonKnightFollowPlayer follow = behaviors.AddComponent<RNRDragonKnightFollowPlayer>();
+		follow.BossHealth = health;
+		follow.Knight = anim.Knight;
+		follow.MinSpeed = 30f;
+		follow.MaxSpeed = 50f;
+		follow.DamageDelays = new[] { 0.2f, 0.4f };
+		follow.DamageInfo = Damage(boss.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+		follow.MinLengthThreshold = 3f;
+		follow.MaxLengthThreshold = 6f;
+		follow.MinDamageThreshold = 5;
+		follow.MaxDamageThreshold = 10;
+		RNRDragonKnightLaunchBehavior launch = behaviors.AddComponent<RNRDragonKnightLaunchBehavior>();
+		launch.PatternIndex = 1;
+		launch.Knight = anim.Knight;
+		launch.LaunchSpeed = 3f;
+		launch.ReachedDistance = 0.5f;
+
+		RNRDragonKnightSlamBehavior slam = behaviors.AddComponent<RNRDragonKnightSlamBehavior>();
+		slam.Knight = anim.Knight;
+		slam.SpriteEffects = effects;
+		slam.RiseSpeed = 60f;
+		slam.SlamSpeed = 120f;
+		slam.SlamDelay = 1f;
+		slam.SlamBeginDistance = 1f;
+		slam.PauseLength = 1.5f;
+		slam.LightningCrawlerCount = 0;
+		slam.SlamParticle = Sprites.Animated("SlamParticle", boss);
+		slam.SlamParticle.spanim.defaultAnimation = Once(slam.SlamParticle, "DRAG_Slam", 4);
+		GameObject explosion = Build.Obj("SlamExplosion", boss);
+		explosion.AddComponent<RNRSoundFX>();
+		slam.SlamExplosion = explosion.AddComponent<RNRExplosive>();
+		slam.SlamExplosion.IsExplodeOnDeath = false;
+		slam.SlamExplosion.ExplosionInfo = new RNRExplosionInfo { DamageInfo = Damage(explosion.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal) };
+
+		RNRDragonKnightBreathBehavior breath = behaviors.AddComponent<RNRDragonKnightBreathBehavior>();
+		breath.Animator = anim;
+		breath.LandHeight = 3f;
+		breath.HoverReachedDistance = 0.5f;
+		breath.HoverLength = 2f;
+		breath.LandSpeed = 30f;
+		breath.BreathEndDelay = 2f;
+		breath.BreathProjectile = Shot("FireBreath", EventsDelegatesAndEnums.DamageType.Fire);
+
+		RNRBossDeathBehavior death = behaviors.AddComponent<RNRBossDeathBehavior>();
+		death.LevelData = aLevelData;
+		death.RollingExplosionPrefab = EngineHost.CreatePrefab("RollingExplosion");
+		death.ExplosionCount = 5;
+
+		RNRDragonKnightEventHelper events = anim.Knight.gameObject.AddComponent<RNRDragonKnightEventHelper>();
+		events.FollowBehavior = follow;
+		events.LaunchBehavior = launch;
+		events.BreathBehavior = breath;
+
+		GameObject trigger = Build.Obj("BossTrigger");
+		trigger.transform.position = new Vector3(0f, 2f, 0f);
+		BoxCollider box = trigger.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(12f, 1f, 1f);
+		trigger.AddComponent<RNRPlayerTrigger>().IsActivateOnce = true;
+		RNRMessageGroup group = new RNRMessageGroup("Activate Boss") { Event = "PlayerEnter" };
+		group.Messages = new[] { new RNRMessageInfo("Boss") { Receiver = behaviors, Method = "ActivateBoss" } };
+		trigger.AddComponent<RNRMessenger>().Groups = new[] { group };
+		boss.transform.position = new Vector3(0f, 8f, 0f);
+	}
+
+	/// <summary>
+	/// The dragon's five body sprites and the swing effect under its anim controller, each with the
+	/// clips the controller plays; the knight's clips send the events that move the fight on: the
+	/// launch ends in flight, the landing stops and starts the breath, the breath fires.
+	/// </summary>
+	private static RNR_BOSS_Dragon_Knight_Anim_Controller DragonSprites(GameObject aBoss)
+	{
+		RNR_BOSS_Dragon_Knight_Anim_Controller anim = aBoss.AddComponent<RNR_BOSS_Dragon_Knight_Anim_Controller>();
+		anim.Body = Sprites.Animated("Body", aBoss, "DRAG_Body_Breath_Attack", "DRAG_Body_East_Walk", "DRAG_Body_West_Walk", "DRAG_Body_Forward_Walk", "DRAG_Body_Fly", "DRAG_Body_Land", "DRAG_Body_Launch");
+		anim.Tail = Sprites.Animated("Tail", aBoss, "DRAG_Butt_Breath_Attack", "DRAG_Butt_Walk", "DRAG_Butt_Fly", "DRAG_Butt_Land", "DRAG_Butt_Launch");
+		anim.Knight = Sprites.Animated("Knight", aBoss, "DRAG_Knight_East_Walk", "DRAG_Knight_West_Walk", "DRAG_Knight_Forward_Walk", "DRAG_Knight_Fly", "DRAG_Knight_TridentIn_Attack", "DRAG_Knight_Trident_Attack");
+		Once(anim.Knight, "DRAG_Knight_Walk_Attack", 6);
+		Once(anim.Knight, "DRAG_Knight_Launch", 5, (0.5f, "SetFlyState"));
+		Once(anim.Knight, "DRAG_Knight_Land", 6, (0.3f, "StopLandingMovement"), (0.6f, "BeginBreathAttack"));
+		Once(anim.Knight, "DRAG_Knight_Breath_Attack", 6, (0.3f, "SpawnFireBreath"));
+		string[] wing = { "DRAG_Wing_Breath_Attack", "DRAG_LeftWing_Walk", "DRAG_RightWing_Walk", "DRAG_Wing_Fly", "DRAG_Wing_Land", "DRAG_Wing_Launch" };
+		anim.WingLeft = Sprites.Animated("WingLeft", aBoss, wing);
+		anim.WingRight = Sprites.Animated("WingRight", aBoss, wing);
+		anim.SwingEffect = Sprites.Animated("SwingEffect", aBoss);
+		anim.SwingEffect.spanim.defaultAnimation = Once(anim.SwingEffect, "DRAG_Swing", 3);
+		anim.Sprite = anim.Body;
+
+		string[] states = { "Idle", "Walk", "Walk Attack", "Launch", "Fly", "Lightning In", "Lightning", "Slam", "Land", "Fire Breath", "Death" };
+		anim.AnimationStates = new RNRAnimationState[states.Length];
+		for (int i = 0; i < states.Length; i++)
+			anim.AnimationStates[i] = new RNRAnimationState { Name = states[i] };
+		anim.CurrentState = anim.AnimationStates[0];
+		return anim;
+	}
+
+	private static Transform Point(string aName, GameObject aParent, float aX, float aY)
+	{
+		Transform point = Build.Obj(aName, aParent).transform;
+		point.position = new Vector3(aX, aY, 0f);
+		return point;
 	}
 }

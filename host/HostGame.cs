@@ -65,6 +65,7 @@ public static class HostGame
 		root.AddComponent<GameTimer>();
 		root.AddComponent<RNRLayerManager>();
 		root.AddComponent<RNRDebugConsole>();
+		DebugSetup.Create(root);
 		root.AddComponent<RNRSteamAchievements>();
 		root.AddComponent<RNRCameraEffectSettings>();
 		root.AddComponent<RNRLocalization>().StringsDatabase = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Strings.txt")));
@@ -88,7 +89,8 @@ public static class HostGame
 
 		Menus.Create(globalData);
 		Items.Create(globalData);
-		globalData.Zones.Add(new RNRZoneInfo { ZoneName = FirstZone, NormalLevel = FirstZone, CorruptLevel = FirstZone + "_Corrupt", LocationNameID = "LOCATION_STARTING_ZONE" });
+		foreach (string zone in new string[] { FirstZone, "WM_Field", "DUN_ForestTemple", "DUN_Castle_Boss" })
+			globalData.Zones.Add(new RNRZoneInfo { ZoneName = zone, NormalLevel = zone, CorruptLevel = zone + "_Corrupt", LocationNameID = "LOCATION_" + zone.ToUpperInvariant() });
 		return root;
 	}
 }

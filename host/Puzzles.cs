@@ -1,9 +1,296 @@
-// The puzzles, NPCs and zone exits of the zone scenes.
+// The zone exits and puzzles of the zone scenes: the first zone leads to the field, whose teleporter
+// leads to the forest temple, a dungeon with a shortcut switch, a key lock, a spike trap, a light beam
+// puzzle and rotating rooms.
 using UnityEngine;
 
 public static class Puzzles
 {
+	public const string Field = "WM_Field";
+	public const string ForestTemple = "DUN_ForestTemple";
+
 	public static void Create(RNRLevelData aLevelData)
 	{
+		switch (aLevelData.LevelName)
+		{
+			case HostGame.FirstZone:
+				PlayerContacts();
+				Entrance(aLevelData, "Field", new Vector3(-396f, 0f, 0f));
+				Exit("ExitToField", new Vector3(-400f, 0f, 0f), Field, "StartingZone");
+				break;
+			case Field:
+				PlayerContacts();
+				Entrance(aLevelData, "StartingZone", new Vector3(40f, 0f, 0f));
+				Exit("ExitToStartingZone", new Vector3(44f, 0f, 0f), HostGame.FirstZone, "Field");
+				Entrance(aLevelData, "ForestTemple", new Vector3(0f, 36f, 0f));
+				RNRZoneTeleporter teleporter = Trigger("TeleporterToForestTemple", new Vector3(0f, 40f, 0f)).AddComponent<RNRZoneTeleporter>();
+				teleporter.ZoneName = ForestTemple;
+				teleporter.ExitName = "Field";
+				break;
+			case ForestTemple:
+				aLevelData.IsDungeon = true;
+				PlayerContacts();
+				Entrance(aLevelData, "Field", new Vector3(0f, -4f, 0f));
+				Exit("ExitToField", new Vector3(0f, -8f, 0f), Field, "ForestTemple");
+				BuildForestTemple(aLevelData);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// The player's touch reaches the zone's triggers (Contacts sends it) and presses plates (an
+	/// RNRSwitchPresser on the player).
+	/// </summary>
+	private static void PlayerContacts()
+	{
+		if (Object.FindObjectOfType(typeof(Contacts)) == null)
+			Build.Add<Contacts>("Contacts", null);
+		RNRPlayer player = (RNRPlayer)Object.FindObjectOfType(typeof(RNRPlayer));
+		if (player != null && player.GetComponent<RNRSwitchPresser>() == null)
+			player.gameObject.AddComponent<RNRSwitchPresser>();
+	}
+
+	private static void Entrance(RNRLevelData aLevelData, string aName, Vector3 aPosition)
+	{
+		GameObject obj = Build.Obj("Entrance " + aName);
+		obj.transform.position = aPosition;
+		aLevelData.Entrances.Add(new RNRLevelEntrance { Name = aName, Transform = obj.transform });
+	}
+
+	/// <summary>
+	/// A trigger collider whose RNRPlayerTrigger (which exits require) reports the player entering it.
+	/// </summary>
+	private static GameObject Trigger(string aName, Vector3 aPosition)
+	{
+		GameObject obj = Build.Obj(aName);
+		obj.transform.position = aPosition;
+		obj.AddComponent<BoxCollider>().isTrigger = true;
+		obj.AddComponent<RNRPlayerTrigger>();
+		return obj;
+	}
+
+	private static void Exit(string aName, Vector3 aPosition, string aLevel, string aExitName)
+	{
+		RNRLevelLoadTrigger exit = Trigger(aName, aPosition).AddComponent<RNRLevelLoadTrigger>();
+		exit.LevelToLoad = aLevel;
+		exit.ExitName = aExitName;
+	}
+
+	/// <summary>
+	/// A messenger on aSender: when its event aEvent is raised, aMethod is sent to aReceiver.
+	/// </summary>
+	private static void Wire(GameObject aSender, string aEvent, GameObject aReceiver, string aMethod)
+	{
+		RNRMessenger messenger = aSender.GetComponent<RNRMessenger>() ?? aSender.AddComponent<RNRMessenger>();
+		messenger.AddEventGroup();
+		RNRMessageGroup group = messenger.Groups[messenger.Groups.Length - 1];
+		group.Event = aEvent;
+		group.AddReceiver();
+		group.Messages[0].Receiver = aReceiver;
+		group.Messages[0].Method = aMethod;
+	}
+
+	private static exSpriteAnimationClip Clip(string aName)
+	{
+		exSpriteAnimationClip clip = new exSpriteAnimationClip { name = aName };
+		for (int i = 0; i < 3; i++)
+			clip.frameInfos.Add(new exSpriteAnimationClip.FrameInfo { index = i, length = 0.1f });
+		return clip;
+	}
+
+	/// <summary>
+	/// A door that is shut while its collider is on, stepping its sprite's open and close clips.
+	/// </summary>
+	private static RNRDoor Door(string aName, Vector3 aPosition, GameObject aParent = null)
+	{
+		GameObject obj = Build.Obj(aName, aParent);
+		obj.transform.position = aPosition;
+		obj.AddComponent<BoxCollider>();
+		obj.AddComponent<exSprite>();
+		exSpriteAnimation anim = obj.AddComponent<exSpriteAnimation>();
+		anim.animations.Add(Clip("Open"));
+		anim.animations.Add(Clip("Close"));
+		RNRDoor door = obj.AddComponent<RNRDoor>();
+		door.OpenAnimation = "Open";
+		door.CloseAnimation = "Close";
+		door.OpenSound = Build.Sound("DoorOpen");
+		door.CloseSound = Build.Sound("DoorClose");
+		return door;
+	}
+
+	private static RNRForestTempleDoor TempleDoor(string aName, Vector3 aPosition)
+	{
+		GameObject obj = Build.Obj(aName);
+		obj.transform.position = aPosition;
+		RNRForestTempleDoor door = obj.AddComponent<RNRForestTempleDoor>();
+		door.DoorAnimation = obj.AddComponent<Animation>();
+		door.DoorAnimation.AddClip(new AnimationClip { length = 1f }, door.OpenAnim);
+		door.DoorAnimation.AddClip(new AnimationClip { length = 1f }, door.CloseAnim);
+		door.DustParticle = Build.Add<ParticleSystem>("Dust", obj);
+		door.DoorCollider = obj.AddComponent<BoxCollider>();
+		return door;
+	}
+
+	private static RNRPressureSwitch PressureSwitch(string aName, Vector3 aPosition, GameObject aParent = null)
+	{
+		RNRPressureSwitch plate = Build.Add<RNRPressureSwitch>(aName, aParent);
+		plate.transform.position = aPosition;
+		plate.Pressables = new string[] { "Player" };
+		return plate;
+	}
+
+	/// <summary>
+	/// The temple's doors as its level initializer saves and restores them, the shortcut switch, a
+	/// key lock, a spike trap, the light beam puzzle and the rotating rooms.
+	/// </summary>
+	private static void BuildForestTemple(RNRLevelData aLevelData)
+	{
+		RNR_ForestTemple_SaveData save = aLevelData.gameObject.AddComponent<RNR_ForestTemple_SaveData>();
+		save.LestraA = Build.Obj("LestraA");
+		save.LestraB = Build.Obj("LestraB");
+		save.LestraB.SetActive(false);
+		save.MiniBossTrigger = Build.Add<BoxCollider>("MiniBossTrigger", null);
+		save.MiniBossDoor1 = TempleDoor("MiniBossDoor1", new Vector3(0f, 20f, 0f));
+		save.Puzzle2SecondDoor = TempleDoor("Puzzle2SecondDoor", new Vector3(-10f, 20f, 0f));
+		save.PrimaryDoor1 = TempleDoor("PrimaryDoor1", new Vector3(0f, 24f, 0f));
+		save.PrimaryDoor2 = TempleDoor("PrimaryDoor2", new Vector3(0f, 26f, 0f));
+		save.PrimaryDoor3 = TempleDoor("PrimaryDoor3", new Vector3(0f, 28f, 0f));
+		save.PrimaryDoor4 = TempleDoor("PrimaryDoor4", new Vector3(0f, 30f, 0f));
+		save.ExtraDoor = TempleDoor("ExtraDoor", new Vector3(10f, -10f, 0f));
+		save.FinalExtraDoor = TempleDoor("FinalExtraDoor", new Vector3(-10f, -10f, 0f));
+
+		// The shortcut: stepping on the plate opens its door, which the level initializer saves.
+		save.ShortCutDoor = TempleDoor("ShortCutDoor", new Vector3(10f, 0f, 0f));
+		save.ShortCutPressureSwitch = PressureSwitch("ShortCutSwitch", new Vector3(6f, 0f, 0f));
+		Wire(save.ShortCutPressureSwitch.gameObject, "Activated", save.ShortCutDoor.gameObject, "OpenDoor");
+
+		// A lock that spends a key to open its door once the player comes up to it.
+		RNRKeyLock keyLock = Build.Add<RNRKeyLock>("KeyLock", null);
+		keyLock.transform.position = new Vector3(-6f, 1f, 0f);
+		keyLock.gameObject.AddComponent<RNRSoundFX>();
+		keyLock.KeySpentSound = Build.Sound("KeySpent");
+		keyLock.Target = Door("KeyDoor", new Vector3(-6f, 2f, 0f)).gameObject;
+
+		// A spike trap: its trigger makes the broadcaster raise and lower the spikes under it.
+		RNRMessageBroadCaster spikes = Build.Add<RNRMessageBroadCaster>("SpikeTrap", null);
+		spikes.transform.position = new Vector3(0f, 8f, 0f);
+		for (int i = 0; i < 2; i++)
+		{
+			RNRSpikeObject spike = Build.Add<RNRSpikeObject>("Spike" + i, spikes.gameObject);
+			spike.animSprite = spike.gameObject.AddComponent<exSpriteAnimation>();
+			spike.animSprite.animations.Add(Clip("SpikeUp"));
+			spike.animSprite.animations.Add(Clip("SpikeDown"));
+			spike.UpAnimation = "SpikeUp";
+			spike.DownAnimation = "SpikeDown";
+		}
+		GameObject spikeTrigger = Trigger("SpikeTrigger", new Vector3(0f, 6f, 0f));
+		Wire(spikeTrigger, "PlayerEnter", spikes.gameObject, "BroadCastRaiseSpikes");
+		Wire(spikeTrigger, "PlayerExit", spikes.gameObject, "BroadCastLowerSpikes");
+
+		BuildLightPuzzle(save);
+		BuildRotatingRooms(new Vector3(40f, 0f, 0f));
+	}
+
+	/// <summary>
+	/// A beam shining east onto a reflector whose own beam shines north onto a light switch, which
+	/// opens the light door. The beams find what they touch by raycasts, which hit nothing here.
+	/// </summary>
+	private static void BuildLightPuzzle(RNR_ForestTemple_SaveData aSave)
+	{
+		LightBeam("LightSource", null, new Vector3(-20f, 10f, 0f), 0f).IsStartActive = true;
+
+		GameObject reflector = Build.Obj("LightReflector");
+		reflector.transform.position = new Vector3(-14f, 10f, 0f);
+		reflector.AddComponent<BoxCollider>();
+		reflector.AddComponent<RNRSpriteEffects>();
+		reflector.AddComponent<RNRSoundFX>();
+		RNRLightReflector reflect = reflector.AddComponent<RNRLightReflector>();
+		reflect.ReflectBeam = LightBeam("ReflectBeam", reflector, reflector.transform.position, 90f);
+		reflect.ReflectBeginSound = Build.Sound("ReflectBegin");
+		reflect.ReflectEndSound = Build.Sound("ReflectEnd");
+
+		aSave.PrimaryLightDoor = TempleDoor("PrimaryLightDoor", new Vector3(-14f, 18f, 0f));
+		GameObject lightSwitch = Build.Obj("LightSwitch");
+		lightSwitch.transform.position = new Vector3(-14f, 16f, 0f);
+		lightSwitch.AddComponent<BoxCollider>();
+		lightSwitch.AddComponent<RNRSpriteEffects>();
+		lightSwitch.AddComponent<RNRLightSwitch>().IsBlockLight = true;
+		Wire(lightSwitch, "Activate", aSave.PrimaryLightDoor.gameObject, "OpenDoor");
+	}
+
+	private static RNRLightBeam LightBeam(string aName, GameObject aParent, Vector3 aPosition, float aAngle)
+	{
+		GameObject obj = Build.Obj(aName, aParent);
+		obj.transform.position = aPosition;
+		obj.transform.rotation = Quaternion.Euler(0f, 0f, aAngle);
+		RNRLightBeam beam = obj.AddComponent<RNRLightBeam>();
+		beam.BeamSprite = Build.Add<MeshRenderer>("BeamSprite", obj).transform;
+		beam.OriginParticle = Build.Add<ParticleSystem>("OriginParticle", obj);
+		beam.HitParticle = Build.Add<ParticleSystem>("HitParticle", obj);
+		beam.ContactLayers = -1;
+		return beam;
+	}
+
+	// Slot i of the ring of rotating rooms around the central room, clockwise from the north-west,
+	// as RNRRotatingRoomManager pairs their doors.
+	private static readonly Vector3[] RoomSlots =
+	{
+		new Vector3(-1f, 1f, 0f), new Vector3(0f, 1f, 0f), new Vector3(1f, 1f, 0f), new Vector3(1f, 0f, 0f),
+		new Vector3(1f, -1f, 0f), new Vector3(0f, -1f, 0f), new Vector3(-1f, -1f, 0f), new Vector3(-1f, 0f, 0f),
+	};
+
+	/// <summary>
+	/// Eight rooms in a ring around a central room, where two plates set the puzzle state (0 and 1)
+	/// and the dial shows it. Each room carries a path node at its centre; room 2 has a west door,
+	/// which meets the central east door when the room turns into slot 3.
+	/// </summary>
+	private static void BuildRotatingRooms(Vector3 aCenter)
+	{
+		const float RoomSize = 10f;
+		RNRRotatingRoomManager manager = Build.Add<RNRRotatingRoomManager>("RotatingRoomManager", null);
+		manager.transform.position = aCenter;
+		manager.gameObject.AddComponent<RNRSoundFX>();
+		manager.RoomRotateSound = Build.Sound("RoomRotate");
+		manager.CentralDoorWest = Door("CentralDoorWest", aCenter + new Vector3(-5f, 0f, 0f), manager.gameObject);
+		manager.CentralDoorSouth = Door("CentralDoorSouth", aCenter + new Vector3(0f, -5f, 0f), manager.gameObject);
+		manager.CentralDoorEast = Door("CentralDoorEast", aCenter + new Vector3(5f, 0f, 0f), manager.gameObject);
+		manager.BossExitDoorSouth = Door("BossExitDoorSouth", aCenter + new Vector3(0f, 15f, 0f), manager.gameObject);
+		manager.NERoomDoorSouth = Door("NERoomDoorSouth", aCenter + new Vector3(10f, 15f, 0f), manager.gameObject);
+		manager.SERoomDoorEast = Door("SERoomDoorEast", aCenter + new Vector3(-15f, -10f, 0f), manager.gameObject);
+		manager.Switches = new RNRPressureSwitch[]
+		{
+			PressureSwitch("RoomSwitch0", aCenter + new Vector3(-2f, -2f, 0f), manager.gameObject),
+			PressureSwitch("RoomSwitch1", aCenter + new Vector3(2f, -2f, 0f), manager.gameObject),
+		};
+
+		AStarLite pathNodes = (AStarLite)Object.FindObjectOfType(typeof(AStarLite)) ?? Build.Add<AStarLite>("PathNodes", null);
+		PathNodeLite[] network = pathNodes.PathNodeNetwork;
+		System.Array.Resize(ref network, network.Length + RoomSlots.Length);
+
+		RNRRotatingRoomDial dial = Build.Add<RNRRotatingRoomDial>("RoomDial", manager.gameObject);
+		dial.RoomManager = manager;
+		dial.DialArrow = Build.Obj("DialArrow", dial.gameObject).transform;
+		dial.RoomIcons = new Transform[RoomSlots.Length];
+		manager.RoomDial = dial;
+		manager.RotatingRooms = new RNRRotatingRoom[RoomSlots.Length];
+		manager.MinimapPositions = new Transform[RoomSlots.Length];
+		for (int i = 0; i < RoomSlots.Length; i++)
+		{
+			Vector3 position = aCenter + RoomSlots[i] * RoomSize;
+			GameObject obj = Build.Obj("RotatingRoom" + i);
+			obj.transform.position = position;
+			obj.AddComponent<RNRPlayArea>();
+			RNRRotatingRoom room = obj.AddComponent<RNRRotatingRoom>();
+			room.PositionIndex = i;
+			room.PathNodeBounds = obj.AddComponent<RNRCameraBounds>();
+			manager.RotatingRooms[i] = room;
+			network[network.Length - RoomSlots.Length + i] = new PathNodeLite { Position = position, Index = network.Length - RoomSlots.Length + i };
+
+			dial.RoomIcons[i] = Build.Obj("RoomIcon" + i, dial.gameObject).transform;
+			dial.RoomIcons[i].localPosition = RoomSlots[i];
+			manager.MinimapPositions[i] = Build.Obj("MinimapSlot" + i, dial.gameObject).transform;
+			manager.MinimapPositions[i].localPosition = RoomSlots[i];
+		}
+		pathNodes.PathNodeNetwork = network;
+		manager.RotatingRooms[2].WestDoor = Door("WestDoor", aCenter + RoomSlots[2] * RoomSize + new Vector3(-5f, 0f, 0f), manager.RotatingRooms[2].gameObject);
 	}
 }

@@ -8,6 +8,8 @@ public static class Zones
 		RNRLevelData levelData = HostGame.LevelData(aLevelName);
 		GameObject entrance = Build.Obj("Entrance");
 		levelData.Entrances.Add(new RNRLevelEntrance { Name = "Start", Transform = entrance.transform });
+		// Set dressing that the debug console's TurnOn command switches.
+		Build.Obj("SetDressing");
 		PlayerSetup.Create(levelData);
 		Enemies.Create(levelData);
 		Puzzles.Create(levelData);

@@ -169,7 +169,7 @@ public class RNRConversationPanel : RNRMenuPanel
         RightPotrait.Portrait2.enabled = false;
         RightPotrait.SetAlpha0();
 
-        DialogueBackground.SendMessage("SetAlpha", 0.0f);
+        DialogueBackground.SendMessage("SetAlpha", (object)0.0f);
         DialogueBackground.SendMessage("FadeSpriteIn");
 
         float timer = 0;

@@ -117,8 +117,8 @@ public class RNRConversationPortrait : MonoBehaviour
 
     public void SetAlpha0()
     {
-        Portrait1.SendMessage("SetAlpha", 0.0f);
-        Portrait2.SendMessage("SetAlpha", 0.0f);
+        Portrait1.SendMessage("SetAlpha", (object)0.0f);
+        Portrait2.SendMessage("SetAlpha", (object)0.0f);
     }
 
     public void FadeSpritesIn()

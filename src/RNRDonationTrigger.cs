@@ -35,7 +35,7 @@ public class RNRDonationTrigger : RNRInteractableObject
 	/// Called back through the donation panel by name; any amount other than DesiredDonation gives
 	/// nothing.
 	/// </summary>
-	public void CheckDonation(int aAmount)
+	public void CheckDonation(float aAmount)
 	{
 		if(aAmount == DesiredDonation)
 		{

@@ -128,7 +128,7 @@ public class RNROptionsKeybindsMenuPanel : RNRMenuPanel
 		ScrollParent.position = MinScrollPos;
 		// The slider starts at its maximum, and maximum means scrolled to the top.
 		// UpdateScrollPosition uses (Max - Current) as the first visible row.
-		ScrollSlider.SetupSlider(_controlEntries.Count - MaxVisibleEntries, 0, (_controlEntries.Count - MaxVisibleEntries), 1);
+		ScrollSlider.SetupSlider(_controlEntries.Count - MaxVisibleEntries, 0, (_controlEntries.Count - MaxVisibleEntries), (_controlEntries.Count - MaxVisibleEntries));
 		ScrollSlider.ValueChanged += UpdateScrollPosition;
 		
 		// This throws if no entries were created, since MenuItems would be empty.

@@ -90,10 +90,10 @@ public class RNRSaveSlot : MonoBehaviour {
 		SetTitleText(GlobalData.GetLocationNameID(_saveData.CurrentZoneName, aSaveData));
 
 		// Dropping the text after the last '.' strips fractional seconds: 3725.5 s gives
-		// "01:02:05.5000000", shown as "01:02:05".
+		// "01:02:05.5000000", shown as "01:02:05"; whole seconds have no '.' and show as they are.
 		TimeSpan span = TimeSpan.FromSeconds(_saveData.TimePlayed);
 		string[] split = span.ToString().Split('.');
-		string formated = string.Empty;
+		string formated = (split.Length == 1) ? split[0] : string.Empty;
 		for(int i=0; i < split.Length-1; i++)
 			formated += split[i];
 

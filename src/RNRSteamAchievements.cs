@@ -74,7 +74,7 @@ public class RNRSteamAchievements : MonoBehaviour
     private void OnSteamUserAchievementStored(UserAchievementStored_t aCallback)
     {
         print("Steam User Achievement Stored");
-        print("aCallback.m_rgchAchievementName");
+        print(aCallback.m_rgchAchievementName);
     }
 
     /// <summary>

@@ -166,7 +166,7 @@ public class RNRTransactionPanel : RNRMenuPanel
         _itemName = aItem;
         _itemDisplayName = aItemDispayName;
         // The slider steps by 1 between aMinCount and aMaxCount.
-        Slider.SetupSlider(1.0f, aMinCount, aMaxCount, 1);
+        Slider.SetupSlider(1.0f, aMinCount, aMaxCount, aMaxCount - aMinCount);
 
         IsBuyTransaction = aIsBuyTransaction;
         ItemCost = aItemCost;

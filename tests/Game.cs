@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -21,8 +23,40 @@ public static class Game
 		}
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", PrefsDir);
 		EngineHost.Reset();
+		ResetStatics();
 		HostGame.Start();
 		EngineHost.RunFrames(10);
+	}
+
+	private static Dictionary<FieldInfo, object> _initialStatics;
+
+	/// <summary>
+	/// What a new process starts with: the game's and the plugins' static fields get back the values
+	/// they had before the first start (collections and arrays as copies).
+	/// </summary>
+	private static void ResetStatics()
+	{
+		if (_initialStatics == null)
+		{
+			_initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Assembly assembly in new Assembly[] { typeof(GlobalData).Assembly, typeof(cInput).Assembly })
+				foreach (Type type in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!field.IsLiteral && !field.IsInitOnly)
+							_initialStatics[field] = Copy(field.GetValue(null));
+			return;
+		}
+		foreach (KeyValuePair<FieldInfo, object> initial in _initialStatics)
+			initial.Key.SetValue(null, Copy(initial.Value));
+	}
+
+	private static object Copy(object aValue)
+	{
+		if (aValue is Array)
+			return ((Array)aValue).Clone();
+		if (aValue is System.Collections.ICollection)
+			return Activator.CreateInstance(aValue.GetType(), aValue);
+		return aValue;
 	}
 
 	public static void Frames(int aCount) { EngineHost.RunFrames(aCount); }
