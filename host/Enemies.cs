@@ -25,7 +25,6 @@ public static class Enemies
 	private static void Field()
 	{
 		Build.Add<AStarLite>("PathNodes", null);
-		Build.Add<Contacts>("Contacts", null);
 		GameObject soul = SoulPrefab();
 
 		RNRAIBehaviorHandler grunt = Monster("Grunt", new Vector3(8f, 0f, 0f), 6, 7, soul);
@@ -33,6 +32,7 @@ public static class Enemies
 		chase.ActivateDistance = 5f;
 		chase.DeactivateDistance = 10f;
 		RNRMeleeAttackPlayerBehavior melee = grunt.BehaviorContainer.AddComponent<RNRMeleeAttackPlayerBehavior>();
+		// Close enough to touch: the swing itself hits through a physics query, which finds nothing here.
 		melee.ActivateDistance = 0.9f;
 		melee.Priority = 2;
 		melee.BehaviorLength = 1f;
@@ -102,20 +102,21 @@ public static class Enemies
 	}
 
 	/// <summary>
-	/// What every fighter has: tag, rigidbody slowed by drag (the motor adds velocity each step),
-	/// collider, sounds, actor, health, motor, a target point, and touch damage to the player. It
-	/// stands at the origin, so that children keep their places when it is moved to its own.
+	/// What every fighter has: tag, rigidbody slowed by drag (the motor adds velocity each step; as
+	/// for the player, a speed of 50 comes to about 4 units a second), collider, sounds, actor,
+	/// health, motor, a target point, and touch damage to the player. It stands at the origin, so
+	/// that children keep their places when it is moved to its own.
 	/// </summary>
 	private static GameObject Body(string aName, string aTag, float aRadius)
 	{
 		GameObject obj = Build.Obj(aName);
 		obj.tag = aTag;
-		obj.AddComponent<Rigidbody>().drag = 2f;
+		obj.AddComponent<Rigidbody>().drag = 8f;
 		obj.AddComponent<SphereCollider>().radius = aRadius;
 		obj.AddComponent<RNRSoundFX>();
 		obj.AddComponent<RNRActor>().Radius = aRadius;
 		obj.AddComponent<RNRHealthComponent>();
-		obj.AddComponent<RNRActorMotor>();
+		obj.AddComponent<RNRActorMotor>().Acceleration = 25f;
 		obj.AddComponent<RNRTargetable>();
 		obj.AddComponent<RNRContactDamage>().DamageInfo = Damage(obj.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
 		return obj;
@@ -155,29 +156,19 @@ public static class Enemies
 	}
 
 	/// <summary>
-	/// The soul orb that RNRDropInventory spawns; GlobalData's drop atlas names its three sizes.
+	/// The soul orb that RNRDropInventory spawns (its sprite is picked from GlobalData's drop atlas);
+	/// it slides at most 1.2 units from where it drops, within the player's pull of 1.5 around him.
 	/// </summary>
 	private static GameObject SoulPrefab()
 	{
-		if (GlobalData.Instance.DropAtlas == null)
-		{
-			exAtlas atlas = new exAtlas { name = "Drops" };
-			atlas.elements = new[] { Element("PICKUP_SoulPickup_Small"), Element("PICKUP_SoulPickup_Medium"), Element("PICKUP_SoulPickup_Large") };
-			GlobalData.Instance.DropAtlas = atlas;
-		}
 		GameObject obj = EngineHost.CreatePrefab("Soul");
 		obj.AddComponent<RNRSoundFX>();
 		RNRDropSoul soul = obj.AddComponent<RNRDropSoul>();
 		soul.PickupSFX = Build.Sound("SoulPickup");
 		soul.MinEjectionForce = 0.5f;
-		soul.MaxEjectionForce = 2f;
+		soul.MaxEjectionForce = 1.2f;
 		Build.Add<exSprite>("Sprite", obj);
 		return obj;
-	}
-
-	private static exAtlas.Element Element(string aName)
-	{
-		return new exAtlas.Element { name = aName, width = 16f, height = 16f };
 	}
 
 	/// <summary>
@@ -195,12 +186,11 @@ public static class Enemies
 	/// The dragon knight waits north of the entrance until the player crosses the trigger before
 	/// it; then it follows him swinging, takes off, and either breathes fire from a tower or slams
 	/// down where he stands. Its lightning attack is not built: the launch draws again until it
-	/// gets one that is.
+	/// gets one that is. Killing it gives Dragon Slayer, and Pyrophobia unless fire hurt it.
 	/// </summary>
 	private static void CastleBoss(RNRLevelData aLevelData)
 	{
 		aLevelData.IsBossLevel = true;
-		Build.Add<Contacts>("Contacts", null);
 		RNRDragonBossData data = Build.Add<RNRDragonBossData>("BossData", null);
 		data.FlightTop = Point("FlightTop", data.gameObject, 0f, 14f);
 		data.SlamTop = Point("SlamTop", data.gameObject, 0f, 12f);
@@ -208,12 +198,13 @@ public static class Enemies
 		data.EastTowerLand = Point("EastTowerLand", data.gameObject, 8f, 10f);
 
 		GameObject boss = Body("DragonKnight", "Boss", 1.5f);
-		boss.AddComponent<RNRLayerElement>();
+		boss.AddComponent<RNRLayerElement>();        // the launch takes it off its layer, the slam puts it back
 		RNRHealthComponent health = boss.GetComponent<RNRHealthComponent>();
 		health.MaxHPNormal = 30;
 		health.MaxHPHard = 60;
 		health.IsFlashOnDeath = true;
 		health.DeathFlashTime = 1f;
+		Build.Add<RNRAmonTrophyChecker>("TrophyChecker", null).Amon = health;
 		RNRSpriteEffects effects = boss.AddComponent<RNRSpriteEffects>();
 		RNR_BOSS_Dragon_Knight_Anim_Controller anim = DragonSprites(boss);
 		RNRAIBehaviorHandler handler = Handler(boss);
@@ -224,8 +215,8 @@ public static class Enemies
 		RNRDragonKnightFollowPlayer follow = behaviors.AddComponent<RNRDragonKnightFollowPlayer>();
 		follow.BossHealth = health;
 		follow.Knight = anim.Knight;
-		follow.MinSpeed = 30f;
-		follow.MaxSpeed = 50f;
+		follow.MinSpeed = 40f;
+		follow.MaxSpeed = 60f;
 		follow.DamageDelays = new[] { 0.2f, 0.4f };
 		follow.DamageInfo = Damage(boss.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
 		follow.MinLengthThreshold = 3f;
@@ -241,8 +232,8 @@ public static class Enemies
 		RNRDragonKnightSlamBehavior slam = behaviors.AddComponent<RNRDragonKnightSlamBehavior>();
 		slam.Knight = anim.Knight;
 		slam.SpriteEffects = effects;
-		slam.RiseSpeed = 60f;
-		slam.SlamSpeed = 120f;
+		slam.RiseSpeed = 100f;
+		slam.SlamSpeed = 200f;
 		slam.SlamDelay = 1f;
 		slam.SlamBeginDistance = 1f;
 		slam.PauseLength = 1.5f;
@@ -260,14 +251,13 @@ public static class Enemies
 		breath.LandHeight = 3f;
 		breath.HoverReachedDistance = 0.5f;
 		breath.HoverLength = 2f;
-		breath.LandSpeed = 30f;
+		breath.LandSpeed = 20f;
 		breath.BreathEndDelay = 2f;
 		breath.BreathProjectile = Shot("FireBreath", EventsDelegatesAndEnums.DamageType.Fire);
 
 		RNRBossDeathBehavior death = behaviors.AddComponent<RNRBossDeathBehavior>();
 		death.LevelData = aLevelData;
 		death.RollingExplosionPrefab = EngineHost.CreatePrefab("RollingExplosion");
-		death.ExplosionCount = 5;
 
 		RNRDragonKnightEventHelper events = anim.Knight.gameObject.AddComponent<RNRDragonKnightEventHelper>();
 		events.FollowBehavior = follow;

@@ -8,12 +8,12 @@ public static class GameMenus
 	/// The portrait images conversations show; GlobalData.GetAtlasWithImage finds them in the
 	/// Portraits atlas.
 	/// </summary>
-	public static readonly string[] Portraits = { "PORTRAIT_Rack_Idle", "PORTRAIT_Merchant", "PORTRAIT_Wizard", "PORTRAIT_Villager" };
+	private static readonly string[] Portraits = { "PORTRAIT_Rack_Idle", "PORTRAIT_Merchant", "PORTRAIT_Wizard", "PORTRAIT_Villager" };
 
 	/// <summary>
 	/// The characters the conversation panel knows (their text colours and portrait offsets).
 	/// </summary>
-	public static readonly string[] Characters = { "Rack", "Merchant", "Wizard", "Villager" };
+	private static readonly string[] Characters = { "Rack", "Merchant", "Wizard", "Villager" };
 
 	private static readonly string[][] InventoryRows =
 	{

@@ -122,7 +122,6 @@ public static class Items
 		{
 			consumable.DropIcon = "PICKUP_" + aKey;
 			consumable.UseSound = Build.Sound(aKey + "Use");
-			consumable.UseParticle = Blank(aKey + "Particle");
 		}
 		return item;
 	}
@@ -145,9 +144,9 @@ public static class Items
 			RNRInventoryItem item = field.GetValue(aData) as RNRInventoryItem;
 			INVConsumable consumable = item as INVConsumable;
 			INVBloodOfTheInnocent potion = item as INVBloodOfTheInnocent;
-			if (aIsDrop && consumable != null)
+			// A dropped hourglass takes its drop icon from the GUI atlas (RNRDropItem).
+			if (consumable != null && aIsDrop != (item is INVTimeDilator))
 				names.Add(consumable.DropIcon);
-			// The hourglass drop shows its GUI icon.
 			if (!aIsDrop && item != null)
 				names.Add(item.GUIIcon);
 			if (!aIsDrop && potion != null)

@@ -1,17 +1,19 @@
 // The people of a zone the player talks to: a villager, a merchant, the wizard of upgrades and a
-// donation box, placed in a row east of the entrance.
+// donation box, placed in a row east of the first zone's entrance.
 using EventsDelegatesAndEnums;
 using UnityEngine;
 
 public static class Npcs
 {
 	public static readonly Vector3 VillagerPosition = new Vector3(300f, 0f, 0f);
-	public static readonly Vector3 MerchantPosition = new Vector3(300f, 200f, 0f);
-	public static readonly Vector3 WizardPosition = new Vector3(300f, 400f, 0f);
-	public static readonly Vector3 DonationPosition = new Vector3(300f, 600f, 0f);
+	public static readonly Vector3 MerchantPosition = new Vector3(300f, 10f, 0f);
+	public static readonly Vector3 WizardPosition = new Vector3(300f, 20f, 0f);
+	public static readonly Vector3 DonationPosition = new Vector3(300f, 30f, 0f);
 
 	public static void Create(RNRLevelData aLevelData)
 	{
+		if (aLevelData.LevelName != HostGame.FirstZone)
+			return;
 		Villager();
 		Merchant();
 		Wizard();
@@ -79,7 +81,7 @@ public static class Npcs
 		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		T interactable = obj.AddComponent<T>();
-		interactable.MaxInteractionDistance = 50f;
+		interactable.MaxInteractionDistance = 2f;
 		// Interact talks here instead of raising the shield.
 		interactable.IsShieldUsable = false;
 		interactable.InteractPrompt = Build.Obj("InteractPrompt", obj);

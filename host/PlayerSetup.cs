@@ -83,6 +83,7 @@ public static class PlayerSetup
 		// Slot A starts empty (the serializer's blank ability would keep the first ability out of it).
 		root.AddComponent<RNRInventory>().SlotAItem = null;
 		root.AddComponent<RNRInteractionHandler>();
+		root.AddComponent<RNRSwitchPresser>();
 		RNRSpriteEffects spriteEffects = root.AddComponent<RNRSpriteEffects>();
 		root.AddComponent<RNRGhosting>().Sprite = bodySprite;
 		root.AddComponent<RNRPhysicsHandler>().Origin = center;

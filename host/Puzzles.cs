@@ -13,12 +13,10 @@ public static class Puzzles
 		switch (aLevelData.LevelName)
 		{
 			case HostGame.FirstZone:
-				PlayerContacts();
 				Entrance(aLevelData, "Field", new Vector3(-396f, 0f, 0f));
 				Exit("ExitToField", new Vector3(-400f, 0f, 0f), Field, "StartingZone");
 				break;
 			case Field:
-				PlayerContacts();
 				Entrance(aLevelData, "StartingZone", new Vector3(40f, 0f, 0f));
 				Exit("ExitToStartingZone", new Vector3(44f, 0f, 0f), HostGame.FirstZone, "Field");
 				Entrance(aLevelData, "ForestTemple", new Vector3(0f, 36f, 0f));
@@ -28,25 +26,11 @@ public static class Puzzles
 				break;
 			case ForestTemple:
 				aLevelData.IsDungeon = true;
-				PlayerContacts();
 				Entrance(aLevelData, "Field", new Vector3(0f, -4f, 0f));
 				Exit("ExitToField", new Vector3(0f, -8f, 0f), Field, "ForestTemple");
 				BuildForestTemple(aLevelData);
 				break;
 		}
-	}
-
-	/// <summary>
-	/// The player's touch reaches the zone's triggers (Contacts sends it) and presses plates (an
-	/// RNRSwitchPresser on the player).
-	/// </summary>
-	private static void PlayerContacts()
-	{
-		if (Object.FindObjectOfType(typeof(Contacts)) == null)
-			Build.Add<Contacts>("Contacts", null);
-		RNRPlayer player = (RNRPlayer)Object.FindObjectOfType(typeof(RNRPlayer));
-		if (player != null && player.GetComponent<RNRSwitchPresser>() == null)
-			player.gameObject.AddComponent<RNRSwitchPresser>();
 	}
 
 	private static void Entrance(RNRLevelData aLevelData, string aName, Vector3 aPosition)

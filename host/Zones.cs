@@ -10,8 +10,11 @@ public static class Zones
 		levelData.Entrances.Add(new RNRLevelEntrance { Name = "Start", Transform = entrance.transform });
 		// Set dressing that the debug console's TurnOn command switches.
 		Build.Obj("SetDressing");
+		// Sends the contacts that the physics stand-in does not.
+		Build.Add<Contacts>("Contacts", null);
 		PlayerSetup.Create(levelData);
 		Enemies.Create(levelData);
 		Puzzles.Create(levelData);
+		Npcs.Create(levelData);
 	}
 }

@@ -1,49 +1,219 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 
-public class EnemyTests
+/// <summary>
+/// The enemies of WM_Field and the dragon knight of DUN_Castle_Boss, reached through a save. Every
+/// test also fails on an exception printed while it runs.
+/// </summary>
+public class EnemyTests : IDisposable
 {
+	private readonly StringWriter _output = new StringWriter();
+	private readonly TextWriter _console = Console.Out;
+
+	public EnemyTests()
+	{
+		Console.SetOut(_output);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(_console);
+		Assert.DoesNotContain("Exception", _output.ToString());
+	}
+
 	/// <summary>
-	/// Loads slot 1's save, placed at aZone's entrance; returns what was printed meanwhile.
+	/// Loads slot 1's save, which stands at aZone's entrance, and returns the named actor there.
 	/// </summary>
-	private static string EnterZone(string aZone)
+	private static RNRActor EnterZone(string aZone, string aActor)
 	{
 		Game.Start();
-		RNRSaveDataHandler.CopyDataToSlot(new RNRGameSave { CurrentZoneName = aZone, LastExit = "Start", Health = 10, MaxHealth = 10 }, 1);
+		RNRSaveDataHandler.CopyDataToSlot(new RNRGameSave { CurrentZoneName = aZone, LastExit = "Start", Health = 20, MaxHealth = 20 }, 1);
 		Game.Start(true);
-		StringWriter output = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(output);
-		try
+		Game.Choose("Play Game");
+		Game.Press(KeyCode.Return);
+		for (int i = 0; i < 300 && Application.loadedLevelName != aZone; i++)
+			Game.Frames(1);
+		Game.Frames(30);
+		Assert.Equal(aZone, Application.loadedLevelName);
+		return RNRActor.Actors.Find(aOther => aOther.name == aActor);
+	}
+
+	/// <summary>
+	/// The names of the achievements that Steam stores from now on, none unlocked yet.
+	/// </summary>
+	private static List<string> Achievements()
+	{
+		SteamUserStats.ResetAllStats(true);
+		List<string> achievements = new List<string>();
+		Callback<UserAchievementStored_t>.Create(aStored => achievements.Add(aStored.m_rgchAchievementName));
+		return achievements;
+	}
+
+	/// <summary>
+	/// A blow like the player's attacks deal, to enemies and bosses.
+	/// </summary>
+	private static bool Hit(RNRActor aActor, int aDamage, EventsDelegatesAndEnums.DamageType aType = EventsDelegatesAndEnums.DamageType.Normal)
+	{
+		RNRDamageInfo blow = new RNRDamageInfo { Damager = GlobalData.Player.transform, StaticDamageNormal = aDamage, DamageType = aType };
+		blow.Targets.AddRange(new[] { "Enemy", "Boss" });
+		return blow.DamageObject(aActor.gameObject);
+	}
+
+	/// <summary>
+	/// Runs aFrames frames; returns the kinds of behaviour that aActor ran meanwhile.
+	/// </summary>
+	private static HashSet<Type> Watch(RNRActor aActor, int aFrames)
+	{
+		HashSet<Type> seen = new HashSet<Type>();
+		for (int i = 0; i < aFrames; i++)
 		{
-			Game.Choose("Play Game");
-			Game.Press(KeyCode.Return);
-			Game.Frames(60);
+			Game.Frames(1);
+			seen.Add(aActor.CurrentBehavior.GetType());
 		}
-		finally { Console.SetOut(old); }
-		return output.ToString();
+		return seen;
+	}
+
+	private static float Distance(Component a, Component b)
+	{
+		return Vector2.Distance(a.transform.position, b.transform.position);
 	}
 
 	[Fact]
-	public void Scratch()
+	public void GruntWandersUntilThePlayerComesNearThenChasesHimAndItsTouchHurts()
 	{
-		string output = EnterZone(Enemies.BossZone);
-		Console.WriteLine(output);
-		RNRActor g = RNRActor.Actors.Find(a => a.name == "DragonKnight");
-		RNRPlayer p = GlobalData.Player;
-		Console.WriteLine("bar " + GlobalData.UIManager.BossHealthBar + " " + g.CurrentBehavior);
-		p.transform.position = new Vector3(0f, 1.5f, 0f);
-		string last = "";
-		for (int i = 0; i < 3000; i++)
-		{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		RNRPlayer player = GlobalData.Player;
+		HashSet<Type> seen = Watch(grunt, 120);
+		Assert.Contains(typeof(RNRWanderBehavior), seen);
+		Assert.DoesNotContain(typeof(RNRChasePlayerBehavior), seen);
+		Assert.InRange(Vector2.Distance(grunt.transform.position, new Vector2(8f, 0f)), 0.1f, 4f);
+
+		EngineHost.SetKey(KeyCode.D, true);        // the player walks east until the grunt notices him
+		for (int i = 0; i < 300 && !(grunt.CurrentBehavior is RNRChasePlayerBehavior); i++)
 			Game.Frames(1);
-			if (g == null) { Console.WriteLine(i + " gone"); break; }
-			string b = g.CurrentBehavior + " " + g.CurrentAnimationState.Name;
-			if (b != last || i % 60 == 0) Console.WriteLine(i + " " + b + " g " + g.transform.position + " p " + p.VisualCenter.position + " php " + p.Health + " bhp " + g.HitPoints);
-			last = b;
-			if (i == 1500) { RNRDamageInfo blow = new RNRDamageInfo { Damager = p.transform, StaticDamageNormal = 40 }; blow.Targets.Add("Boss"); Console.WriteLine("KILL " + blow.DamageObject(g.gameObject)); }
+		EngineHost.SetKey(KeyCode.D, false);
+		Assert.IsType<RNRChasePlayerBehavior>(grunt.CurrentBehavior);
+		float distance = Distance(grunt, player);
+		Game.Frames(30);
+		Assert.True(Distance(grunt, player) < distance - 1f);
+
+		Game.Frames(120);
+		Assert.True(player.Health < 20);
+	}
+
+	[Fact]
+	public void KilledEnemyDropsItsSoulsAndCountsTheKillForLordOfDeath()
+	{
+		List<string> achievements = Achievements();
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		RNRPlayer player = GlobalData.Player;
+		int threshold = RNRAchievementHandler.TotalEnemiesAchievementValue;
+		RNRAchievementHandler.TotalEnemiesAchievementValue = 1;
+		try
+		{
+			Assert.True(Hit(grunt, 4));
+			Assert.Equal(2, grunt.HitPoints);
+			Assert.Empty(achievements);
+			player.transform.position += grunt.transform.position - player.VisualCenter.position;
+			Assert.True(Hit(grunt, 4));
+			Game.Frames(200);
 		}
+		finally { RNRAchievementHandler.TotalEnemiesAchievementValue = threshold; }
+
+		Assert.True(grunt == null);
+		Assert.Equal(1, GlobalData.Instance.ActiveSaveData.EnemiesKilled);
+		SteamUserStats.GetStat("Kills", out int steamKills);
+		Assert.Equal(1, steamKills);
+		Assert.Contains("Lord of Death", achievements);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(RNRDropSoul)));
+		Assert.Equal(7, player.Inventory.SoulCount);   // drawn to the player, who stands where it fell
+	}
+
+	[Fact]
+	public void DragonKnightWakesWhenThePlayerStepsUpShowsItsBarAttacksAndDiesForDragonSlayer()
+	{
+		List<string> achievements = Achievements();
+		RNRActor boss = EnterZone(Enemies.BossZone, "DragonKnight");
+		RNRBossHealthBar bar = GlobalData.UIManager.BossHealthBar;
+		Assert.IsType<RNRBossActivateBehavior>(boss.CurrentBehavior);
+		Assert.False(bar.BarFill.enabled);
+		Hit(boss, 5);
+		Assert.Equal(30, boss.HitPoints);          // not damageable before the fight
+
+		EngineHost.SetKey(KeyCode.W, true);        // into the trigger before the boss
+		Game.Frames(45);
+		EngineHost.SetKey(KeyCode.W, false);
+		Game.Frames(45);
+		Assert.IsType<RNRDragonKnightFollowPlayer>(boss.CurrentBehavior);
+		Assert.True(bar.BarFill.enabled);
+
+		HashSet<Type> seen = Watch(boss, 900);
+		Assert.Contains(typeof(RNRDragonKnightLaunchBehavior), seen);
+		Assert.Contains(typeof(RNRDragonKnightSlamBehavior), seen);
+		Assert.True(GlobalData.Player.Health < 20);
+
+		Hit(boss, 10, EventsDelegatesAndEnums.DamageType.Fire);
+		Assert.Equal(0.666f, bar.BarFill.scale.x, 2);
+		Hit(boss, 20);
+		Assert.False(bar.BarFill.enabled);
+		Game.Frames(90);
+		Assert.True(boss == null);
+		Assert.Equal(new[] { "Dragon Slayer" }, achievements);   // not Pyrophobia: fire hurt it
+	}
+
+	[Fact]
+	public void EnemyHealthIgnoresImmuneTypesAndHitsWhileInvincibleAndDiesOnceAtZero()
+	{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		RNRHealthComponent health = grunt.HealthComponent;
+		int killed = 0;
+		health.Killed += () => killed++;
+		health.IsFireImmune = true;
+		health.InvincibleOnHit = true;
+		health.InvincibilityLength = 0.5f;
+
+		Hit(grunt, 3, EventsDelegatesAndEnums.DamageType.Fire);
+		Assert.Equal(6, grunt.HitPoints);
+		Hit(grunt, 2);
+		Assert.Equal(4, grunt.HitPoints);
+		Hit(grunt, 2);
+		Assert.Equal(4, grunt.HitPoints);          // still invincible from the last hit
+		Game.Frames(40);
+		Hit(grunt, 9);
+		Assert.Equal(0, grunt.HitPoints);
+		Hit(grunt, 1);
+		Assert.Equal(1, killed);
+		Vector3 diedAt = grunt.transform.position;
+		Game.Frames(10);
+		Assert.Equal(diedAt, grunt.transform.position);
+		Game.Frames(30);                           // its death animation ends
+		Assert.True(grunt == null);
+	}
+
+	[Fact]
+	public void IceFillsAnEnemysFreezePointsThenFreezesItsAIUntilItThaws()
+	{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		RNRAIBehaviorHandler ai = grunt.GetComponent<RNRAIBehaviorHandler>();
+		Hit(grunt, 2, EventsDelegatesAndEnums.DamageType.Ice);
+		Assert.Equal(6, grunt.HitPoints);          // taken by its 3 freeze points
+		Assert.False(grunt.IsFrozen);
+		Hit(grunt, 2, EventsDelegatesAndEnums.DamageType.Ice);
+		Assert.True(grunt.IsFrozen);
+		Assert.Equal(5, grunt.HitPoints);
+		Assert.False(ai.enabled);
+
+		Game.Frames(20);
+		Vector3 frozenAt = grunt.transform.position;
+		Game.Frames(40);
+		Assert.True(Vector2.Distance(frozenAt, grunt.transform.position) < 0.1f);
+		Game.Frames(40);                           // 1.5 s after the freeze
+		Assert.False(grunt.IsFrozen);
+		Assert.True(ai.enabled);
+		Assert.Equal(3, grunt.HealthComponent.FreezeHP);
 	}
 }

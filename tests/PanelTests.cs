@@ -22,8 +22,6 @@ public class PanelTests
 		Game.Choose("Yes");
 		Game.Frames(180);
 		Assert.Equal(HostGame.FirstZone, Application.loadedLevelName);
-		Npcs.Create(RNRLevelData.ActiveLevelData);
-		Game.Frames(2);
 		return GlobalData.Player.Inventory;
 	}
 
@@ -33,7 +31,7 @@ public class PanelTests
 	/// </summary>
 	private static void InteractAt(Vector3 aPosition)
 	{
-		GlobalData.Player.transform.position = aPosition + new Vector3(0f, 20f, 0f);
+		GlobalData.Player.transform.position = aPosition + Vector3.up;
 		Game.Frames(2);
 		Game.Press(KeyCode.Space);
 		Game.Frames(90);
