@@ -30,15 +30,8 @@ public class EnemyTests : IDisposable
 	/// </summary>
 	private static RNRActor EnterZone(string aZone, string aActor)
 	{
-		Game.Start();
-		RNRSaveDataHandler.CopyDataToSlot(new RNRGameSave { CurrentZoneName = aZone, LastExit = "Start", Health = 20, MaxHealth = 20 }, 1);
-		Game.Start(true);
-		Game.Choose("Play Game");
-		Game.Press(KeyCode.Return);
-		for (int i = 0; i < 300 && Application.loadedLevelName != aZone; i++)
-			Game.Frames(1);
+		Game.LoadSave(new RNRGameSave { CurrentZoneName = aZone, LastExit = "Start", Health = 20, MaxHealth = 20 });
 		Game.Frames(30);
-		Assert.Equal(aZone, Application.loadedLevelName);
 		return RNRActor.Actors.Find(aOther => aOther.name == aActor);
 	}
 

@@ -83,6 +83,54 @@ public static class Game
 		Frames(5);
 	}
 
+	public static void Hold(KeyCode aKey, int aFrames)
+	{
+		EngineHost.SetKey(aKey, true);
+		Frames(aFrames);
+		EngineHost.SetKey(aKey, false);
+		Frames(2);
+	}
+
+	public static void FramesUntil(Func<bool> aCondition, int aMaxFrames = 1200)
+	{
+		for (int i = 0; i < aMaxFrames && !aCondition(); i++)
+			Frames(1);
+		Assert(aCondition(), "condition not reached in " + aMaxFrames + " frames");
+	}
+
+	/// <summary>
+	/// A new game from the main menu, with the intro skipped: the player stands in the first zone
+	/// and takes input.
+	/// </summary>
+	public static RNRPlayer NewGame()
+	{
+		Start();
+		Choose("Play Game");
+		Choose("Slot 1");
+		Choose("Begin Game");
+		FramesUntil(() => Application.loadedLevelName == HostGame.IntroScene && RNRGameManager.IsAllowInput);
+		Press(KeyCode.Escape);
+		FramesUntil(() => Panel != null && Panel.SelectedItem != null);
+		Choose("Yes");
+		FramesUntil(() => Application.loadedLevelName == HostGame.FirstZone && GlobalData.Player != null && RNRGameManager.IsAllowInput);
+		return GlobalData.Player;
+	}
+
+	/// <summary>
+	/// A game loaded from slot 1 after a restart, its save being aSave: the player stands in the
+	/// save's zone.
+	/// </summary>
+	public static RNRPlayer LoadSave(RNRGameSave aSave)
+	{
+		Start();
+		RNRSaveDataHandler.CopyDataToSlot(aSave, 1);
+		Start(true);
+		Choose("Play Game");
+		Press(KeyCode.Return);
+		FramesUntil(() => Application.loadedLevelName == aSave.CurrentZoneName && GlobalData.Player != null && RNRGameManager.IsAllowInput);
+		return GlobalData.Player;
+	}
+
 	private static void Assert(bool aCondition, string aMessage)
 	{
 		if (!aCondition)

@@ -13,23 +13,15 @@ public class OptionsTests
 			Game.Choose(name);
 	}
 
-	private static void Hold(KeyCode aKey, int aFrames)
-	{
-		EngineHost.SetKey(aKey, true);
-		Game.Frames(aFrames);
-		EngineHost.SetKey(aKey, false);
-		Game.Frames(1);
-	}
-
 	[Fact]
 	public void AudioVolumeStaysInBoundsAndPersistsAfterRestart()
 	{
 		Game.Start();
 		Open("Audio");
 		Assert.Equal("Master Volume", Game.Selected);
-		Hold(KeyCode.D, 30);
+		Game.Hold(KeyCode.D, 30);
 		Assert.Equal(1f, RNRSaveDataHandler.GetMasterVolume());
-		Hold(KeyCode.A, 30);
+		Game.Hold(KeyCode.A, 30);
 		float volume = RNRSaveDataHandler.GetMasterVolume();
 		Assert.InRange(volume, 0.4f, 0.6f);
 		Assert.Equal(volume, AudioListener.volume);

@@ -8,24 +8,6 @@ using Xunit;
 public class PanelTests
 {
 	/// <summary>
-	/// A new game in slot 1, the intro skipped, standing in the first zone with the zone's people.
-	/// </summary>
-	private static RNRInventory StartInZone()
-	{
-		Game.Start();
-		Game.Choose("Play Game");
-		Game.Choose("Slot 1");
-		Game.Choose("Begin Game");
-		Game.Frames(180);
-		Game.Press(KeyCode.Escape);
-		Game.Frames(5);
-		Game.Choose("Yes");
-		Game.Frames(180);
-		Assert.Equal(HostGame.FirstZone, Application.loadedLevelName);
-		return GlobalData.Player.Inventory;
-	}
-
-	/// <summary>
 	/// Stands just north of aPosition facing it (the player faces south) and presses Interact,
 	/// then waits for the panel to open.
 	/// </summary>
@@ -51,7 +33,7 @@ public class PanelTests
 	[Fact]
 	public void PauseResumesOpensSettingsAndQuitsToMainMenu()
 	{
-		StartInZone();
+		Game.NewGame();
 		Game.Press(KeyCode.Escape);
 		Assert.Equal("PauseMenu", Game.Panel.PanelName);
 		Assert.Equal(0f, Time.timeScale);
@@ -76,7 +58,7 @@ public class PanelTests
 	[Fact]
 	public void InventoryAssignsHotkeyThatEquipsTheItem()
 	{
-		RNRInventory inventory = StartInZone();
+		RNRInventory inventory = Game.NewGame().Inventory;
 		inventory.AddItem("Bomb", 5, false);
 		Game.Press(KeyCode.Tab);
 		Assert.Equal("Inventory", Game.Panel.PanelName);
@@ -96,7 +78,7 @@ public class PanelTests
 	[Fact]
 	public void MapKeyOpensWorldMapWhoseToggleOpensInventory()
 	{
-		StartInZone();
+		Game.NewGame();
 		Game.Press(KeyCode.M);
 		Assert.Equal("WorldMap", Game.Panel.PanelName);
 		Game.Choose("Toggle Right");
@@ -107,7 +89,7 @@ public class PanelTests
 	[Fact]
 	public void MapKeyInADungeonTogglesTheMinimapOfTheRoomsFound()
 	{
-		StartInZone();
+		Game.NewGame();
 		RNRGameManager.LoadLevelImmediate(Puzzles.ForestTemple, "Field");
 		Game.Frames(60);
 		// A room around the player whose minimap shows it and one more room, not yet found.
@@ -138,7 +120,7 @@ public class PanelTests
 	[Fact]
 	public void ConversationChoiceLeadsToTheNextSection()
 	{
-		StartInZone();
+		Game.NewGame();
 		InteractAt(Npcs.VillagerPosition);
 		Game.Press(KeyCode.Return);
 		string look = Program.Look();
@@ -159,7 +141,7 @@ public class PanelTests
 	[Fact]
 	public void MerchantShopSellsAnItemForSouls()
 	{
-		RNRInventory inventory = StartInZone();
+		RNRInventory inventory = Game.NewGame().Inventory;
 		inventory.AddItem("Bit of Chaos", 1, false);
 		inventory.GainSouls(300);
 		TalkAndPickFirst(Npcs.MerchantPosition);
@@ -177,7 +159,7 @@ public class PanelTests
 	[Fact]
 	public void WizardUpgradesAnAbilityForSoulsAndASoulOfTheInnocent()
 	{
-		RNRInventory inventory = StartInZone();
+		RNRInventory inventory = Game.NewGame().Inventory;
 		inventory.AddItem("Fireball", 1, false);
 		inventory.GainSOTIEditor(1);
 		inventory.GainSouls(600);
@@ -198,7 +180,7 @@ public class PanelTests
 	[Fact]
 	public void DonatingTheDesiredAmountSpendsSoulsAndGivesTheRing()
 	{
-		RNRInventory inventory = StartInZone();
+		RNRInventory inventory = Game.NewGame().Inventory;
 		inventory.GainSouls(80);
 		InteractAt(Npcs.DonationPosition);
 		Assert.Equal("Donation", Game.Panel.PanelName);

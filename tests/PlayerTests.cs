@@ -5,39 +5,6 @@ using Xunit;
 
 public class PlayerTests
 {
-	/// <summary>
-	/// A new game from the main menu, with the intro skipped: the player stands in the first zone
-	/// and takes input.
-	/// </summary>
-	public static RNRPlayer NewGame()
-	{
-		Game.Start();
-		Game.Choose("Play Game");
-		Game.Choose("Slot 1");
-		Game.Choose("Begin Game");
-		FramesUntil(() => Application.loadedLevelName == HostGame.IntroScene && RNRGameManager.IsAllowInput);
-		Game.Press(KeyCode.Escape);
-		FramesUntil(() => Game.Panel != null && Game.Panel.SelectedItem != null);
-		Game.Choose("Yes");
-		FramesUntil(() => Application.loadedLevelName == HostGame.FirstZone && GlobalData.Player != null && RNRGameManager.IsAllowInput);
-		return GlobalData.Player;
-	}
-
-	public static void FramesUntil(Func<bool> aCondition, int aMaxFrames = 1200)
-	{
-		for (int i = 0; i < aMaxFrames && !aCondition(); i++)
-			Game.Frames(1);
-		Assert.True(aCondition(), "condition not reached in " + aMaxFrames + " frames");
-	}
-
-	private static void Hold(KeyCode aKey, int aFrames)
-	{
-		EngineHost.SetKey(aKey, true);
-		Game.Frames(aFrames);
-		EngineHost.SetKey(aKey, false);
-		Game.Frames(2);
-	}
-
 	private static RNRDamageInfo Damage(int aAmount, EventsDelegatesAndEnums.DamageType aType = EventsDelegatesAndEnums.DamageType.Normal)
 	{
 		return new RNRDamageInfo { StaticDamageNormal = aAmount, DamageType = aType, FreezeLength = 1f, Targets = { "Player" } };
@@ -46,7 +13,7 @@ public class PlayerTests
 	[Fact]
 	public void NewGameArrivesInTheFirstZoneWithThePlayerAtTheEntranceOnTheGround()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 
 		Assert.Equal(RNRLevelData.ActiveLevelData.Entrances[0].Transform.position.x, player.transform.position.x);
 		Assert.Equal(PlayerSetup.GroundLayer, player.CurrentLayer.Name);
@@ -56,9 +23,9 @@ public class PlayerTests
 	[Fact]
 	public void HoldingAMoveKeyMovesThePlayerThatWayAndTurnsItToFaceIt()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 
-		Hold(KeyCode.D, 30);
+		Game.Hold(KeyCode.D, 30);
 
 		Assert.True(player.transform.position.x > 0.5f);
 		Assert.Equal(0f, player.transform.position.y, 3);
@@ -69,7 +36,7 @@ public class PlayerTests
 	[Fact]
 	public void ActorFacingFollowsTheMoveVectorUnlessAFacingIsForced()
 	{
-		RNRActor actor = NewGame().Actor;
+		RNRActor actor = Game.NewGame().Actor;
 
 		actor.Move(new Vector3(-1f, 2f, 0f));
 		Assert.Equal(EventsDelegatesAndEnums.ComplexDirection.NorthWest, actor.ComplexFacingDirection);
@@ -84,18 +51,18 @@ public class PlayerTests
 	[Fact]
 	public void FireballSpawnsAProjectileAndIsRefusedWithoutMana()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		player.Inventory.AddItem("Fireball", 1, false);
 		int before = RNRProjectile.Projectiles.Count;
 
-		Hold(KeyCode.Mouse0, 3);
+		Game.Hold(KeyCode.Mouse0, 3);
 		Assert.Equal(before + 1, RNRProjectile.Projectiles.Count);
 		Assert.Equal("FireBall", RNRProjectile.Projectiles.Last().tag);
 
 		Game.Frames(60);
 		player.SpendMana(player.Mana);
 		Assert.False(player.Inventory.SlotAItem.CanBeUsed());
-		Hold(KeyCode.Mouse0, 3);
+		Game.Hold(KeyCode.Mouse0, 3);
 		Assert.False(player.Inventory.IsSlotAUse);
 		Assert.Equal(before + 1, RNRProjectile.Projectiles.Count);
 	}
@@ -103,7 +70,7 @@ public class PlayerTests
 	[Fact]
 	public void BladeLightningIceShotAndShieldEachBringOutTheirObject()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		foreach (string ability in new[] { "Fireball", "Black Blade", "Lightning", "Ice Shot" })
 			player.Inventory.AddItem(ability, 1, false);
 
@@ -111,39 +78,39 @@ public class PlayerTests
 		EngineHost.SetKey(KeyCode.Mouse0, true);
 		Game.Frames(2);
 		Assert.True(player.GetComponentInChildren<RNRBlackBlade>().gameObject.activeSelf);
-		Hold(KeyCode.Mouse0, 1);
+		Game.Hold(KeyCode.Mouse0, 1);
 		Game.Frames(30);
 
 		Game.Press(KeyCode.F3);
 		EngineHost.SetKey(KeyCode.Mouse0, true);
 		Game.Frames(40);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<RNRLightningArc>(), aArc => aArc.gameObject.activeSelf);
-		Hold(KeyCode.Mouse0, 1);
+		Game.Hold(KeyCode.Mouse0, 1);
 		Game.Frames(30);
 
 		Game.Press(KeyCode.F4);
-		Hold(KeyCode.Mouse0, 1);
+		Game.Hold(KeyCode.Mouse0, 1);
 		Assert.NotNull(player.IceShot);
 		Game.Frames(60);
 
 		EngineHost.SetKey(KeyCode.Space, true);
 		Game.Frames(2);
 		Assert.NotNull(player.Shield);
-		Hold(KeyCode.Space, 1);
+		Game.Hold(KeyCode.Space, 1);
 		Assert.True(player.Shield == null);
 	}
 
 	[Fact]
 	public void AConsumableChosenByHotkeyIsUsedUpAndHeals()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		player.Inventory.AddItem("Faerie Wing", 1, false);
 		INVConsumable potion = (INVConsumable)player.Inventory.AddItem("Blood of the Innocent", 2, false);
 		player.TakeDamage(Damage(4));
 
 		Game.Press(KeyCode.Alpha2);
 		Assert.Same(potion, player.Inventory.SlotBItem);
-		Hold(KeyCode.Mouse1, 3);
+		Game.Hold(KeyCode.Mouse1, 3);
 
 		Assert.Equal(1, potion.Count);
 		Assert.Equal(10, player.Health);
@@ -153,11 +120,11 @@ public class PlayerTests
 	[Fact]
 	public void AnEssenceBuffsItsAbilityAndShowsItsStatusIcon()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		INVFireball fireball = (INVFireball)player.Inventory.AddItem("Fireball", 1, false);
 		INVEssenceOfFire essence = (INVEssenceOfFire)player.Inventory.AddItem("Essence of Fire", 1, false);
 
-		Hold(KeyCode.Mouse1, 3);
+		Game.Hold(KeyCode.Mouse1, 3);
 
 		Assert.Equal(essence.FireballBuffCount, fireball.EssenceBuffCount);
 		Assert.Contains(GlobalData.UIManager.StatusEffectsUI.ListParent.GetComponentsInChildren<Transform>(), aIcon => aIcon.name == "STATUS_Fire");
@@ -166,10 +133,10 @@ public class PlayerTests
 	[Fact]
 	public void DamageLowersHealthAndTheBarAndDeathRespawnsAtTheCheckpointWithFullHealth()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		EngineHost.SetKey(KeyCode.D, true);
-		FramesUntil(() => RNRLevelData.ActiveLevelData.CheckpointHandler.RespawnPoint != null);
-		Hold(KeyCode.D, 20);
+		Game.FramesUntil(() => RNRLevelData.ActiveLevelData.CheckpointHandler.RespawnPoint != null);
+		Game.Hold(KeyCode.D, 20);
 		Transform respawnPoint = RNRLevelData.ActiveLevelData.CheckpointHandler.RespawnPoint;
 		Assert.True(player.transform.position.x > respawnPoint.position.x);
 
@@ -180,7 +147,7 @@ public class PlayerTests
 		Game.Frames(70);
 		player.HealthComponent.TakeDamage(Damage(20));
 		Assert.True(player.IsDying);
-		FramesUntil(() => !player.IsDying && player.CurrentAnimationState.Name == "Idle");
+		Game.FramesUntil(() => !player.IsDying && player.CurrentAnimationState.Name == "Idle");
 
 		Assert.Equal(respawnPoint.position.x, player.transform.position.x);
 		Assert.Equal(player.MaxHealth, player.Health);
@@ -189,7 +156,7 @@ public class PlayerTests
 	[Fact]
 	public void SlowAndFreezeWearOffWithTime()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 
 		player.StatusEffects.ApplySlow();
 		Assert.Equal(player.StatusEffects.SlowMod, player.Motor.SpeedDamping);
@@ -198,7 +165,7 @@ public class PlayerTests
 
 		player.HealthComponent.TakeDamage(Damage(player.HealthComponent.FreezeHP, EventsDelegatesAndEnums.DamageType.Ice));
 		Assert.True(player.IsStunnedOrFrozen);
-		Hold(KeyCode.D, 30);
+		Game.Hold(KeyCode.D, 30);
 		Assert.Equal(0f, player.transform.position.x);
 		Game.Frames(60);
 		Assert.False(player.IsStunnedOrFrozen);
@@ -207,17 +174,17 @@ public class PlayerTests
 	[Fact]
 	public void AZoneChangeAutosavesAndTheSaveLoadsBackAfterARestart()
 	{
-		RNRPlayer player = NewGame();
+		RNRPlayer player = Game.NewGame();
 		player.Inventory.AddItem("Fireball", 1, false);
 		player.GainSouls(7);
 		RNRGameManager.LoadLevel("WM_Field", "Start");
-		FramesUntil(() => Application.loadedLevelName == "WM_Field");
+		Game.FramesUntil(() => Application.loadedLevelName == "WM_Field");
 
 		Game.Start(true);
 		Game.Choose("Play Game");
 		Assert.DoesNotContain("Slot 1 | New Game", Program.Look());
 		Game.Choose("Slot 1");
-		FramesUntil(() => Application.loadedLevelName == "WM_Field" && GlobalData.Player != null);
+		Game.FramesUntil(() => Application.loadedLevelName == "WM_Field" && GlobalData.Player != null);
 
 		Assert.Equal(7, GlobalData.Player.Inventory.SoulCount);
 		Assert.Equal("Fireball", GlobalData.Player.Inventory.SlotAItem.Name);

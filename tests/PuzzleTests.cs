@@ -18,16 +18,9 @@ public class PuzzleTests
 	/// </summary>
 	private static RNRPlayer LoadInto(string aZone, string aExit, int aKeys = 0)
 	{
-		Game.Start();
-		RNRSaveDataHandler.CopyDataToSlot(new RNRGameSave { CurrentZoneName = aZone, LastExit = aExit, KeyCount = aKeys }, 1);
-		Game.Start(true);
 		_output = new StringWriter();
 		Console.SetOut(_output);
-		Game.Choose("Play Game");
-		Game.Press(KeyCode.Return);
-		Game.Frames(120);
-		Assert.Equal(aZone, Application.loadedLevelName);
-		return GlobalData.Player;
+		return Game.LoadSave(new RNRGameSave { CurrentZoneName = aZone, LastExit = aExit, KeyCount = aKeys });
 	}
 
 	/// <summary>
