@@ -5,10 +5,10 @@ using UnityEngine;
 
 public static class Npcs
 {
-	public static readonly Vector3 VillagerPosition = new Vector3(300f, 0f, 0f);
-	public static readonly Vector3 MerchantPosition = new Vector3(300f, 10f, 0f);
-	public static readonly Vector3 WizardPosition = new Vector3(300f, 20f, 0f);
-	public static readonly Vector3 DonationPosition = new Vector3(300f, 30f, 0f);
+	public static readonly Vector3 VillagerPosition = new Vector3(12f, 0f, 0f);
+	public static readonly Vector3 MerchantPosition = new Vector3(12f, 6f, 0f);
+	public static readonly Vector3 WizardPosition = new Vector3(12f, 12f, 0f);
+	public static readonly Vector3 DonationPosition = new Vector3(12f, 18f, 0f);
 
 	public static void Create(RNRLevelData aLevelData)
 	{

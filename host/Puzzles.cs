@@ -13,8 +13,8 @@ public static class Puzzles
 		switch (aLevelData.LevelName)
 		{
 			case HostGame.FirstZone:
-				Entrance(aLevelData, "Field", new Vector3(-396f, 0f, 0f));
-				Exit("ExitToField", new Vector3(-400f, 0f, 0f), Field, "StartingZone");
+				Entrance(aLevelData, "Field", new Vector3(-8f, 0f, 0f));
+				Exit("ExitToField", new Vector3(-12f, 0f, 0f), Field, "StartingZone");
 				break;
 			case Field:
 				Entrance(aLevelData, "StartingZone", new Vector3(40f, 0f, 0f));

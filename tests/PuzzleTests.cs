@@ -52,7 +52,7 @@ public class PuzzleTests
 	public void ExitLeadsToMatchingEntranceAndAutosaves()
 	{
 		LoadInto(HostGame.FirstZone, "Start");
-		MoveTo(new Vector3(-400f, 0f, 0f), 120);
+		MoveTo(new Vector3(-12f, 0f, 0f), 120);
 
 		Assert.Equal(Puzzles.Field, Application.loadedLevelName);
 		Assert.Equal(new Vector3(40f, 0f, 0f), GlobalData.Player.transform.position);
