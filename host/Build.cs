@@ -38,7 +38,6 @@ public static class Build
 	public static T Panel<T>(string aName, string aFirstItem) where T : RNRMenuPanel
 	{
 		GameObject obj = EngineHost.CreatePrefab(aName);
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		T panel = obj.AddComponent<T>();
 		panel.PanelName = aName;

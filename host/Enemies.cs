@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Enemies
 {
-	public const string FieldZone = "WM_Field";
+	public const string FieldZone = Puzzles.Field;
 	public const string BossZone = "DUN_Castle_Boss";
 
 	private static readonly string[] MonsterStates = { "Idle", "Walk", "Melee", "Ranged", "Death" };
@@ -37,7 +37,7 @@ public static class Enemies
 		melee.Priority = 2;
 		melee.BehaviorLength = 1f;
 		melee.IsResetMotor = true;
-		melee.DamageInfo = Damage(grunt.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+		melee.DamageInfo = Damage(grunt.transform);
 
 		RNRAIBehaviorHandler archer = Monster("Archer", new Vector3(-7f, 5f, 0f), 4, 5, soul);
 		RNRRangedAttackBehavior ranged = archer.BehaviorContainer.AddComponent<RNRRangedAttackBehavior>();
@@ -118,7 +118,7 @@ public static class Enemies
 		obj.AddComponent<RNRHealthComponent>();
 		obj.AddComponent<RNRActorMotor>().Acceleration = 25f;
 		obj.AddComponent<RNRTargetable>();
-		obj.AddComponent<RNRContactDamage>().DamageInfo = Damage(obj.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+		obj.AddComponent<RNRContactDamage>().DamageInfo = Damage(obj.transform);
 		return obj;
 	}
 
@@ -129,10 +129,13 @@ public static class Enemies
 		return handler;
 	}
 
-	private static RNRDamageInfo Damage(Transform aDamager, string aTarget, EventsDelegatesAndEnums.DamageType aType)
+	/// <summary>
+	/// Damage to the player.
+	/// </summary>
+	private static RNRDamageInfo Damage(Transform aDamager, EventsDelegatesAndEnums.DamageType aType = EventsDelegatesAndEnums.DamageType.Normal)
 	{
 		RNRDamageInfo info = new RNRDamageInfo { Damager = aDamager, DamageType = aType };
-		info.Targets.Add(aTarget);
+		info.Targets.Add("Player");
 		return info;
 	}
 
@@ -146,7 +149,7 @@ public static class Enemies
 		obj.GetComponent<SphereCollider>().radius = 0.2f;
 		obj.AddComponent<RNRSoundFX>();
 		RNRContactDamage damage = obj.AddComponent<RNRContactDamage>();
-		damage.DamageInfo = Damage(obj.transform, "Player", aType);
+		damage.DamageInfo = Damage(obj.transform, aType);
 		damage.IsConstantDamage = false;
 		damage.IsDamageOnce = true;
 		RNRProjectile projectile = obj.AddComponent<RNRProjectile>();
@@ -169,17 +172,6 @@ public static class Enemies
 		soul.MaxEjectionForce = 1.2f;
 		Build.Add<exSprite>("Sprite", obj);
 		return obj;
-	}
-
-	/// <summary>
-	/// A clip of aName that plays once over aFrames frames, sending each event's method at its time.
-	/// </summary>
-	private static exSpriteAnimationClip Once(exSprite aSprite, string aName, int aFrames, params (float, string)[] aEvents)
-	{
-		exSpriteAnimationClip clip = Sprites.AddClip(aSprite.spanim, aName, false, aFrames);
-		foreach ((float time, string method) in aEvents)
-			clip.eventInfos.Add(new exSpriteAnimationClip.EventInfo { time = time, methodName = method });
-		return clip;
 	}
 
 	/// <summary>
@@ -218,7 +210,7 @@ public static class Enemies
 		follow.MinSpeed = 40f;
 		follow.MaxSpeed = 60f;
 		follow.DamageDelays = new[] { 0.2f, 0.4f };
-		follow.DamageInfo = Damage(boss.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal);
+		follow.DamageInfo = Damage(boss.transform);
 		follow.MinLengthThreshold = 3f;
 		follow.MaxLengthThreshold = 6f;
 		follow.MinDamageThreshold = 5;
@@ -239,12 +231,12 @@ public static class Enemies
 		slam.PauseLength = 1.5f;
 		slam.LightningCrawlerCount = 0;
 		slam.SlamParticle = Sprites.Animated("SlamParticle", boss);
-		slam.SlamParticle.spanim.defaultAnimation = Once(slam.SlamParticle, "DRAG_Slam", 4);
+		slam.SlamParticle.spanim.defaultAnimation = Sprites.Once(slam.SlamParticle, "DRAG_Slam", 4);
 		GameObject explosion = Build.Obj("SlamExplosion", boss);
 		explosion.AddComponent<RNRSoundFX>();
 		slam.SlamExplosion = explosion.AddComponent<RNRExplosive>();
 		slam.SlamExplosion.IsExplodeOnDeath = false;
-		slam.SlamExplosion.ExplosionInfo = new RNRExplosionInfo { DamageInfo = Damage(explosion.transform, "Player", EventsDelegatesAndEnums.DamageType.Normal) };
+		slam.SlamExplosion.ExplosionInfo = new RNRExplosionInfo { DamageInfo = Damage(explosion.transform) };
 
 		RNRDragonKnightBreathBehavior breath = behaviors.AddComponent<RNRDragonKnightBreathBehavior>();
 		breath.Animator = anim;
@@ -264,15 +256,10 @@ public static class Enemies
 		events.LaunchBehavior = launch;
 		events.BreathBehavior = breath;
 
-		GameObject trigger = Build.Obj("BossTrigger");
-		trigger.transform.position = new Vector3(0f, 2f, 0f);
-		BoxCollider box = trigger.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(12f, 1f, 1f);
-		trigger.AddComponent<RNRPlayerTrigger>().IsActivateOnce = true;
-		RNRMessageGroup group = new RNRMessageGroup("Activate Boss") { Event = "PlayerEnter" };
-		group.Messages = new[] { new RNRMessageInfo("Boss") { Receiver = behaviors, Method = "ActivateBoss" } };
-		trigger.AddComponent<RNRMessenger>().Groups = new[] { group };
+		GameObject trigger = Puzzles.Trigger("BossTrigger", new Vector3(0f, 2f, 0f));
+		trigger.GetComponent<BoxCollider>().size = new Vector3(12f, 1f, 1f);
+		trigger.GetComponent<RNRPlayerTrigger>().IsActivateOnce = true;
+		Puzzles.Wire(trigger, "PlayerEnter", behaviors, "ActivateBoss");
 		boss.transform.position = new Vector3(0f, 8f, 0f);
 	}
 
@@ -287,15 +274,15 @@ public static class Enemies
 		anim.Body = Sprites.Animated("Body", aBoss, "DRAG_Body_Breath_Attack", "DRAG_Body_East_Walk", "DRAG_Body_West_Walk", "DRAG_Body_Forward_Walk", "DRAG_Body_Fly", "DRAG_Body_Land", "DRAG_Body_Launch");
 		anim.Tail = Sprites.Animated("Tail", aBoss, "DRAG_Butt_Breath_Attack", "DRAG_Butt_Walk", "DRAG_Butt_Fly", "DRAG_Butt_Land", "DRAG_Butt_Launch");
 		anim.Knight = Sprites.Animated("Knight", aBoss, "DRAG_Knight_East_Walk", "DRAG_Knight_West_Walk", "DRAG_Knight_Forward_Walk", "DRAG_Knight_Fly", "DRAG_Knight_TridentIn_Attack", "DRAG_Knight_Trident_Attack");
-		Once(anim.Knight, "DRAG_Knight_Walk_Attack", 6);
-		Once(anim.Knight, "DRAG_Knight_Launch", 5, (0.5f, "SetFlyState"));
-		Once(anim.Knight, "DRAG_Knight_Land", 6, (0.3f, "StopLandingMovement"), (0.6f, "BeginBreathAttack"));
-		Once(anim.Knight, "DRAG_Knight_Breath_Attack", 6, (0.3f, "SpawnFireBreath"));
+		Sprites.Once(anim.Knight, "DRAG_Knight_Walk_Attack", 6);
+		Sprites.Once(anim.Knight, "DRAG_Knight_Launch", 5, (0.5f, "SetFlyState"));
+		Sprites.Once(anim.Knight, "DRAG_Knight_Land", 6, (0.3f, "StopLandingMovement"), (0.6f, "BeginBreathAttack"));
+		Sprites.Once(anim.Knight, "DRAG_Knight_Breath_Attack", 6, (0.3f, "SpawnFireBreath"));
 		string[] wing = { "DRAG_Wing_Breath_Attack", "DRAG_LeftWing_Walk", "DRAG_RightWing_Walk", "DRAG_Wing_Fly", "DRAG_Wing_Land", "DRAG_Wing_Launch" };
 		anim.WingLeft = Sprites.Animated("WingLeft", aBoss, wing);
 		anim.WingRight = Sprites.Animated("WingRight", aBoss, wing);
 		anim.SwingEffect = Sprites.Animated("SwingEffect", aBoss);
-		anim.SwingEffect.spanim.defaultAnimation = Once(anim.SwingEffect, "DRAG_Swing", 3);
+		anim.SwingEffect.spanim.defaultAnimation = Sprites.Once(anim.SwingEffect, "DRAG_Swing", 3);
 		anim.Sprite = anim.Body;
 
 		string[] states = { "Idle", "Walk", "Walk Attack", "Launch", "Fly", "Lightning In", "Lightning", "Slam", "Land", "Fire Breath", "Death" };

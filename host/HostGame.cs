@@ -90,7 +90,7 @@ public static class HostGame
 		Menus.Create(globalData);
 		Items.Create(globalData);
 		globalData.PopupDialogPanel.GetComponent<RNRDialogPrompt>().PromptImage.atlas = globalData.GUIAtlas;
-		foreach (string zone in new string[] { FirstZone, "WM_Field", "DUN_ForestTemple", "DUN_Castle_Boss" })
+		foreach (string zone in new string[] { FirstZone, Puzzles.Field, Puzzles.ForestTemple, Enemies.BossZone })
 			globalData.Zones.Add(new RNRZoneInfo { ZoneName = zone, NormalLevel = zone, CorruptLevel = zone + "_Corrupt", LocationNameID = "LOCATION_" + zone.ToUpperInvariant() });
 		return root;
 	}

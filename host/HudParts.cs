@@ -5,8 +5,8 @@ using UnityEngine;
 
 public static class HudParts
 {
-	public const string SlotAButtonSprite = "BTN_Mouse_Left";
-	public const string SlotBButtonSprite = "BTN_Mouse_Right";
+	private const string SlotAButtonSprite = "BTN_Mouse_Left";
+	private const string SlotBButtonSprite = "BTN_Mouse_Right";
 
 	public static void Create(RNRUIManager aUIManager)
 	{
@@ -44,9 +44,8 @@ public static class HudParts
 
 	private static RNRVitalBarFlash Flash(string aName, GameObject aParent)
 	{
-		GameObject obj = Build.Add<exSprite>(aName, aParent).gameObject;
-		obj.AddComponent<RNRSpriteFader>();
-		return obj.AddComponent<RNRVitalBarFlash>();
+		// The flash brings the RNRSpriteFader it fades through.
+		return Build.Add<exSprite>(aName, aParent).gameObject.AddComponent<RNRVitalBarFlash>();
 	}
 
 	private static RNRInventoryUI InventoryUI(GameObject aHud)
@@ -97,8 +96,7 @@ public static class HudParts
 		RNRStatusEffectsUI ui = Build.Add<RNRStatusEffectsUI>("StatusEffects", aHud);
 		ui.ListParent = ui.transform;
 		GameObject icon = EngineHost.CreatePrefab("StatusIcon");
-		RNRSquashStretchAnimator squashStretch = icon.AddComponent<RNRSquashStretchAnimator>();
-		squashStretch.SquashStretchParent = Build.Add<exSprite>("Icon", icon).transform;
+		icon.AddComponent<RNRSquashStretchAnimator>().SquashStretchParent = Build.Add<exSprite>("Icon", icon).transform;
 		ui.IconPrefab = icon;
 		return ui;
 	}

@@ -184,7 +184,7 @@ public static class Items
 	/// <summary>
 	/// An empty prefab: an effect or placed object whose art is all it has.
 	/// </summary>
-	public static GameObject Blank(string aName)
+	private static GameObject Blank(string aName)
 	{
 		GameObject obj = EngineHost.CreatePrefab(aName);
 		Build.Add<exSprite>("Sprite", obj);
@@ -204,7 +204,7 @@ public static class Items
 	/// <summary>
 	/// Damage to enemies and bosses.
 	/// </summary>
-	private static RNRDamageInfo Damage(EventsDelegatesAndEnums.DamageType aType)
+	public static RNRDamageInfo Damage(EventsDelegatesAndEnums.DamageType aType)
 	{
 		return new RNRDamageInfo { DamageType = aType, Targets = new List<string> { "Enemy", "Boss" } };
 	}
@@ -238,7 +238,6 @@ public static class Items
 		collider.isTrigger = true;
 		collider.radius = 0.25f;
 		obj.AddComponent<Rigidbody>().isKinematic = true;
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		RNRProjectile projectile = obj.AddComponent<RNRProjectile>();
 		projectile.Sprite = Sprites.Animated("Sprite", obj, "FIREBALL_Fly");
@@ -264,8 +263,7 @@ public static class Items
 		GameObject obj = EngineHost.CreatePrefab("Shield");
 		obj.tag = "Shield";
 		obj.AddComponent<SphereCollider>().radius = 0.75f;
-		RNRSquashStretchAnimator squashStretch = obj.AddComponent<RNRSquashStretchAnimator>();
-		squashStretch.SquashStretchParent = Build.Add<exSprite>("Sprite", obj).transform;
+		obj.AddComponent<RNRSquashStretchAnimator>().SquashStretchParent = Build.Add<exSprite>("Sprite", obj).transform;
 		obj.AddComponent<RNRSpriteEffects>();
 		obj.AddComponent<RNRShield>();
 		return obj;
@@ -275,7 +273,6 @@ public static class Items
 	{
 		GameObject obj = EngineHost.CreatePrefab("IceShot");
 		obj.tag = "Ice Shot";
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		RNRIceShot ice = obj.AddComponent<RNRIceShot>();
 		ice.Sprite = Sprites.Animated("Sprite", obj);
@@ -296,7 +293,6 @@ public static class Items
 	private static GameObject LightningArc()
 	{
 		GameObject obj = EngineHost.CreatePrefab("LightningArc");
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		RNRLightningArc arc = obj.AddComponent<RNRLightningArc>();
 		arc.DamageInfo = Damage(EventsDelegatesAndEnums.DamageType.Light);
@@ -385,11 +381,9 @@ public static class Items
 	private static GameObject Option()
 	{
 		GameObject obj = EngineHost.CreatePrefab("Option");
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		obj.AddComponent<RNRHealthComponent>().IsDestroyOnDeath = true;
-		RNRSquashStretchAnimator squashStretch = obj.AddComponent<RNRSquashStretchAnimator>();
-		squashStretch.SquashStretchParent = Build.Add<exSprite>("Sprite", obj).transform;
+		obj.AddComponent<RNRSquashStretchAnimator>().SquashStretchParent = Build.Add<exSprite>("Sprite", obj).transform;
 		obj.AddComponent<RNRSpriteEffects>();
 		RNROption option = obj.AddComponent<RNROption>();
 		option.BulletPrefab = Blank("OptionBullet");
@@ -405,7 +399,6 @@ public static class Items
 	private static GameObject Bomb(string aName, float aSeconds)
 	{
 		GameObject obj = EngineHost.CreatePrefab(aName);
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		obj.AddComponent<RNRSpriteEffects>();
 		RNRExplosive explosive = obj.AddComponent<RNRExplosive>();
@@ -433,17 +426,10 @@ public static class Items
 		inferno.LoopAnim = "INFERNO_Loop";
 		inferno.FadeOutAnim = "INFERNO_FadeOut";
 		Sprites.AddClip(inferno.Sprite.spanim, inferno.LoopAnim, true);
-		Event(Sprites.AddClip(inferno.Sprite.spanim, inferno.FadeInAnim, false), "BeginLoopAnim");
-		Event(Sprites.AddClip(inferno.Sprite.spanim, inferno.FadeOutAnim, false), "DestroyInferno");
+		// Each fade's event comes at its end: 4 frames of 0.1 seconds.
+		Sprites.Once(inferno.Sprite, inferno.FadeInAnim, 4, (0.4f, "BeginLoopAnim"));
+		Sprites.Once(inferno.Sprite, inferno.FadeOutAnim, 4, (0.4f, "DestroyInferno"));
 		return obj;
-	}
-
-	/// <summary>
-	/// A clip event at the clip's end, sent to the scripts on the sprite's object and its parents.
-	/// </summary>
-	private static void Event(exSpriteAnimationClip aClip, string aMethod)
-	{
-		aClip.eventInfos.Add(new exSpriteAnimationClip.EventInfo { time = aClip.frameInfos.Count * Sprites.FrameLength, methodName = aMethod });
 	}
 
 	/// <summary>
@@ -472,7 +458,6 @@ public static class Items
 	{
 		GameObject obj = EngineHost.CreatePrefab("Minion");
 		obj.AddComponent<Rigidbody>();
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		obj.AddComponent<RNRHealthComponent>().IsDestroyOnDeath = true;
 		obj.AddComponent<RNRActorMotor>();

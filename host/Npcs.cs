@@ -78,7 +78,6 @@ public static class Npcs
 	{
 		GameObject obj = Build.Obj(aName);
 		obj.transform.position = aPosition;
-		obj.AddComponent<AudioSource>();
 		obj.AddComponent<RNRSoundFX>();
 		T interactable = obj.AddComponent<T>();
 		interactable.MaxInteractionDistance = 2f;

@@ -12,7 +12,6 @@ public static class OptionsMenus
 		aGlobalData.OptionsPanelGameplay = Gameplay();
 		aGlobalData.OptionsPanelControls = Controls();
 		aGlobalData.OptionsPanelKeybinds = Keybinds();
-		AddCursor(aGlobalData.GetComponentInChildren<RNRUIManager>());
 	}
 
 	private static GameObject Settings()
@@ -112,18 +111,5 @@ public static class OptionsMenus
 		entry.SecondaryLabel = entry.SecondaryItem.SpriteFont;
 		Build.Row(entry.PrimaryItem, entry.SecondaryItem);
 		return obj;
-	}
-
-	/// <summary>
-	/// The mouse cursor that the keybinds panel reads from the UI manager's object (kept if the HUD
-	/// already made one).
-	/// </summary>
-	private static void AddCursor(RNRUIManager aUIManager)
-	{
-		if (aUIManager.GetComponent<RNRGUICursor>() != null)
-			return;
-		RNRGUICursor cursor = aUIManager.gameObject.AddComponent<RNRGUICursor>();
-		cursor.UICamera = aUIManager.Camera;
-		cursor.Cursor = Build.Add<exSprite>("Cursor", aUIManager.gameObject).gameObject.AddComponent<RNRSpriteFader>();
 	}
 }

@@ -1,7 +1,6 @@
 // The player, placed in each zone scene: the hero object that RNRPlayer and its components read, the
 // level's "Ground" sort layer it stands on, and a checkpoint a few steps east of the first entrance
 // that the death handler respawns at once the player has walked through it.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class PlayerSetup
@@ -33,10 +32,7 @@ public static class PlayerSetup
 	private static void Checkpoint(RNRLevelData aLevelData, Vector3 aPosition)
 	{
 		aLevelData.gameObject.AddComponent<RNRCheckpointHandler>();
-		GameObject obj = Build.Obj("Checkpoint");
-		obj.transform.position = aPosition;
-		obj.AddComponent<BoxCollider>().isTrigger = true;
-		obj.AddComponent<RNRPlayerTrigger>();
+		GameObject obj = Puzzles.Trigger("Checkpoint", aPosition);
 		RNRCheckpoint checkpoint = obj.AddComponent<RNRCheckpoint>();
 		checkpoint.RespawnPoint = Build.Obj("RespawnPoint", obj).transform;
 		checkpoint.RespawnPoint.localPosition = Vector3.zero;
@@ -51,15 +47,14 @@ public static class PlayerSetup
 		Rigidbody body = root.AddComponent<Rigidbody>();
 		body.drag = 8f;
 		root.AddComponent<SphereCollider>().radius = 0.4f;
-		root.AddComponent<AudioSource>();
 		root.AddComponent<RNRSoundFX>();
 
 		Transform center = Build.Obj("VisualCenter", root).transform;
 		center.localPosition = new Vector3(0f, 0.5f, 0f);
 		GameObject art = Build.Obj("Art", root);
 		exSprite bodySprite = Sprites.Animated("Body", art);
-		exSprite shadow = Build.Add<exSprite>("Shadow", root);
-		shadow.gameObject.AddComponent<RNRSpriteFader>();
+		GameObject shadow = Build.Add<exSprite>("Shadow", root).gameObject;
+		shadow.AddComponent<RNRSpriteFader>();
 
 		RNRActor actor = root.AddComponent<RNRActor>();
 		actor.VisualCenter = center;
@@ -73,7 +68,7 @@ public static class PlayerSetup
 		RNRHealthComponent health = root.AddComponent<RNRHealthComponent>();
 		health.Center = center;
 		health.Sprite = bodySprite;
-		health.Shadow = shadow.gameObject;
+		health.Shadow = shadow;
 		health.DeathAnim = "RACK_Death";
 		health.IsDestroyOnDeath = false;
 		health.InvincibleOnHit = true;
@@ -88,12 +83,11 @@ public static class PlayerSetup
 		root.AddComponent<RNRGhosting>().Sprite = bodySprite;
 		root.AddComponent<RNRPhysicsHandler>().Origin = center;
 		root.AddComponent<RNRLayerElement>().StartLayerName = GroundLayer;
-		RNRContactDamage contactDamage = root.AddComponent<RNRContactDamage>();
-		contactDamage.DamageInfo = new RNRDamageInfo { Targets = new List<string> { "Enemy", "Boss" } };
+		root.AddComponent<RNRContactDamage>().DamageInfo = Items.Damage(EventsDelegatesAndEnums.DamageType.Normal);
 
 		RNR_Rack_Body_Anim_Controller bodyAnim = root.AddComponent<RNR_Rack_Body_Anim_Controller>();
 		bodyAnim.Sprite = bodySprite;
-		bodyAnim.Shadow = shadow.gameObject;
+		bodyAnim.Shadow = shadow;
 		bodyAnim.AnimationStates = BodyAnimations(bodySprite.spanim);
 
 		exSprite legSprite = Sprites.Animated("Legs", art);

@@ -43,7 +43,7 @@ public static class Puzzles
 	/// <summary>
 	/// A trigger collider whose RNRPlayerTrigger (which exits require) reports the player entering it.
 	/// </summary>
-	private static GameObject Trigger(string aName, Vector3 aPosition)
+	public static GameObject Trigger(string aName, Vector3 aPosition)
 	{
 		GameObject obj = Build.Obj(aName);
 		obj.transform.position = aPosition;
@@ -62,7 +62,7 @@ public static class Puzzles
 	/// <summary>
 	/// A messenger on aSender: when its event aEvent is raised, aMethod is sent to aReceiver.
 	/// </summary>
-	private static void Wire(GameObject aSender, string aEvent, GameObject aReceiver, string aMethod)
+	public static void Wire(GameObject aSender, string aEvent, GameObject aReceiver, string aMethod)
 	{
 		RNRMessenger messenger = aSender.GetComponent<RNRMessenger>() ?? aSender.AddComponent<RNRMessenger>();
 		messenger.AddEventGroup();
@@ -71,14 +71,6 @@ public static class Puzzles
 		group.AddReceiver();
 		group.Messages[0].Receiver = aReceiver;
 		group.Messages[0].Method = aMethod;
-	}
-
-	private static exSpriteAnimationClip Clip(string aName)
-	{
-		exSpriteAnimationClip clip = new exSpriteAnimationClip { name = aName };
-		for (int i = 0; i < 3; i++)
-			clip.frameInfos.Add(new exSpriteAnimationClip.FrameInfo { index = i, length = 0.1f });
-		return clip;
 	}
 
 	/// <summary>
@@ -91,8 +83,8 @@ public static class Puzzles
 		obj.AddComponent<BoxCollider>();
 		obj.AddComponent<exSprite>();
 		exSpriteAnimation anim = obj.AddComponent<exSpriteAnimation>();
-		anim.animations.Add(Clip("Open"));
-		anim.animations.Add(Clip("Close"));
+		Sprites.AddClip(anim, "Open", false, 3);
+		Sprites.AddClip(anim, "Close", false, 3);
 		RNRDoor door = obj.AddComponent<RNRDoor>();
 		door.OpenAnimation = "Open";
 		door.CloseAnimation = "Close";
@@ -161,8 +153,8 @@ public static class Puzzles
 		{
 			RNRSpikeObject spike = Build.Add<RNRSpikeObject>("Spike" + i, spikes.gameObject);
 			spike.animSprite = spike.gameObject.AddComponent<exSpriteAnimation>();
-			spike.animSprite.animations.Add(Clip("SpikeUp"));
-			spike.animSprite.animations.Add(Clip("SpikeDown"));
+			Sprites.AddClip(spike.animSprite, "SpikeUp", false, 3);
+			Sprites.AddClip(spike.animSprite, "SpikeDown", false, 3);
 			spike.UpAnimation = "SpikeUp";
 			spike.DownAnimation = "SpikeDown";
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class Sprites
 {
-	public const float FrameLength = 0.1f;
+	private const float FrameLength = 0.1f;
 
 	/// <summary>
 	/// A sprite under aParent with an animation holding a looping clip of each of aClips.
@@ -29,6 +29,18 @@ public static class Sprites
 		for (int i = 0; i < aFrames; i++)
 			clip.frameInfos.Add(new exSpriteAnimationClip.FrameInfo { index = i, length = FrameLength });
 		aAnimation.animations.Add(clip);
+		return clip;
+	}
+
+	/// <summary>
+	/// A clip of aSprite that plays once over aFrames frames, sending each event's method (to the
+	/// scripts on the sprite's object and its parents) at its time.
+	/// </summary>
+	public static exSpriteAnimationClip Once(exSprite aSprite, string aName, int aFrames, params (float, string)[] aEvents)
+	{
+		exSpriteAnimationClip clip = AddClip(aSprite.spanim, aName, false, aFrames);
+		foreach ((float time, string method) in aEvents)
+			clip.eventInfos.Add(new exSpriteAnimationClip.EventInfo { time = time, methodName = method });
 		return clip;
 	}
 }

@@ -52,7 +52,8 @@ public class AStarLite : MonoBehaviour
 
     /// <summary>
     /// The shortest path by distance from aStart to aEnd, both included, or null when either is
-    /// null or no path exists. aIsDrawPath draws the result in the editor's debug view.
+    /// null or no path exists. aIsDrawPath (an editor debug view) is false at every caller; nothing
+    /// is drawn.
     /// </summary>
     public List<PathNodeLite> FindPath(PathNodeLite aStart, PathNodeLite aEnd, float aRadius, LayerMask aMask, bool aIsDrawPath)
     {
@@ -82,7 +83,7 @@ public class AStarLite : MonoBehaviour
             }
 
             if (current == aEnd)
-            { return BuildPath(aEnd, aIsDrawPath); }
+            { return BuildPath(aEnd); }
 
             openNodes.Remove(current);
             current.Closed = true;
@@ -120,17 +121,11 @@ public class AStarLite : MonoBehaviour
         return Physics.SphereCast(aFrom.Position, aRadius, direction, out hit, direction.magnitude, aMask.value);
     }
 
-    private List<PathNodeLite> BuildPath(PathNodeLite aEnd, bool aIsDrawPath)
+    private List<PathNodeLite> BuildPath(PathNodeLite aEnd)
     {
         List<PathNodeLite> path = new List<PathNodeLite>();
         for (PathNodeLite node = aEnd; node != null; node = node.Parent)
         { path.Insert(0, node); }
-
-        if (aIsDrawPath)
-        {
-            for (int i = 1; i < path.Count; i++)
-            { Debug.DrawLine(path[i - 1].Position, path[i].Position, Color.blue); }
-        }
 
         return path;
     }

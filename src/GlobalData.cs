@@ -141,11 +141,12 @@ public class GlobalData : MonoBehaviour
     private static RNRLocalization Localization { get { return Find(ref _instance._localization); } }
 
     /// <summary>
-    /// A destroyed object compares equal to null, so a stale reference is looked up again.
+    /// A destroyed object compares equal to null, so a stale reference is looked up again;
+    /// aIsRefresh looks it up even when the cached one is still there.
     /// </summary>
-    private static T Find<T>(ref T aCached) where T : Object
+    private static T Find<T>(ref T aCached, bool aIsRefresh = false) where T : Object
     {
-        if ((Object)aCached == null)
+        if (aIsRefresh || (Object)aCached == null)
         {
             aCached = FindObjectOfType(typeof(T)) as T;
         }
@@ -180,22 +181,14 @@ public class GlobalData : MonoBehaviour
             return;
         }
 
-        _instance._player = null;
-        _instance._uiManager = null;
-        _instance._gameCamera = null;
-        _instance._debugConsole = null;
-        _instance._steamAchievements = null;
-        _instance._soundManager = null;
-        _instance._cameraEffectSettings = null;
-        _instance._localization = null;
-        Find(ref _instance._player);
-        Find(ref _instance._uiManager);
-        Find(ref _instance._gameCamera);
-        Find(ref _instance._debugConsole);
-        Find(ref _instance._steamAchievements);
-        Find(ref _instance._soundManager);
-        Find(ref _instance._cameraEffectSettings);
-        Find(ref _instance._localization);
+        Find(ref _instance._player, true);
+        Find(ref _instance._uiManager, true);
+        Find(ref _instance._gameCamera, true);
+        Find(ref _instance._debugConsole, true);
+        Find(ref _instance._steamAchievements, true);
+        Find(ref _instance._soundManager, true);
+        Find(ref _instance._cameraEffectSettings, true);
+        Find(ref _instance._localization, true);
         // Loads the strings and the saved language before any panel asks for a string.
         Localization.Initialize();
     }

@@ -51,84 +51,20 @@ public class RNRActor : MonoBehaviour
 	
 	#region Component Properties
 	// Looked up on first use, so the order components are added in does not matter.
-	public RNRActorMotor Motor
-	{
-		get
-		{
-			if( _motor == null )
-			{ _motor = GetComponent< RNRActorMotor >(); }
-			return( _motor );
-		}
-	}
+	public RNRActorMotor				Motor			{ get { return( Find( ref _motor ) ); } }
+	public RNRHealthComponent			HealthComponent	{ get { return( Find( ref _healthComponent ) ); } }
+	public RNRPhysicsHandler			Physics			{ get { return( Find( ref _physics ) ); } }
+	public PathFinder					PathFinder		{ get { return( Find( ref _pathFinder ) ); } }
+	private RNRAnimationController		AnimController	{ get { return( Find( ref _animController ) ); } }
+	private RNRAIBehaviorHandler		AIHandler		{ get { return( Find( ref _aiHandler ) ); } }
+	private RNRSoundFX					SoundFX			{ get { return( Find( ref _soundFX ) ); } }
+	private RNRSquashStretchAnimator	SquashStretch	{ get { return( Find( ref _squashStretch ) ); } }
 	
-	public RNRHealthComponent HealthComponent
+	private T Find< T >( ref T aCached ) where T : Component
 	{
-		get
-		{
-			if( _healthComponent == null )
-			{ _healthComponent = GetComponent< RNRHealthComponent >(); }
-			return( _healthComponent );
-		}
-	}
-	
-	public RNRPhysicsHandler Physics
-	{
-		get
-		{
-			if( _physics == null )
-			{ _physics = GetComponent< RNRPhysicsHandler >(); }
-			return( _physics );
-		}
-	}
-	
-	public PathFinder PathFinder
-	{
-		get
-		{
-			if( _pathFinder == null )
-			{ _pathFinder = GetComponent< PathFinder >(); }
-			return( _pathFinder );
-		}
-	}
-	
-	private RNRAnimationController AnimController
-	{
-		get
-		{
-			if( _animController == null )
-			{ _animController = GetComponent< RNRAnimationController >(); }
-			return( _animController );
-		}
-	}
-	
-	private RNRAIBehaviorHandler AIHandler
-	{
-		get
-		{
-			if( _aiHandler == null )
-			{ _aiHandler = GetComponent< RNRAIBehaviorHandler >(); }
-			return( _aiHandler );
-		}
-	}
-	
-	private RNRSoundFX SoundFX
-	{
-		get
-		{
-			if( _soundFX == null )
-			{ _soundFX = GetComponent< RNRSoundFX >(); }
-			return( _soundFX );
-		}
-	}
-	
-	private RNRSquashStretchAnimator SquashStretch
-	{
-		get
-		{
-			if( _squashStretch == null )
-			{ _squashStretch = GetComponent< RNRSquashStretchAnimator >(); }
-			return( _squashStretch );
-		}
+		if( aCached == null )
+		{ aCached = GetComponent< T >(); }
+		return( aCached );
 	}
 	#endregion
 	
@@ -329,9 +265,8 @@ public class RNRActor : MonoBehaviour
 	
 	private void SetFacing( Vector3 aDirection )
 	{
-		float angle = DirectionToAngle( aDirection );
-		EventsDelegatesAndEnums.ComplexDirection complex = RNRHelper.AngleToComplexDirection( angle );
-		EventsDelegatesAndEnums.CardinalDirection cardinal = RNRHelper.AngleToCardinalDirection( angle );
+		EventsDelegatesAndEnums.ComplexDirection complex = RNRHelper.Vector3ToComplexDirection( aDirection );
+		EventsDelegatesAndEnums.CardinalDirection cardinal = RNRHelper.Vector3ToCardinalDirection( aDirection );
 		bool isComplexChanged = complex != _complexFacing;
 		bool isCardinalChanged = cardinal != _cardinalFacing;
 		
@@ -339,31 +274,13 @@ public class RNRActor : MonoBehaviour
 		_complexFacing = complex;
 		_cardinalFacing = cardinal;
 		
-		if( isCardinalChanged )
+		if( isCardinalChanged && CardinalFacingDirectionChanged != null )
 		{
-			OnCardinalFacingDirectionChanged();
+			CardinalFacingDirectionChanged();
 		}
 		if( isComplexChanged )
 		{
 			OnComplexFacingDirectionChanged();
-		}
-	}
-	
-	/// <summary>
-	/// Degrees counter-clockwise from East in [0, 360), the range RNRHelper's sectors expect; e.g.
-	/// up-left gives 135, which is NorthWest.
-	/// </summary>
-	private static float DirectionToAngle( Vector3 aDirection )
-	{
-		float angle = Mathf.Atan2( aDirection.y, aDirection.x ) * Mathf.Rad2Deg;
-		return( angle < 0.0f ? angle + 360.0f : angle );
-	}
-	
-	public void	OnCardinalFacingDirectionChanged()
-	{
-		if( CardinalFacingDirectionChanged != null )
-		{
-			CardinalFacingDirectionChanged();
 		}
 	}
 	
@@ -392,7 +309,7 @@ public class RNRActor : MonoBehaviour
 			return;
 		}
 		
-		_complexMove = RNRHelper.AngleToComplexDirection( DirectionToAngle( aDirection ) );
+		_complexMove = RNRHelper.Vector3ToComplexDirection( aDirection );
 		
 		if( _forceHoldFrames == 0 && _desiredHoldFrames == 0 && ( Motor == null || Motor.enabled ) )
 		{
@@ -424,9 +341,7 @@ public class RNRActor : MonoBehaviour
 			return( Vector3.zero );
 		}
 		
-		Vector3 direction = aTargetPosition - VisualCenter.position;
-		direction.z = 0.0f;
-		return( direction.normalized );
+		return( (Vector3)RNRHelper.GetXYVectorBetweenPoints( VisualCenter.position, aTargetPosition ).normalized );
 	}
 	
 	/// <summary>
@@ -434,9 +349,7 @@ public class RNRActor : MonoBehaviour
 	/// </summary>
 	public Vector3	GetFuzzyDirection( Vector3 aForward, float aVariance )
 	{
-		float angle = DirectionToAngle( aForward ) + Random.Range( -aVariance / 2.0f, aVariance / 2.0f );
-		float radians = angle * Mathf.Deg2Rad;
-		return( new Vector3( Mathf.Cos( radians ), Mathf.Sin( radians ), 0.0f ) );
+		return( RNRHelper.GetRandomDirection( aForward, aVariance ) );
 	}
 	
 	public void	SetSpeed( float aSpeed )
@@ -542,17 +455,14 @@ public class RNRActor : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Through the path finder's mask when there is one, else the AI handler's line-of-sight mask.
+	/// Through the path finder's mask when there is one, else the AI handler's line-of-sight mask
+	/// (the caller is a behaviour of that handler).
 	/// </summary>
 	public bool	HasClearSightLine( Transform aTarget )
 	{
 		if( PathFinder != null )
 		{
 			return( PathFinder.HasClearSightLine( aTarget ) );
-		}
-		if( AIHandler == null )
-		{
-			return( true );
 		}
 		return( !UnityEngine.Physics.Linecast( VisualCenter.position, aTarget.position, AIHandler.LOSMask.value ) );
 	}
@@ -577,10 +487,7 @@ public class RNRActor : MonoBehaviour
 	
 	public void	PlaySquashStretch( string aAnimName )
 	{
-		if( SquashStretch != null )
-		{
-			SquashStretch.PlaySquashStretch( aAnimName );
-		}
+		PlaySquashStretch( aAnimName, false );
 	}
 	
 	public void	PlaySquashStretch( string aAnimName, bool aIsOverride )

@@ -152,7 +152,7 @@ public class RNRCameraController : MonoBehaviour
 	/// </summary>
 	public void	SnapToTarget( Transform aTarget )
 	{
-		transform.position = GetDesiredPosition( aTarget, transform.position.z - _shakeOffset.z );
+		transform.position = GetDesiredPosition( aTarget, transform.position.z );
 		_shakeOffset = Vector3.zero;
 		_frustrumPlanes = null;
 	}
@@ -185,7 +185,7 @@ public class RNRCameraController : MonoBehaviour
 	
 	private Vector3	KeepOnPath( Vector3 aPosition )
 	{
-		if( Path == null || Path.Length == 0 )
+		if( Path.Length == 0 )
 		{
 			return( aPosition );
 		}

@@ -20,14 +20,6 @@ public class RNRGhosting : MonoBehaviour
 		get { return _isGhosting; }
 	}
 
-	private void Awake()
-	{
-		if (Sprite == null)
-		{
-			Sprite = GetComponentInChildren<exSprite>();
-		}
-	}
-
 	/// <summary>
 	/// The first copy is left on the next update.
 	/// </summary>

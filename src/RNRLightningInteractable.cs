@@ -91,18 +91,13 @@ public class RNRLightningInteractable : MonoBehaviour
 
 		_damageTimer = 0.0f;
 		// Listeners run first, so damage they set on the arc applies to this tick.
-		OnLightningEffect();
-		if (IsDamagable && _damageInfo != null)
-		{
-			_damageInfo.DamageObject(gameObject);
-		}
-	}
-
-	public void OnLightningEffect()
-	{
 		if (LightningEffect != null)
 		{
 			LightningEffect();
+		}
+		if (IsDamagable && _damageInfo != null)
+		{
+			_damageInfo.DamageObject(gameObject);
 		}
 	}
 }

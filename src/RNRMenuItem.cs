@@ -12,7 +12,6 @@ public class RNRMenuItem : MonoBehaviour
 	
 	public exSpriteFont SpriteFont;
 	public GameObject SelectedHighlight;
-	public Vector3 PointerOffset = Vector3.zero;
 	
 	public RNRMenuItem SelectUpItem;
 	public RNRMenuItem SelectDownItem;
@@ -29,7 +28,7 @@ public class RNRMenuItem : MonoBehaviour
 	/// <summary>
 	/// Where the panel's selection pointer sits while this item is selected.
 	/// </summary>
-	public Vector3 PointerPosition { get { return transform.position + PointerOffset; } }
+	public Vector3 PointerPosition { get { return transform.position; } }
 	
 	/// <summary>
 	/// An item with no Name is known by its object's name; the highlight starts hidden.

@@ -4,7 +4,7 @@ using System;
 /// Marks a public method as a target that level objects may call by name through RNRMessenger
 /// groups and broadcasters (SendMessage). Written as [RNRMessengable] or [RNRMessengableAttribute].
 /// </summary>
-[AttributeUsage(AttributeTargets.Method, Inherited = true, AllowMultiple = false)]
+[AttributeUsage(AttributeTargets.Method)]
 public class RNRMessengableAttribute : Attribute
 {
 }

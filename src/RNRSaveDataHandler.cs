@@ -92,11 +92,8 @@ public static class RNRSaveDataHandler
     /// </summary>
     public static RNRGameSave CopyDataToSlot(RNRGameSave aSaveData, int aSlot)
     {
-        string json = JsonSerializer.Serialize(aSaveData, _jsonOptions);
-        PlayerPrefs.SetString(SlotKeyPrefix + aSlot, json);
-        PlayerPrefs.Save();
-
-        return JsonSerializer.Deserialize<RNRGameSave>(json, _jsonOptions);
+        WriteSlot(aSlot, aSaveData);
+        return LoadGame(aSlot);
     }
 
     public static void DeleteSave(int aSlot)

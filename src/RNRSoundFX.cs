@@ -18,10 +18,6 @@ public class RNRSoundFX : MonoBehaviour
 	private void Awake()
 	{
 		_source = GetComponent<AudioSource>();
-		if (_source == null)
-		{
-			_source = gameObject.AddComponent<AudioSource>();
-		}
 		UpdateVolume();
 	}
 

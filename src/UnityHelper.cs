@@ -19,7 +19,11 @@ public static class UnityHelper
     /// </summary>
     public static float Vector2ToAngle(this Vector2 aVector)
     {
-        return XYToAngle(aVector.x, aVector.y);
+        float angle = Mathf.Atan2(aVector.y, aVector.x) * Mathf.Rad2Deg;
+        if (angle < 0.0f)
+        { angle += 360.0f; }
+
+        return angle;
     }
 
     /// <summary>
@@ -27,16 +31,7 @@ public static class UnityHelper
     /// </summary>
     public static float Vector2ToAngle(this Vector3 aVector)
     {
-        return XYToAngle(aVector.x, aVector.y);
-    }
-
-    private static float XYToAngle(float aX, float aY)
-    {
-        float angle = Mathf.Atan2(aY, aX) * Mathf.Rad2Deg;
-        if (angle < 0.0f)
-        { angle += 360.0f; }
-
-        return angle;
+        return Vector2ToAngle((Vector2)aVector);
     }
 
     /// <summary>

@@ -92,11 +92,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Fading is not shown, so these play the clip at once.
+		// Fading is not shown, so this plays the clip at once.
 		public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
 
 		// Plays the clip alongside the others.
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
+		public void Blend(string animation)
 		{
 			AnimationState state = this[animation];
 			if (state != null)

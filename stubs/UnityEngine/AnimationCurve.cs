@@ -5,36 +5,25 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-		public float inTangent;
-		public float outTangent;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
-	// Keys sorted by time; between two keys the value follows a cubic Hermite curve through their
-	// out and in tangents, and outside the keys it holds the first or last value.
+	// Keys sorted by time; between two keys the value follows the cubic Hermite curve of Unity's flat
+	// tangents (the only ones Keyframe(time, value) makes), and outside the keys it holds the first
+	// or last value.
 	public class AnimationCurve
 	{
-		Keyframe[] _keys;
+		readonly Keyframe[] _keys;
 
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get => (Keyframe[])_keys.Clone();
-			set
-			{
-				_keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				System.Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-			}
+			_keys = (Keyframe[])keys.Clone();
+			System.Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
 		}
 
+		public Keyframe[] keys => (Keyframe[])_keys.Clone();
 		public int length => _keys.Length;
-		public Keyframe this[int index] => _keys[index];
 
 		public float Evaluate(float time)
 		{
@@ -49,12 +38,8 @@ namespace UnityEngine
 			while (_keys[i].time < time)
 				i++;
 			Keyframe k0 = _keys[i - 1], k1 = _keys[i];
-			float dt = k1.time - k0.time;
-			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent) || dt <= 0f)
-				return k0.value;
-			float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
-				+ (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
+			float s = (time - k0.time) / (k1.time - k0.time), s2 = s * s, s3 = s2 * s;
+			return (2f * s3 - 3f * s2 + 1f) * k0.value + (-2f * s3 + 3f * s2) * k1.value;
 		}
 	}
 

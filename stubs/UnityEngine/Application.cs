@@ -18,6 +18,6 @@ namespace UnityEngine
 		}
 
 		// Only sets a flag: the host ends the run (EngineHost.QuitRequested).
-		public static void Quit() => EngineHost.QuitFlag = true;
+		public static void Quit() => EngineHost.QuitRequested = true;
 	}
 }

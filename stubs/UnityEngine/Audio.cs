@@ -1,18 +1,13 @@
 // Stand-in for the Unity engine (UnityEngine): written from callers and Unity's public documentation.
-// Nothing is heard: sources keep their playback state and position in real time.
+// Nothing is heard: clips are blank placeholders with no samples, and sources keep their playback
+// state and position in real time.
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public int samples { get; private set; }
-		public int channels { get; private set; } = 1;
-		public int frequency { get; private set; } = 44100;
-		public float length => frequency > 0 ? (float)samples / frequency : 0f;
+		public int samples => 0;
+		public float length => 0f;
 
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
-			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-
-		// Placeholder clips are silent.
 		public bool GetData(float[] data, int offsetSamples)
 		{
 			System.Array.Clear(data, 0, data.Length);
@@ -47,14 +42,7 @@ namespace UnityEngine
 		// Playback position in seconds.
 		public float time
 		{
-			get
-			{
-				if (!_playing)
-					return _position;
-				float t = _position + Mathf.Max(0f, Time.realtimeSinceStartup - _startedAt);
-				float length = clip != null ? clip.length : 0f;
-				return loop && length > 0f ? Mathf.Repeat(t, length) : t;
-			}
+			get => _playing ? _position + Mathf.Max(0f, Time.realtimeSinceStartup - _startedAt) : _position;
 			set
 			{
 				_position = value;
@@ -62,16 +50,8 @@ namespace UnityEngine
 			}
 		}
 
-		// Playing from Play until Stop or Pause, or until a non-looping clip of known length ends.
-		public bool isPlaying
-		{
-			get
-			{
-				if (_playing && !loop && clip != null && clip.length > 0f && time >= clip.length)
-					Stop();
-				return _playing;
-			}
-		}
+		// Playing from Play until Stop or Pause (a blank clip has no end to reach).
+		public bool isPlaying => _playing;
 
 		// Restarts a playing clip; otherwise starts where time points (0 after Stop).
 		public void Play() => Play(0UL);

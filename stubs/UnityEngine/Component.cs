@@ -10,7 +10,7 @@ namespace UnityEngine
 
 		public GameObject gameObject => _gameObject;
 		public Transform transform => _gameObject?.transform;
-		public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
+		public string tag => _gameObject.tag;
 		public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
 
 		// Unity 4's shortcuts to the components of the same GameObject.
@@ -32,13 +32,12 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => _gameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => _gameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, options);
+		public void BroadcastMessage(string methodName) => _gameObject.Deliver(1, methodName, null, false, SendMessageOptions.RequireReceiver);
+		public void BroadcastMessage(string methodName, SendMessageOptions options) => _gameObject.Deliver(1, methodName, null, false, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, parameter, options);
-		public void SendMessageUpwards(string methodName) => _gameObject.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => _gameObject.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, value, options);
+		public void SendMessageUpwards(string methodName) => _gameObject.Deliver(2, methodName, null, false, SendMessageOptions.RequireReceiver);
+		public void SendMessageUpwards(string methodName, object value) => _gameObject.Deliver(2, methodName, value, true, SendMessageOptions.RequireReceiver);
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) => _gameObject.Deliver(2, methodName, null, false, options);
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => _gameObject.Deliver(2, methodName, value, true, options);
 	}
 }

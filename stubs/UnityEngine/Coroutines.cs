@@ -20,8 +20,7 @@ namespace UnityEngine
 	// A level load in progress (Application.LoadLevelAsync): done when the level is loaded.
 	public sealed class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
+		internal bool Done;
 	}
 
 	// A running routine. A yielded IEnumerator runs nested (the routine waits for it), a yielded
@@ -32,7 +31,6 @@ namespace UnityEngine
 
 		internal MonoBehaviour Owner;
 		internal string MethodName;
-		internal IEnumerator Routine;
 		internal bool Done;
 		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		object _wait;
@@ -43,7 +41,7 @@ namespace UnityEngine
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			var c = new Coroutine { Owner = owner, MethodName = methodName, Routine = routine };
+			var c = new Coroutine { Owner = owner, MethodName = methodName };
 			c._stack.Push(routine);
 			All.Add(c);
 			c.Advance();
@@ -52,20 +50,14 @@ namespace UnityEngine
 
 		void Advance()
 		{
-			while (!Done)
+			while (!Done && _stack.Count > 0)
 			{
-				if (_stack.Count == 0)
-				{
-					Done = true;
-					break;
-				}
 				IEnumerator e = _stack.Peek();
 				bool more;
 				try { more = e.MoveNext(); }
 				catch (Exception ex)
 				{
 					Debug.LogException(ex);
-					Done = true;
 					break;
 				}
 				if (!more)
@@ -84,6 +76,7 @@ namespace UnityEngine
 					_waitUntil = Time.time + w.Seconds;
 				return;
 			}
+			Done = true;
 			All.Remove(this);
 		}
 
@@ -96,7 +89,7 @@ namespace UnityEngine
 			if (_wait is Coroutine c)
 				return c.Done;
 			if (_wait is AsyncOperation op)
-				return op.isDone;
+				return op.Done;
 			return Time.frameCount > _waitFrame && (!(_wait is WaitForSeconds) || Time.time >= _waitUntil);
 		}
 

@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		// Scene objects (kept ones too) in creation order.
 		internal static readonly List<GameObject> Live = new List<GameObject>();
-		internal static bool QuitFlag;
 
 		// ---- host API ----
 
@@ -81,7 +80,7 @@ namespace UnityEngine
 				s_pendingLevel = null;
 				LoadScene(level);
 				foreach (AsyncOperation op in s_pendingOperations)
-					op.isDone = true;
+					op.Done = true;
 				s_pendingOperations.Clear();
 			}
 			ForEachScript(null);
@@ -116,14 +115,11 @@ namespace UnityEngine
 		}
 
 		public static void SetKey(KeyCode aKey, bool aDown) => Input.SetKey(aKey, aDown);
-		public static void SetButton(string aName, bool aDown) => Input.SetButton(aName, aDown);
 		public static void SetAxis(string aName, float aValue) => Input.SetAxis(aName, aValue);
-		public static void SetMousePosition(Vector3 aPosition) => Input.mousePosition = aPosition;
-		public static void SetMouseButton(int aButton, bool aDown) => Input.SetKey(KeyCode.Mouse0 + aButton, aDown);
 		// Typed text, seen in Input.inputString during the next frame.
 		public static void SetInputString(string aText) => Input.Type(aText);
 
-		public static bool QuitRequested => QuitFlag;
+		public static bool QuitRequested { get; internal set; }
 
 		// For tests: destroys every object (scene, kept and prefabs) and forgets scenes, time, input,
 		// the quit flag and the PlayerPrefs read so far.
@@ -145,7 +141,7 @@ namespace UnityEngine
 			s_pendingLevel = null;
 			s_deferDepth = 0;
 			DefaultSceneBuilder = null;
-			QuitFlag = false;
+			QuitRequested = false;
 			Application.loadedLevelName = "";
 			Time.Reset();
 			Input.Reset();

@@ -136,17 +136,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => Deliver(0, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => Deliver(0, methodName, null, false, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Deliver(0, methodName, value, true, options);
-		public void BroadcastMessage(string methodName) => Deliver(1, methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => Deliver(1, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Deliver(1, methodName, null, false, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Deliver(1, methodName, parameter, true, options);
-		public void SendMessageUpwards(string methodName) => Deliver(2, methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => Deliver(2, methodName, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => Deliver(2, methodName, null, false, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Deliver(2, methodName, value, true, options);
 
 		// aMode: 0 this object, 1 it and its descendants, 2 it and its ancestors.
-		void Deliver(int aMode, string aMethod, object aValue, bool aHasValue, SendMessageOptions aOptions)
+		internal void Deliver(int aMode, string aMethod, object aValue, bool aHasValue, SendMessageOptions aOptions)
 		{
 			bool received = false;
 			if (!_destroyed && activeInHierarchy)

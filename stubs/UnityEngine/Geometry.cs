@@ -47,13 +47,11 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		Vector3 _direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; _direction = direction.normalized; }
-
-		public Vector3 origin { get; set; }
-		public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-		public Vector3 GetPoint(float distance) => origin + _direction * distance;
+		public Vector3 origin { get; }
+		public Vector3 direction { get; }
+		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	// Points p on the plane satisfy Dot(normal, p) + distance == 0; the normal side is positive.

@@ -3,46 +3,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Answers from the state the host sets (EngineHost.SetKey, SetAxis, ...). A press or release
-	// between two frames shows in GetKeyDown/GetKeyUp for exactly the next frame.
+	// Answers from the state the host sets (EngineHost.SetKey, SetAxis, SetInputString). A press or
+	// release between two frames shows in GetKeyDown/GetKeyUp for exactly the next frame.
 	public static class Input
 	{
-		sealed class Edges<T>
-		{
-			public readonly HashSet<T> Held = new HashSet<T>(), Down = new HashSet<T>(), Up = new HashSet<T>();
-			readonly HashSet<T> _down = new HashSet<T>(), _up = new HashSet<T>();
-
-			public void Set(T key, bool down)
-			{
-				if (down ? Held.Add(key) : Held.Remove(key))
-					(down ? _down : _up).Add(key);
-			}
-			public void BeginFrame()
-			{
-				Down.Clear(); Down.UnionWith(_down); _down.Clear();
-				Up.Clear(); Up.UnionWith(_up); _up.Clear();
-			}
-			public void Clear() { Held.Clear(); Down.Clear(); Up.Clear(); _down.Clear(); _up.Clear(); }
-		}
-
-		static readonly Edges<KeyCode> s_keys = new Edges<KeyCode>();
-		static readonly Edges<string> s_buttons = new Edges<string>();
+		// Keys held now; keys pressed and released this frame; presses and releases for the next frame.
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_nextDown = new HashSet<KeyCode>(), s_nextUp = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		static string s_typed = "";
 
-		public static bool GetKey(KeyCode key) => s_keys.Held.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => s_keys.Down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => s_keys.Up.Contains(key);
-
-		public static bool GetButton(string buttonName) => s_buttons.Held.Contains(buttonName);
-		public static bool GetButtonDown(string buttonName) => s_buttons.Down.Contains(buttonName);
-		public static bool GetButtonUp(string buttonName) => s_buttons.Up.Contains(buttonName);
+		public static bool GetKey(KeyCode key) => s_held.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
+		public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
 
 		// Mouse buttons are the keys Mouse0..Mouse6.
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static Vector3 mousePosition { get; internal set; }
+		public static Vector3 mousePosition => Vector3.zero; // the host has no pointer
 
 		// No smoothing: both give the value the host set (0 for an axis never set).
 		public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
@@ -51,26 +30,28 @@ namespace UnityEngine
 		// The text typed since the frame before.
 		public static string inputString { get; private set; } = "";
 
-		internal static void SetKey(KeyCode key, bool down) => s_keys.Set(key, down);
-		internal static void SetButton(string name, bool down) => s_buttons.Set(name, down);
+		internal static void SetKey(KeyCode key, bool down)
+		{
+			if (down ? s_held.Add(key) : s_held.Remove(key))
+				(down ? s_nextDown : s_nextUp).Add(key);
+		}
 		internal static void SetAxis(string name, float value) => s_axes[name] = value;
 		internal static void Type(string text) => s_typed += text;
 
 		internal static void BeginFrame()
 		{
-			s_keys.BeginFrame();
-			s_buttons.BeginFrame();
+			s_down.Clear(); s_down.UnionWith(s_nextDown); s_nextDown.Clear();
+			s_up.Clear(); s_up.UnionWith(s_nextUp); s_nextUp.Clear();
 			inputString = s_typed;
 			s_typed = "";
 		}
 
 		internal static void Reset()
 		{
-			s_keys.Clear();
-			s_buttons.Clear();
+			foreach (HashSet<KeyCode> keys in new[] { s_held, s_down, s_up, s_nextDown, s_nextUp })
+				keys.Clear();
 			s_axes.Clear();
 			s_typed = inputString = "";
-			mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -51,8 +51,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) => Coroutine.Stop(c => ReferenceEquals(c.Owner, this) && c.MethodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(c => ReferenceEquals(c.Owner, this) && c.Routine == routine);
-		public void StopCoroutine(Coroutine routine) => Coroutine.Stop(c => ReferenceEquals(c, routine));
 		public void StopAllCoroutines() => Coroutine.Stop(c => ReferenceEquals(c.Owner, this));
 
 		public static void print(object message) => Debug.Log(message);

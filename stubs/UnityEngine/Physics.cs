@@ -187,7 +187,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 
 		public override Bounds bounds
@@ -196,7 +195,7 @@ namespace UnityEngine
 			{
 				Vector3 s = Physics.WorldScale(transform);
 				float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-				return new Bounds(transform.position + transform.rotation * Vector3.Scale(center, s), Vector3.one * (2f * r));
+				return new Bounds(transform.position, Vector3.one * (2f * r));
 			}
 		}
 
@@ -204,12 +203,11 @@ namespace UnityEngine
 		{
 			hit = 0f;
 			normal = Vector3.zero;
-			Vector3 m = origin - center;
-			float a = Vector3.Dot(direction, direction), b = Vector3.Dot(m, direction), c = Vector3.Dot(m, m) - radius * radius;
+			float a = Vector3.Dot(direction, direction), b = Vector3.Dot(origin, direction), c = Vector3.Dot(origin, origin) - radius * radius;
 			if (c <= 0f || a <= 0f || b > 0f || b * b - a * c < 0f)
 				return false;
 			hit = (-b - Mathf.Sqrt(b * b - a * c)) / a;
-			normal = (origin + direction * hit - center).normalized;
+			normal = (origin + direction * hit).normalized;
 			return true;
 		}
 	}
@@ -224,17 +222,17 @@ namespace UnityEngine
 		public Transform transform => collider != null ? collider.transform : null;
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
 	[System.Flags]
 	public enum RigidbodyConstraints
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePosition = 14, FreezeRotation = 112
 	}
 
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { None, Interpolate }
 
 	public class Rigidbody : Component
 	{
@@ -245,17 +243,8 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
 
-		// Every body has Unity's default mass of 1, so forces and accelerations act alike, as do
-		// impulses and velocity changes.
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force:
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				default: velocity += force; break;
-			}
-		}
+		// Every body has Unity's default mass of 1, so an impulse is a change of velocity.
+		public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
 
 		// Nothing to sweep against.
 		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity)

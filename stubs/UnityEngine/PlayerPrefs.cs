@@ -64,13 +64,6 @@ namespace UnityEngine
 		}
 		static bool Remove(string key) => Data.Ints.Remove(key) | Data.Floats.Remove(key) | Data.Strings.Remove(key);
 
-		public static void DeleteAll()
-		{
-			s_store = new Store();
-			s_path = FilePath();
-			Save();
-		}
-
 		public static void Save()
 		{
 			Store data = Data;

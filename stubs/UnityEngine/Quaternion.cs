@@ -33,7 +33,7 @@ namespace UnityEngine
 			{
 				float sinX = 2f * (w * x - y * z);
 				float ex, ey, ez;
-				if (System.Math.Abs(sinX) > 0.99999f)
+				if (Mathf.Abs(sinX) > 0.99999f)
 				{
 					ex = 90f * Mathf.Sign(sinX);
 					ey = Mathf.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z)) * Mathf.Rad2Deg;
@@ -57,7 +57,7 @@ namespace UnityEngine
 				return identity;
 			Vector3 r = Vector3.Cross(upwards, f);
 			if (r.sqrMagnitude < 1e-10f)
-				r = Vector3.Cross(System.Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f);
+				r = Vector3.Cross(Mathf.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f);
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			// Rotation matrix with columns r, u, f, to quaternion.
@@ -131,11 +131,6 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-		public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
 		public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 	}
 }

@@ -32,12 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get => _sharedMaterial;
-			set { _sharedMaterial = value; _instancedBy = 0; }
-		}
-
 		// As in Unity, the first read gives this renderer its own copy of the shared material
 		// (a blank one when it has none).
 		public Material material
@@ -106,19 +100,13 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		float? _aspect;
-
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public TransparencySortMode transparencySortMode { get; set; }
 
-		// Width over height; the screen's unless set.
-		public float aspect
-		{
-			get => _aspect ?? (float)Screen.width / Screen.height;
-			set => _aspect = value;
-		}
+		// Width over height, the screen's.
+		public float aspect => (float)Screen.width / Screen.height;
 
 		// Viewport x and y run 0-1 across the view, z is the distance in front of the camera.
 		public Vector3 WorldToViewportPoint(Vector3 position)

@@ -27,11 +27,10 @@ namespace UnityEngine
 			set => localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
 		public Vector3 lossyScale => _parent is null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 		public Vector3 InverseTransformPoint(Vector3 point) => Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale);

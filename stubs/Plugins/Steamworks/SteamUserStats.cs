@@ -8,9 +8,7 @@ namespace Steamworks
 
 	public struct CGameID
 	{
-		public ulong m_GameID;
-
-		public CGameID(uint aAppId) { m_GameID = aAppId; }
+		public CGameID(uint aAppId) { }
 	}
 
 	public struct UserStatsReceived_t

@@ -86,14 +86,13 @@ public static class cInput
 
 	public static void ChangeKey(string aName, string aPrimary, string aSecondary)
 	{
-		int index = Find(aName);
-		if (index < 0)
+		string[] row = Row(aName);
+		if (row != null)
 		{
-			Debug.LogError("cInput: no input named " + aName);
-			return;
+			row[1] = aPrimary;
+			row[2] = aSecondary;
+			Save();
 		}
-		_inputs[index] = new string[] { aName, aPrimary, aSecondary };
-		Save();
 	}
 
 	/// Starts a scan: the next input pressed (from the next frame on) is bound to that column.
@@ -114,13 +113,8 @@ public static class cInput
 
 	public static string GetText(string aName, int aColumn)
 	{
-		int index = Find(aName);
-		if (index < 0)
-		{
-			Debug.LogError("cInput: no input named " + aName);
-			return string.Empty;
-		}
-		return _inputs[index][aColumn];
+		string[] row = Row(aName);
+		return row == null ? string.Empty : row[aColumn];
 	}
 
 	public static bool GetKey(string aName)
@@ -172,13 +166,8 @@ public static class cInput
 	private static bool Query(string aName, int aMode)
 	{
 		Scan();
-		int index = Find(aName);
-		if (index < 0)
-		{
-			Debug.LogError("cInput: no input named " + aName);
-			return false;
-		}
-		return BindingState(_inputs[index][1], aMode) || BindingState(_inputs[index][2], aMode);
+		string[] row = Row(aName);
+		return row != null && (BindingState(row[1], aMode) || BindingState(row[2], aMode));
 	}
 
 	private static float InputValue(string aName)
@@ -335,6 +324,18 @@ public static class cInput
 			}
 		}
 		return -1;
+	}
+
+	// The input's row, or null (with an error) when there is none of that name.
+	private static string[] Row(string aName)
+	{
+		int index = Find(aName);
+		if (index < 0)
+		{
+			Debug.LogError("cInput: no input named " + aName);
+			return null;
+		}
+		return _inputs[index];
 	}
 
 	// Re-reads the bindings whenever the stored text differs from what was last read or written.

@@ -20,8 +20,6 @@ public class exSpriteAnimationClip : ScriptableObject
 	{
 		public float time;
 		public string methodName;
-		/// Passed to the method when set.
-		public object param;
 	}
 
 	public List<FrameInfo> frameInfos = new List<FrameInfo>();
@@ -54,24 +52,12 @@ public class exSpriteAnimState
 		}
 	}
 
-	/// time brought into the clip: repeated for a looping clip, clamped for any other.
-	internal float WrappedTime
-	{
-		get
-		{
-			if (length <= 0f)
-			{
-				return 0f;
-			}
-			return clip.loop ? Mathf.Repeat(time, length) : Mathf.Clamp(time, 0f, length);
-		}
-	}
-
+	/// The frame shown at time, brought into the clip: repeated for a looping clip, clamped for any other.
 	internal int FrameIndex
 	{
 		get
 		{
-			float wrapped = WrappedTime;
+			float wrapped = length <= 0f ? 0f : clip.loop ? Mathf.Repeat(time, length) : Mathf.Clamp(time, 0f, length);
 			for (int i = 0; i < frameTimes.Count; i++)
 			{
 				if (wrapped < frameTimes[i])
@@ -250,14 +236,7 @@ public class exSpriteAnimation : MonoBehaviour
 			{
 				if (eventTime > low || (aIncludeFrom && eventTime == low))
 				{
-					if (info.param != null)
-					{
-						SendMessage(info.methodName, info.param, SendMessageOptions.DontRequireReceiver);
-					}
-					else
-					{
-						SendMessage(info.methodName, SendMessageOptions.DontRequireReceiver);
-					}
+					SendMessage(info.methodName, SendMessageOptions.DontRequireReceiver);
 					if (_current != aState)
 					{
 						return;
