@@ -4,6 +4,11 @@ using UnityEngine;
 
 public static class Build
 {
+	// The physics layers of the player, the enemies and the walls (doors and light blocks), which
+	// the scripts' layer masks name.
+	public const int PlayerLayer = 8, EnemyLayer = 9, WallLayer = 10;
+	public const int PlayerMask = 1 << PlayerLayer, EnemyMask = 1 << EnemyLayer, WallMask = 1 << WallLayer;
+
 	/// <summary>
 	/// A new object under aParent (a prefab's child is a prefab too).
 	/// </summary>

@@ -32,8 +32,9 @@ public static class Enemies
 		chase.ActivateDistance = 5f;
 		chase.DeactivateDistance = 10f;
 		RNRMeleeAttackPlayerBehavior melee = grunt.BehaviorContainer.AddComponent<RNRMeleeAttackPlayerBehavior>();
-		// Close enough to touch: the swing itself hits through a physics query, which finds nothing here.
 		melee.ActivateDistance = 0.9f;
+		melee.DamageRadius = 1f;
+		melee.DamageableLayers = Build.PlayerMask;
 		melee.Priority = 2;
 		melee.BehaviorLength = 1f;
 		melee.IsResetMotor = true;
@@ -61,7 +62,7 @@ public static class Enemies
 		health.MaxHPNormal = aHitPoints;
 		health.MaxHPHard = aHitPoints * 2;
 		health.DeathAnim = "Death";
-		obj.AddComponent<PathFinder>();
+		obj.AddComponent<PathFinder>().PathfindingMask = Build.WallMask;
 
 		exSprite sprite = Sprites.Animated("Sprite", obj, MonsterStates);
 		health.Sprite = sprite;
@@ -102,20 +103,22 @@ public static class Enemies
 	}
 
 	/// <summary>
-	/// What every fighter has: tag, rigidbody slowed by drag (the motor adds velocity each step; as
+	/// What every fighter has: tag, layer, rigidbody slowed by drag (the motor adds velocity each step; as
 	/// for the player, a speed of 50 comes to about 4 units a second), collider, sounds, actor,
-	/// health, motor, a target point, and touch damage to the player. It stands at the origin, so
+	/// health, lightning's hold, motor, a target point, and touch damage to the player. It stands at the origin, so
 	/// that children keep their places when it is moved to its own.
 	/// </summary>
 	private static GameObject Body(string aName, string aTag, float aRadius)
 	{
 		GameObject obj = Build.Obj(aName);
 		obj.tag = aTag;
+		obj.layer = Build.EnemyLayer;
 		obj.AddComponent<Rigidbody>().drag = 8f;
 		obj.AddComponent<SphereCollider>().radius = aRadius;
 		obj.AddComponent<RNRSoundFX>();
 		obj.AddComponent<RNRActor>().Radius = aRadius;
 		obj.AddComponent<RNRHealthComponent>();
+		obj.AddComponent<RNRLightningInteractable>();
 		obj.AddComponent<RNRActorMotor>().Acceleration = 25f;
 		obj.AddComponent<RNRTargetable>();
 		obj.AddComponent<RNRContactDamage>().DamageInfo = Damage(obj.transform);
@@ -126,6 +129,7 @@ public static class Enemies
 	{
 		RNRAIBehaviorHandler handler = aObj.AddComponent<RNRAIBehaviorHandler>();
 		handler.BehaviorContainer = Build.Obj("Behaviors", aObj);
+		handler.LOSMask = Build.WallMask;
 		return handler;
 	}
 
@@ -211,6 +215,7 @@ public static class Enemies
 		follow.MaxSpeed = 60f;
 		follow.DamageDelays = new[] { 0.2f, 0.4f };
 		follow.DamageInfo = Damage(boss.transform);
+		follow.MeleeAttackMask = Build.PlayerMask;
 		follow.MinLengthThreshold = 3f;
 		follow.MaxLengthThreshold = 6f;
 		follow.MinDamageThreshold = 5;
@@ -236,7 +241,7 @@ public static class Enemies
 		explosion.AddComponent<RNRSoundFX>();
 		slam.SlamExplosion = explosion.AddComponent<RNRExplosive>();
 		slam.SlamExplosion.IsExplodeOnDeath = false;
-		slam.SlamExplosion.ExplosionInfo = new RNRExplosionInfo { DamageInfo = Damage(explosion.transform) };
+		slam.SlamExplosion.ExplosionInfo = new RNRExplosionInfo { DamageInfo = Damage(explosion.transform), ObstructionLayers = Build.WallMask };
 
 		RNRDragonKnightBreathBehavior breath = behaviors.AddComponent<RNRDragonKnightBreathBehavior>();
 		breath.Animator = anim;

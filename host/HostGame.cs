@@ -80,6 +80,7 @@ public static class HostGame
 		gameCamera.AddComponent<RNRCameraController>();
 
 		RNRUIManager uiManager = Build.Add<RNRUIManager>("UI", root);
+		uiManager.transform.position = new Vector3(0f, 0f, -1000f);   // apart from the zones, so its hit boxes block no one
 		GameObject uiCamera = Build.Obj("UICamera", uiManager.gameObject);
 		uiManager.Camera = uiCamera.AddComponent<Camera>();
 		inputHandler.UICamera = uiManager.Camera;

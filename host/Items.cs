@@ -51,6 +51,7 @@ public static class Items
 		data.Lightning = Item<INVLightning>("Lightning", "Lightning");
 		data.Lightning.UsePrefab = LightningArc();
 		data.Lightning.SpawnerOffset = 0.4f;
+		data.Lightning.ContactLayers = Build.EnemyMask;
 
 		data.BloodOfTheInnocent = Item<INVBloodOfTheInnocent>("Blood of the Innocent", "BloodOfTheInnocent");
 		data.BloodOfTheInnocent.Upgrade1Icon = "INV_BloodOfTheInnocent_Upgrade1";
@@ -211,7 +212,7 @@ public static class Items
 
 	private static RNRExplosionInfo ExplosionInfo(EventsDelegatesAndEnums.DamageType aType)
 	{
-		return new RNRExplosionInfo { DamageInfo = Damage(aType) };
+		return new RNRExplosionInfo { DamageInfo = Damage(aType), ObstructionLayers = Build.WallMask };
 	}
 
 	private static GameObject Explosion()
@@ -219,6 +220,8 @@ public static class Items
 		GameObject obj = EngineHost.CreatePrefab("Explosion");
 		obj.AddComponent<SphereCollider>().isTrigger = true;
 		RNRExplosion explosion = obj.AddComponent<RNRExplosion>();
+		// One explosion for both sides: the player's bombs hurt enemies, the dragon's slam the player.
+		explosion.AffectLayers = Build.EnemyMask | Build.PlayerMask;
 		explosion.Sprite = Sprites.Animated("Sprite", obj);
 		explosion.ContactDamage = obj.AddComponent<RNRContactDamage>();
 		explosion.ContactDamage.DamageInfo = new RNRDamageInfo();
@@ -275,6 +278,7 @@ public static class Items
 		obj.tag = "Ice Shot";
 		obj.AddComponent<RNRSoundFX>();
 		RNRIceShot ice = obj.AddComponent<RNRIceShot>();
+		ice.ContactLayers = Build.EnemyMask;
 		ice.Sprite = Sprites.Animated("Sprite", obj);
 		Sprites.AddClip(ice.Sprite.spanim, "ICE_Normal", false);
 		Sprites.AddClip(ice.Sprite.spanim, "ICE_Upgraded", false);
@@ -327,6 +331,7 @@ public static class Items
 	{
 		GameObject obj = EngineHost.CreatePrefab("BlackBlade");
 		RNRBlackBlade blade = obj.AddComponent<RNRBlackBlade>();
+		blade.ContactLayers = Build.EnemyMask;
 		blade.ContactDamage = obj.AddComponent<RNRContactDamage>();
 		blade.ContactDamage.DamageInfo = Damage(EventsDelegatesAndEnums.DamageType.Shadow);
 		blade.ContactDamage.DamageInfo.IsOncePerObject = true;

@@ -44,6 +44,7 @@ public static class PlayerSetup
 	{
 		GameObject root = Build.Obj("Player");
 		root.tag = "Player";
+		root.layer = Build.PlayerLayer;
 		Rigidbody body = root.AddComponent<Rigidbody>();
 		body.drag = 8f;
 		root.AddComponent<SphereCollider>().radius = 0.4f;
@@ -76,8 +77,10 @@ public static class PlayerSetup
 		RNRSquashStretchAnimator squashStretch = root.AddComponent<RNRSquashStretchAnimator>();
 		squashStretch.SquashStretchParent = art.transform;
 		// Slot A starts empty (the serializer's blank ability would keep the first ability out of it).
-		root.AddComponent<RNRInventory>().SlotAItem = null;
-		root.AddComponent<RNRInteractionHandler>();
+		RNRInventory inventory = root.AddComponent<RNRInventory>();
+		inventory.SlotAItem = null;
+		inventory.ItemObstructionMask = Build.WallMask;
+		root.AddComponent<RNRInteractionHandler>().BlockingLayers = Build.WallMask;
 		root.AddComponent<RNRSwitchPresser>();
 		RNRSpriteEffects spriteEffects = root.AddComponent<RNRSpriteEffects>();
 		root.AddComponent<RNRGhosting>().Sprite = bodySprite;
@@ -99,6 +102,7 @@ public static class PlayerSetup
 
 		RNRTargetHandler targetHandler = Build.Add<RNRTargetHandler>("TargetHandler", root);
 		legs.TargetHandler = targetHandler;
+		targetHandler.ObstructionMask = Build.WallMask;
 
 		RNRFreezeEffect freeze = root.AddComponent<RNRFreezeEffect>();
 		freeze.Health = health;

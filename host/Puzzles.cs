@@ -80,6 +80,7 @@ public static class Puzzles
 	{
 		GameObject obj = Build.Obj(aName, aParent);
 		obj.transform.position = aPosition;
+		obj.layer = Build.WallLayer;
 		obj.AddComponent<BoxCollider>();
 		obj.AddComponent<exSprite>();
 		exSpriteAnimation anim = obj.AddComponent<exSpriteAnimation>();
@@ -97,6 +98,7 @@ public static class Puzzles
 	{
 		GameObject obj = Build.Obj(aName);
 		obj.transform.position = aPosition;
+		obj.layer = Build.WallLayer;
 		RNRForestTempleDoor door = obj.AddComponent<RNRForestTempleDoor>();
 		door.DoorAnimation = obj.AddComponent<Animation>();
 		door.DoorAnimation.AddClip(new AnimationClip { length = 1f }, door.OpenAnim);
@@ -125,6 +127,7 @@ public static class Puzzles
 		save.LestraB = Build.Obj("LestraB");
 		save.LestraB.SetActive(false);
 		save.MiniBossTrigger = Build.Add<BoxCollider>("MiniBossTrigger", null);
+		save.MiniBossTrigger.isTrigger = true;
 		save.MiniBossDoor1 = TempleDoor("MiniBossDoor1", new Vector3(0f, 20f, 0f));
 		save.Puzzle2SecondDoor = TempleDoor("Puzzle2SecondDoor", new Vector3(-10f, 20f, 0f));
 		save.PrimaryDoor1 = TempleDoor("PrimaryDoor1", new Vector3(0f, 24f, 0f));
@@ -168,7 +171,7 @@ public static class Puzzles
 
 	/// <summary>
 	/// A beam shining east onto a reflector whose own beam shines north onto a light switch, which
-	/// opens the light door. The beams find what they touch by raycasts, which hit nothing here.
+	/// opens the light door. The beams find what they touch by raycasts on the walls' layer.
 	/// </summary>
 	private static void BuildLightPuzzle(RNR_ForestTemple_SaveData aSave)
 	{
@@ -176,6 +179,7 @@ public static class Puzzles
 
 		GameObject reflector = Build.Obj("LightReflector");
 		reflector.transform.position = new Vector3(-14f, 10f, 0f);
+		reflector.layer = Build.WallLayer;
 		reflector.AddComponent<BoxCollider>();
 		reflector.AddComponent<RNRSpriteEffects>();
 		reflector.AddComponent<RNRSoundFX>();
@@ -187,6 +191,7 @@ public static class Puzzles
 		aSave.PrimaryLightDoor = TempleDoor("PrimaryLightDoor", new Vector3(-14f, 18f, 0f));
 		GameObject lightSwitch = Build.Obj("LightSwitch");
 		lightSwitch.transform.position = new Vector3(-14f, 16f, 0f);
+		lightSwitch.layer = Build.WallLayer;
 		lightSwitch.AddComponent<BoxCollider>();
 		lightSwitch.AddComponent<RNRSpriteEffects>();
 		lightSwitch.AddComponent<RNRLightSwitch>().IsBlockLight = true;
@@ -202,7 +207,7 @@ public static class Puzzles
 		beam.BeamSprite = Build.Add<MeshRenderer>("BeamSprite", obj).transform;
 		beam.OriginParticle = Build.Add<ParticleSystem>("OriginParticle", obj);
 		beam.HitParticle = Build.Add<ParticleSystem>("HitParticle", obj);
-		beam.ContactLayers = -1;
+		beam.ContactLayers = Build.WallMask;
 		return beam;
 	}
 

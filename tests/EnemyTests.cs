@@ -75,11 +75,71 @@ public class EnemyTests : IDisposable
 		return Vector2.Distance(a.transform.position, b.transform.position);
 	}
 
+	/// <summary>
+	/// The field's grunt, its AI off, with the player just west of it locked on to it and holding
+	/// aAbility, equipped by aKey.
+	/// </summary>
+	private static RNRActor LockOnToGrunt(string aAbility, KeyCode aKey)
+	{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		grunt.GetComponent<RNRAIBehaviorHandler>().enabled = false;
+		GlobalData.Player.Inventory.AddItem(aAbility, 1, false);
+		Game.Press(aKey);
+		GlobalData.Player.transform.position = grunt.transform.position + new Vector3(-1.2f, -0.5f, 0f);
+		EngineHost.SetKey(KeyCode.LeftShift, true);
+		Game.Frames(5);
+		Assert.Equal(grunt.GetComponent<RNRTargetable>(), GlobalData.Player.TargetHandler.CurrentTarget);
+		return grunt;
+	}
+
+	/// <summary>
+	/// Uses slot A for 20 frames, then waits 10.
+	/// </summary>
+	private static void Use()
+	{
+		Game.Hold(KeyCode.Mouse0, 20);
+		Game.Frames(10);
+	}
+
+	[Theory]
+	[InlineData("Black Blade", KeyCode.F2)]
+	[InlineData("Lightning", KeyCode.F3)]
+	public void BladeAndLightningLowerTheGruntsHealthUntilItDiesAndDropsItsSouls(string aAbility, KeyCode aKey)
+	{
+		RNRActor grunt = LockOnToGrunt(aAbility, aKey);
+		Use();
+		Assert.True(grunt.HitPoints < 6);
+		for (int i = 0; i < 10 && grunt != null; i++)
+			Use();
+		Assert.True(grunt == null);
+		Game.Frames(200);
+		Assert.Equal(7, GlobalData.Player.Inventory.SoulCount);
+	}
+
 	[Fact]
-	public void GruntWandersUntilThePlayerComesNearThenChasesHimAndItsTouchHurts()
+	public void IceShotFreezesTheGruntAfterEnoughHitsSpendingManaOnEachHit()
+	{
+		RNRActor grunt = LockOnToGrunt("Ice Shot", KeyCode.F4);
+		RNRPlayer player = GlobalData.Player;
+		Use();
+		Assert.Equal(6, grunt.HitPoints);          // taken by its freeze points
+		Assert.Equal(9, player.Mana);
+		Assert.False(grunt.IsFrozen);
+		for (int i = 0; i < 5 && !grunt.IsFrozen; i++)
+			Use();
+		Assert.True(grunt.IsFrozen);
+		for (int i = 0; i < 10 && grunt != null; i++)
+			Use();
+		Assert.True(grunt == null);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(RNRDropSoul)));
+	}
+
+	[Fact]
+	public void GruntWandersUntilThePlayerComesNearThenChasesHimAndItsSwingHurts()
 	{
 		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
 		RNRPlayer player = GlobalData.Player;
+		UnityEngine.Object.Destroy(grunt.GetComponent<RNRContactDamage>());   // only the swing hurts
 		HashSet<Type> seen = Watch(grunt, 120);
 		Assert.Contains(typeof(RNRWanderBehavior), seen);
 		Assert.DoesNotContain(typeof(RNRChasePlayerBehavior), seen);
@@ -94,8 +154,8 @@ public class EnemyTests : IDisposable
 		Game.Frames(30);
 		Assert.True(Distance(grunt, player) < distance - 1f);
 
-		Game.Frames(120);
-		Assert.True(player.Health < 20);
+		Game.FramesUntil(() => player.Health < 20, 120);
+		Assert.IsType<RNRMeleeAttackPlayerBehavior>(grunt.CurrentBehavior);
 	}
 
 	[Fact]
@@ -143,11 +203,13 @@ public class EnemyTests : IDisposable
 		Game.Frames(45);
 		Assert.IsType<RNRDragonKnightFollowPlayer>(boss.CurrentBehavior);
 		Assert.True(bar.BarFill.enabled);
+		UnityEngine.Object.Destroy(boss.GetComponent<RNRContactDamage>());    // only the swing hurts while it follows
+		Game.FramesUntil(() => GlobalData.Player.Health < 20, 400);
+		Assert.IsType<RNRDragonKnightFollowPlayer>(boss.CurrentBehavior);
 
 		HashSet<Type> seen = Watch(boss, 900);
 		Assert.Contains(typeof(RNRDragonKnightLaunchBehavior), seen);
 		Assert.Contains(typeof(RNRDragonKnightSlamBehavior), seen);
-		Assert.True(GlobalData.Player.Health < 20);
 
 		Hit(boss, 10, EventsDelegatesAndEnums.DamageType.Fire);
 		Assert.Equal(0.666f, bar.BarFill.scale.x, 2);

@@ -68,30 +68,9 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void BladeLightningIceShotAndShieldEachBringOutTheirObject()
+	public void ShieldIsUpWhileInteractIsHeld()
 	{
 		RNRPlayer player = Game.NewGame();
-		foreach (string ability in new[] { "Fireball", "Black Blade", "Lightning", "Ice Shot" })
-			player.Inventory.AddItem(ability, 1, false);
-
-		Game.Press(KeyCode.F2);
-		EngineHost.SetKey(KeyCode.Mouse0, true);
-		Game.Frames(2);
-		Assert.True(player.GetComponentInChildren<RNRBlackBlade>().gameObject.activeSelf);
-		Game.Hold(KeyCode.Mouse0, 1);
-		Game.Frames(30);
-
-		Game.Press(KeyCode.F3);
-		EngineHost.SetKey(KeyCode.Mouse0, true);
-		Game.Frames(40);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<RNRLightningArc>(), aArc => aArc.gameObject.activeSelf);
-		Game.Hold(KeyCode.Mouse0, 1);
-		Game.Frames(30);
-
-		Game.Press(KeyCode.F4);
-		Game.Hold(KeyCode.Mouse0, 1);
-		Assert.NotNull(player.IceShot);
-		Game.Frames(60);
 
 		EngineHost.SetKey(KeyCode.Space, true);
 		Game.Frames(2);

@@ -80,19 +80,21 @@ public class PuzzleTests
 	}
 
 	[Fact]
-	public void KeyLockRefusesWithoutKeyAndSpendsOneToOpen()
+	public void KeyDoorStopsThePlayerUntilTheLockSpendsAKeyToOpenIt()
 	{
 		RNRPlayer player = LoadInto(Puzzles.ForestTemple, "Field");
-		player.Actor.ForceSetFacingDirection(Vector3.up);
 		MoveTo(new Vector3(-6f, 0f, 0f));
+		Game.Hold(KeyCode.W, 60);
 		Assert.False(Find<RNRDoor>("KeyDoor").IsOpen);
+		Assert.InRange(player.transform.position.y, 1f, 1.2f);   // against the door at 2
 
 		MoveTo(new Vector3(0f, -4f, 0f));
 		Program.TypeConsole("Give Key 1");
-		player.Actor.ForceSetFacingDirection(Vector3.up);
 		MoveTo(new Vector3(-6f, 0f, 0f));
+		Game.Hold(KeyCode.W, 120);
 		Assert.True(Find<RNRDoor>("KeyDoor").IsOpen);
 		Assert.Equal(0, player.Inventory.KeyCount);
+		Assert.True(player.transform.position.y > 3f);
 		AssertNoExceptions();
 	}
 

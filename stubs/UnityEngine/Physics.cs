@@ -1,49 +1,112 @@
 // Stand-in for the Unity engine (UnityEngine): written from callers and Unity's public documentation.
-// Physics does no collision detection: scene queries find nothing, and trigger and collision
-// messages reach scripts only when the host or a test sends them. Simulate moves bodies by their
-// velocity so that velocity-driven movement works.
+// Scene queries test the enabled box and sphere colliders of active objects whose layer is in the
+// mask (triggers included); a cast does not hit a collider it starts in. Simulate moves bodies by
+// their velocity and stops them at solid colliders of objects without a rigidbody. There are no
+// forces, bounces or gravity, and no trigger or collision messages: the host or a test sends them.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = -1) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1)
-		{
-			hitInfo = default;
-			return false;
-		}
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = -1) => false;
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1) =>
+		public const int DefaultRaycastLayers = ~(1 << 2);
+
+		private static readonly HashSet<(Collider, Collider)> s_ignored = new HashSet<(Collider, Collider)>();
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			Raycast(origin, direction, out _, distance, layerMask);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			SphereCast(origin, 0f, direction, out hitInfo, distance, layerMask);
+		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			Raycast(ray.origin, ray.direction, distance, layerMask);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = -1) => new RaycastHit[0];
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			Cast(new[] { origin }, 0f, direction, distance, layerMask).ToArray();
 
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1)
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
-			hitInfo = default;
-			return false;
+			List<RaycastHit> hits = Cast(new[] { origin }, radius, direction, distance, layerMask);
+			hitInfo = hits.Count > 0 ? hits[0] : default;
+			return hits.Count > 0;
 		}
-		public static bool SphereCast(Ray ray, float radius, float distance = Mathf.Infinity, int layerMask = -1) => false;
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1) =>
+		public static bool SphereCast(Ray ray, float radius, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			SphereCast(ray.origin, radius, ray.direction, out _, distance, layerMask);
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			SphereCast(ray.origin, radius, ray.direction, out hitInfo, distance, layerMask);
-		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance = Mathf.Infinity, int layerMask = -1) => new RaycastHit[0];
 
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = -1) => false;
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1) =>
+		// The capsule is swept as spheres along its axis, no further apart than its radius.
+		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			int steps = Mathf.Max(1, (int)System.Math.Ceiling(Vector3.Distance(point1, point2) / Mathf.Max(radius, 0.01f)));
+			Vector3[] origins = new Vector3[steps + 1];
+			for (int i = 0; i <= steps; i++)
+				origins[i] = Vector3.Lerp(point1, point2, (float)i / steps);
+			return Cast(origins, radius, direction, distance, layerMask).ToArray();
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) =>
+			Linecast(start, end, out _, layerMask);
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
 			Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
+			Colliders(layerMask).FindAll(c => Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
 
-		// Nothing collides, so there is nothing to ignore.
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		{
+			if (ignore)
+				s_ignored.Add((collider1, collider2));
+			else
+				s_ignored.RemoveWhere(p => (p.Item1 == collider1 && p.Item2 == collider2) || (p.Item1 == collider2 && p.Item2 == collider1));
+		}
+
+		private static bool IsIgnored(Collider a, Collider b) => s_ignored.Contains((a, b)) || s_ignored.Contains((b, a));
+
+		// The enabled colliders of active objects whose layer is in layerMask.
+		private static List<Collider> Colliders(int layerMask)
+		{
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0)
+					found.Add(c);
+			return found;
+		}
+
+		// The nearest hit on each collider of spheres of the radius swept from the origins, nearest
+		// first. A collider that a sphere starts in is not hit.
+		private static List<RaycastHit> Cast(Vector3[] origins, float radius, Vector3 direction, float distance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask))
+			{
+				RaycastHit nearest = default;
+				bool isHit = false, isInside = false;
+				foreach (Vector3 origin in origins)
+				{
+					isInside |= Vector3.Distance(c.ClosestPoint(origin), origin) < radius;
+					if (c.Cast(new Ray(origin, direction), radius, distance, out RaycastHit hit) && (!isHit || hit.distance < nearest.distance))
+					{
+						nearest = hit;
+						isHit = true;
+					}
+				}
+				if (isHit && !isInside)
+					hits.Add(nearest);
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits;
+		}
 
 		// One physics step: every non-kinematic rigidbody is slowed by its drag and moved by its
-		// velocity, minus the frozen position axes. There is no gravity and no collision response.
+		// velocity, minus the frozen position axes and each axis that would take one of its solid
+		// colliders into a solid collider of an object without a rigidbody (its velocity there
+		// stops). There is no gravity.
 		public static void Simulate(float step)
 		{
-			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			List<Collider> walls = Colliders(-1).FindAll(c => !c.isTrigger && c.attachedRigidbody == null);
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 			{
-				Rigidbody body = (Rigidbody)o;
 				if (body.isKinematic)
 					continue;
 				body.velocity *= Mathf.Clamp01(1f - body.drag * step);
@@ -52,9 +115,31 @@ namespace UnityEngine
 				if ((c & RigidbodyConstraints.FreezePositionX) != 0) move.x = 0f;
 				if ((c & RigidbodyConstraints.FreezePositionY) != 0) move.y = 0f;
 				if ((c & RigidbodyConstraints.FreezePositionZ) != 0) move.z = 0f;
-				if (move != Vector3.zero)
-					body.transform.position += move;
+				List<Collider> solids = new List<Collider>(body.GetComponentsInChildren<Collider>()).FindAll(s => s.enabled && !s.isTrigger && s.attachedRigidbody == body);
+				for (int axis = 0; axis < 3; axis++)
+				{
+					Vector3 axisMove = Vector3.zero;
+					axisMove[axis] = move[axis];
+					if (axisMove == Vector3.zero)
+						continue;
+					if (solids.Exists(s => walls.Exists(w => !IsIgnored(s, w) && !Touches(s, w, Vector3.zero) && Touches(s, w, axisMove))))
+					{
+						Vector3 velocity = body.velocity;
+						velocity[axis] = 0f;
+						body.velocity = velocity;
+					}
+					else
+						body.transform.position += axisMove;
+				}
 			}
+		}
+
+		// Whether solid, moved by offset, overlaps wall; solid counts as the sphere around its bounds.
+		private static bool Touches(Collider solid, Collider wall, Vector3 offset)
+		{
+			Bounds b = solid.bounds;
+			Vector3 center = b.center + offset;
+			return Vector3.Distance(wall.ClosestPoint(center), center) < Mathf.Max(b.extents.x, Mathf.Max(b.extents.y, b.extents.z));
 		}
 
 		// A transform's world scale (the product of the local scales up the hierarchy), used to map
@@ -93,36 +178,50 @@ namespace UnityEngine
 		// World-space axis-aligned bounds of the shape.
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
+		// The rigidbody that moves this collider: the nearest one up the hierarchy.
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+					if (t.GetComponent<Rigidbody>() != null)
+						return t.GetComponent<Rigidbody>();
+				return null;
+			}
+		}
+
 		// Casts the ray against this collider's own shape only.
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Cast(ray, 0f, distance, out hitInfo);
+
+		// Sweeps a sphere of the radius along the ray against this collider's shape, grown by the
+		// radius.
+		internal bool Cast(Ray ray, float radius, float distance, out RaycastHit hitInfo)
 		{
 			hitInfo = default;
 			Transform t = transform;
-			Quaternion inverse = Quaternion.Inverse(t.rotation);
 			Vector3 scale = Physics.WorldScale(t);
-			Vector3 Local(Vector3 p)
-			{
-				Vector3 v = inverse * (p - t.position);
-				return new Vector3(v.x / scale.x, v.y / scale.y, v.z / scale.z);
-			}
-			Vector3 origin = Local(ray.origin), direction = Local(ray.origin + ray.direction) - origin;
-			if (!enabled || !LocalRaycast(origin, direction, out float hit, out Vector3 normal) || hit > distance)
+			Vector3 origin = t.InverseTransformPoint(ray.origin), direction = t.InverseTransformPoint(ray.origin + ray.direction) - origin;
+			Vector3 grow = new Vector3(radius / Mathf.Abs(scale.x), radius / Mathf.Abs(scale.y), radius / Mathf.Abs(scale.z));
+			if (!enabled || !LocalRaycast(origin, direction, grow, out float hit, out Vector3 normal) || hit > distance)
 				return false;
-			hitInfo.point = ray.GetPoint(hit);
 			hitInfo.normal = (t.rotation * new Vector3(normal.x / scale.x, normal.y / scale.y, normal.z / scale.z)).normalized;
+			hitInfo.point = ray.GetPoint(hit) - hitInfo.normal * radius;
 			hitInfo.distance = hit;
 			hitInfo.collider = this;
 			return true;
 		}
 
 		// Ray parameter and normal of the first hit of origin + direction * t (t >= 0), in the
-		// collider's local space.
-		internal virtual bool LocalRaycast(Vector3 origin, Vector3 direction, out float hit, out Vector3 normal)
+		// collider's local space, on the shape grown by grow on each axis.
+		internal virtual bool LocalRaycast(Vector3 origin, Vector3 direction, Vector3 grow, out float hit, out Vector3 normal)
 		{
 			hit = 0f;
 			normal = Vector3.zero;
 			return false;
 		}
+
+		// The point of the shape nearest to position (position itself when inside).
+		internal virtual Vector3 ClosestPoint(Vector3 position) => transform.position;
 	}
 
 	public class BoxCollider : Collider
@@ -145,15 +244,21 @@ namespace UnityEngine
 			}
 		}
 
+		internal override Vector3 ClosestPoint(Vector3 position)
+		{
+			Vector3 local = transform.InverseTransformPoint(position);
+			return transform.TransformPoint(Vector3.Max(center - size * 0.5f, Vector3.Min(center + size * 0.5f, local)));
+		}
+
 		// Slab test against the box.
-		internal override bool LocalRaycast(Vector3 origin, Vector3 direction, out float hit, out Vector3 normal)
+		internal override bool LocalRaycast(Vector3 origin, Vector3 direction, Vector3 grow, out float hit, out Vector3 normal)
 		{
 			hit = 0f;
 			normal = Vector3.zero;
 			float tMin = 0f, tMax = float.PositiveInfinity;
 			for (int axis = 0; axis < 3; axis++)
 			{
-				float lo = center[axis] - size[axis] * 0.5f, hi = center[axis] + size[axis] * 0.5f;
+				float lo = center[axis] - size[axis] * 0.5f - grow[axis], hi = center[axis] + size[axis] * 0.5f + grow[axis];
 				if (Mathf.Abs(direction[axis]) < 1e-8f)
 				{
 					if (origin[axis] < lo || origin[axis] > hi)
@@ -199,11 +304,19 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool LocalRaycast(Vector3 origin, Vector3 direction, out float hit, out Vector3 normal)
+		internal override Vector3 ClosestPoint(Vector3 position)
+		{
+			Vector3 toPosition = position - transform.position;
+			float r = bounds.extents.x;
+			return toPosition.magnitude <= r ? position : transform.position + toPosition.normalized * r;
+		}
+
+		internal override bool LocalRaycast(Vector3 origin, Vector3 direction, Vector3 grow, out float hit, out Vector3 normal)
 		{
 			hit = 0f;
 			normal = Vector3.zero;
-			float a = Vector3.Dot(direction, direction), b = Vector3.Dot(origin, direction), c = Vector3.Dot(origin, origin) - radius * radius;
+			float r = radius + grow.x;
+			float a = Vector3.Dot(direction, direction), b = Vector3.Dot(origin, direction), c = Vector3.Dot(origin, origin) - r * r;
 			if (c <= 0f || a <= 0f || b > 0f || b * b - a * c < 0f)
 				return false;
 			hit = (-b - Mathf.Sqrt(b * b - a * c)) / a;
@@ -246,7 +359,7 @@ namespace UnityEngine
 		// Every body has Unity's default mass of 1, so an impulse is a change of velocity.
 		public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
 
-		// Nothing to sweep against.
+		// Not simulated: finds nothing.
 		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity)
 		{
 			hitInfo = default;
