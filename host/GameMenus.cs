@@ -173,18 +173,28 @@ public static class GameMenus
 	}
 
 	/// <summary>
-	/// The world map (its corrupt sections and tower) and the two toggles back to the inventory.
+	/// The world map (its corrupt sections and tower), the two toggles back to the inventory and
+	/// below them a merchant teleport per zone.
 	/// </summary>
 	private static GameObject WorldMap()
 	{
 		RNRWorldMapPanel panel = Build.Panel<RNRWorldMapPanel>("WorldMap", "Toggle Right");
+		panel.TeleportConfirmID = "CONFIRM_TELEPORT";
 		GameObject root = panel.gameObject;
 		RNRWorldMap map = Build.Add<RNRWorldMap>("Map", root);
 		Sprite("Background", map.gameObject);
 		map.Tower = Sprite("Tower", map.gameObject).gameObject;
 		map.CorruptSectionNames = new[] { HostGame.FirstZone };
 		map.CorruptSections = new[] { Sprite(HostGame.FirstZone + "_Corrupt", map.gameObject).gameObject };
-		Build.Row(Build.Item("Toggle Left", root), Build.Item("Toggle Right", root));
+		RNRMenuItem[] column = new RNRMenuItem[HostGame.ZoneNames.Length + 1];
+		column[0] = Build.Item("Toggle Right", root);
+		Build.Row(Build.Item("Toggle Left", root), column[0]);
+		for (int i = 1; i < column.Length; i++)
+		{
+			column[i] = Build.Item(HostGame.ZoneNames[i - 1], root, "", -40f * i);
+			column[i].gameObject.AddComponent<RNRWorldMapMerchantTeleport>().LevelName = column[i].Name;
+		}
+		Build.Column(column);
 		return root;
 	}
 

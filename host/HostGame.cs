@@ -7,6 +7,7 @@ public static class HostGame
 	public const string MainMenuScene = "RNR_MainMenu";
 	public const string IntroScene = "RNR_Intro_Cutscene";
 	public const string FirstZone = "WM_StartingZone";
+	public static readonly string[] ZoneNames = { FirstZone, Puzzles.Field, Puzzles.ForestTemple, Enemies.BossZone };
 
 	private static GameObject _gameManagerPrefab;
 
@@ -49,6 +50,7 @@ public static class HostGame
 		RNRCutsceneFinisher finisher = LevelData(IntroScene).gameObject.AddComponent<RNRCutsceneFinisher>();
 		finisher.FirstLevelName = FirstZone;
 		finisher.IsAllowCutsceneSkip = true;
+		finisher.IsDestroyGameManager = true;
 		finisher.SkipConfirmTextID = "SKIP_CUTSCENE";
 	}
 
@@ -77,7 +79,7 @@ public static class HostGame
 
 		GameObject gameCamera = Build.Obj("GameCamera", root);
 		gameCamera.AddComponent<Camera>();
-		gameCamera.AddComponent<RNRCameraController>();
+		gameCamera.AddComponent<RNRCameraController>().LightMask = Build.Add<exSprite>("LightMask", gameCamera);
 
 		RNRUIManager uiManager = Build.Add<RNRUIManager>("UI", root);
 		GameObject uiCamera = Build.Obj("UICamera", uiManager.gameObject);
@@ -90,7 +92,7 @@ public static class HostGame
 		Menus.Create(globalData);
 		Items.Create(globalData);
 		globalData.PopupDialogPanel.GetComponent<RNRDialogPrompt>().PromptImage.atlas = globalData.GUIAtlas;
-		foreach (string zone in new string[] { FirstZone, Puzzles.Field, Puzzles.ForestTemple, Enemies.BossZone })
+		foreach (string zone in ZoneNames)
 			globalData.Zones.Add(new RNRZoneInfo { ZoneName = zone, NormalLevel = zone, CorruptLevel = zone + "_Corrupt", LocationNameID = "LOCATION_" + zone.ToUpperInvariant() });
 		return root;
 	}

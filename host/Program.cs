@@ -47,10 +47,11 @@ public static class Program
 			case "frames": EngineHost.RunFrames(rest == string.Empty ? 1 : int.Parse(rest)); break;
 			case "wait": EngineHost.RunFrames((int)Math.Ceiling(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) * 60f)); break;
 			case "console": TypeConsole(rest); break;
+			case "mouse": string[] xy = rest.Split(' '); EngineHost.SetMouse(float.Parse(xy[0]), float.Parse(xy[1])); break;
 			case "look": Console.Write(Look()); break;
 			case "quit": return false;
 			case "help":
-				Console.WriteLine("press KEY [KEY...] | hold KEY | release KEY | frames N | wait SECONDS | console TEXT | look | quit");
+				Console.WriteLine("press KEY [KEY...] | hold KEY | release KEY | frames N | wait SECONDS | console TEXT | mouse X Y | look | quit");
 				Console.WriteLine("KEY: a Unity KeyCode name (W, Space, Return, Escape, UpArrow, Alpha1, F1...) or enter, esc, up, down, left, right, console, del");
 				break;
 			default: Console.WriteLine("unknown command: " + words[0] + " (type help)"); break;

@@ -8,6 +8,8 @@ public static class Zones
 		RNRLevelData levelData = HostGame.LevelData(aLevelName);
 		GameObject entrance = Build.Obj("Entrance");
 		levelData.Entrances.Add(new RNRLevelEntrance { Name = "Start", Transform = entrance.transform });
+		// Where the world map's merchant teleport arrives.
+		levelData.Entrances.Add(new RNRLevelEntrance { Name = "Merchant", Transform = entrance.transform });
 		// Set dressing that the debug console's TurnOn command switches.
 		Build.Obj("SetDressing");
 		// Sends the contacts that the physics stand-in does not.

@@ -213,7 +213,7 @@ public static class RNRSaveDataHandler
 
     public static float GetMusicVolume()
     {
-        return PlayerPrefs.GetFloat(MusicVolumeKey, 1.0f);
+        return PlayerPrefs.GetFloat(MusicVolumeKey, 0.8f);
     }
 
     public static void SetMusicVolume(float aVolume)

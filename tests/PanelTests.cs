@@ -53,6 +53,11 @@ public class PanelTests
 		Game.Frames(120);
 		Assert.Equal(HostGame.MainMenuScene, Application.loadedLevelName);
 		Assert.Equal("MainMenu", Game.Panel.PanelName);
+
+		Game.Choose("Play Game");
+		Assert.Equal("Starting Zone", ((RNRSaveSlotMenuPanel)Game.Panel).Slot1.Title.text);
+		Game.Press(KeyCode.Return);                // continue
+		Game.FramesUntil(() => Application.loadedLevelName == HostGame.FirstZone && GlobalData.Player != null);
 	}
 
 	[Fact]

@@ -116,6 +116,8 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode aKey, bool aDown) => Input.SetKey(aKey, aDown);
 		public static void SetAxis(string aName, float aValue) => Input.SetAxis(aName, aValue);
+		// The pointer, in screen pixels from the lower left.
+		public static void SetMouse(float aX, float aY) => Input.mousePosition = new Vector3(aX, aY, 0f);
 		// Typed text, seen in Input.inputString during the next frame.
 		public static void SetInputString(string aText) => Input.Type(aText);
 

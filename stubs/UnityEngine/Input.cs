@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Answers from the state the host sets (EngineHost.SetKey, SetAxis, SetInputString). A press or
-	// release between two frames shows in GetKeyDown/GetKeyUp for exactly the next frame.
+	// Answers from the state the host sets (EngineHost.SetKey, SetAxis, SetInputString, SetMouse). A
+	// press or release between two frames shows in GetKeyDown/GetKeyUp for exactly the next frame.
 	public static class Input
 	{
 		// Keys held now; keys pressed and released this frame; presses and releases for the next frame.
@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static Vector3 mousePosition => Vector3.zero; // the host has no pointer
+		public static Vector3 mousePosition { get; internal set; }
 
 		// No smoothing: both give the value the host set (0 for an axis never set).
 		public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
@@ -52,6 +52,7 @@ namespace UnityEngine
 				keys.Clear();
 			s_axes.Clear();
 			s_typed = inputString = "";
+			mousePosition = Vector3.zero;
 		}
 	}
 }
