@@ -27,7 +27,8 @@ public class Contacts : MonoBehaviour
 		HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		foreach (Collider enemy in enemySide)
 			foreach (Collider player in playerSide)
-				if (enemy.enabled && player.enabled && Overlap(enemy.bounds, player.bounds))
+				// A trigger waiting for the player meets him only, not his shots.
+				if (enemy.enabled && player.enabled && Overlap(enemy.bounds, player.bounds) && (player.CompareTag("Player") || enemy.GetComponent<RNRPlayerTrigger>() == null))
 				{
 					touching.Add((enemy, player));
 					if (!_touching.Contains((enemy, player)))

@@ -178,7 +178,8 @@ public static class Enemies
 	/// The dragon knight waits north of the entrance until the player crosses the trigger before
 	/// it; then it follows him swinging, takes off, and either breathes fire from a tower or slams
 	/// down where he stands. Its lightning attack is not built: the launch draws again until it
-	/// gets one that is. Killing it gives Dragon Slayer, and Pyrophobia unless fire hurt it.
+	/// gets one that is. Killing it sets off explosions and a fade to white; it gives Dragon
+	/// Slayer, and Pyrophobia unless fire hurt it.
 	/// </summary>
 	private static void CastleBoss(RNRLevelData aLevelData)
 	{
@@ -195,7 +196,7 @@ public static class Enemies
 		health.MaxHPNormal = 30;
 		health.MaxHPHard = 60;
 		health.IsFlashOnDeath = true;
-		health.DeathFlashTime = 1f;
+		health.DeathFlashTime = 10.5f;              // removed after its death's explosions (6 s) and fade to white (4 s)
 		Build.Add<RNRAmonTrophyChecker>("TrophyChecker", null).Amon = health;
 		RNRSpriteEffects effects = boss.AddComponent<RNRSpriteEffects>();
 		RNR_BOSS_Dragon_Knight_Anim_Controller anim = DragonSprites(boss);
@@ -247,7 +248,14 @@ public static class Enemies
 		breath.BreathEndDelay = 2f;
 		breath.BreathProjectile = Shot("FireBreath", EventsDelegatesAndEnums.DamageType.Fire);
 
-		RNRBossDeathBehavior death = behaviors.AddComponent<RNRBossDeathBehavior>();
+		// Its death runs in a handler of its own, which the boss's death leaves on; the handler's
+		// actor needs a health of its own.
+		GameObject dying = Build.Obj("Death", boss);
+		dying.AddComponent<RNRHealthComponent>();
+		dying.AddComponent<RNRActor>();
+		dying.AddComponent<RNRAIBehaviorHandler>().BehaviorContainer = dying;
+		dying.AddComponent<RNRIdleBehavior>();
+		RNRBossDeathBehavior death = dying.AddComponent<RNRBossDeathBehavior>();
 		death.LevelData = aLevelData;
 		death.RollingExplosionPrefab = EngineHost.CreatePrefab("RollingExplosion");
 

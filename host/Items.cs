@@ -433,7 +433,8 @@ public static class Items
 	}
 
 	/// <summary>
-	/// The Black Curse's demon, steered while the spell is held.
+	/// The Black Curse's demon, steered while the spell is held; once released, its exit clip's
+	/// event removes it.
 	/// </summary>
 	private static GameObject Demon()
 	{
@@ -445,6 +446,9 @@ public static class Items
 		demon.Motor = obj.AddComponent<RNRActorMotor>();
 		demon.CurrentAnimation = obj.AddComponent<Animation>();
 		demon.DeathAnimation = "DEMON_Exit";
+		AnimationClip exit = new AnimationClip { length = 0.5f };
+		exit.AddEvent(new AnimationEvent { functionName = "DestroyThis", time = 0.5f });
+		demon.CurrentAnimation.AddClip(exit, demon.DeathAnimation);
 		RNRContactDamage damage = obj.AddComponent<RNRContactDamage>();
 		damage.DamageInfo = Damage(EventsDelegatesAndEnums.DamageType.Shadow);
 		Build.Add<exSprite>("Sprite", obj);

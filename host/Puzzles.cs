@@ -99,7 +99,9 @@ public static class Puzzles
 		obj.transform.position = aPosition;
 		RNRForestTempleDoor door = obj.AddComponent<RNRForestTempleDoor>();
 		door.DoorAnimation = obj.AddComponent<Animation>();
-		door.DoorAnimation.AddClip(new AnimationClip { length = 1f }, door.OpenAnim);
+		AnimationClip open = new AnimationClip { length = 1f };
+		open.AddEvent(new AnimationEvent { functionName = "DisableColliderAfterSeconds" });   // the collider goes once it is open
+		door.DoorAnimation.AddClip(open, door.OpenAnim);
 		door.DoorAnimation.AddClip(new AnimationClip { length = 1f }, door.CloseAnim);
 		door.DustParticle = Build.Add<ParticleSystem>("Dust", obj);
 		door.DoorCollider = obj.AddComponent<BoxCollider>();
@@ -164,6 +166,29 @@ public static class Puzzles
 
 		BuildLightPuzzle(save);
 		BuildRotatingRooms(new Vector3(40f, 0f, 0f));
+		BuildMapRooms();
+	}
+
+	/// <summary>
+	/// The entrance room and the spike hall north of it: play areas whose triggers show the temple's
+	/// minimap section, marking the room entered as found.
+	/// </summary>
+	private static void BuildMapRooms()
+	{
+		RNRMinimapSection map = Build.Add<RNRMinimapSection>("Minimap", null);
+		map.Sprites = new exSprite[2];
+		map.AutoShowFlags = new bool[2];
+		string[] rooms = { "MapEntrance", "MapSpikeHall" };
+		for (int i = 0; i < rooms.Length; i++)
+		{
+			map.Sprites[i] = Build.Add<exSprite>(rooms[i], map.gameObject);
+			map.Sprites[i].transform.localPosition = new Vector3(0f, i, 0f);
+			GameObject room = Trigger(rooms[i] + "Area", new Vector3(0f, 8f * i - 4f, 0f));
+			room.GetComponent<BoxCollider>().size = new Vector3(12f, 8f, 1f);
+			RNRPlayArea area = room.AddComponent<RNRPlayArea>();
+			area.MinimapSection = map;
+			area.CurrentZoneSprite = map.Sprites[i].transform;
+		}
 	}
 
 	/// <summary>

@@ -153,8 +153,9 @@ public class EnemyTests : IDisposable
 		Assert.Equal(0.666f, bar.BarFill.scale.x, 2);
 		Hit(boss, 20);
 		Assert.False(bar.BarFill.enabled);
-		Game.Frames(90);
-		Assert.True(boss == null);
+		Game.FramesUntil(() => boss == null);      // its explosions, then the fade to white
+		Assert.Equal(25, Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), aObj => aObj.name == "RollingExplosion(Clone)").Length);
+		Assert.True(GlobalData.UIManager.FadePlane.renderer.material.GetColor("_Color").a > 0.8f);
 		Assert.Equal(new[] { "Dragon Slayer" }, achievements);   // not Pyrophobia: fire hurt it
 	}
 

@@ -92,29 +92,18 @@ public class PanelTests
 		Game.NewGame();
 		RNRGameManager.LoadLevelImmediate(Puzzles.ForestTemple, "Field");
 		Game.Frames(60);
-		// A room around the player whose minimap shows it and one more room, not yet found.
-		GameObject room = new GameObject("MapRoom");
-		room.transform.position = GlobalData.Player.transform.position;
-		room.AddComponent<BoxCollider>().isTrigger = true;
-		room.AddComponent<RNRPlayerTrigger>();
-		RNRPlayArea area = room.AddComponent<RNRPlayArea>();
-		area.MinimapSection = room.AddComponent<RNRMinimapSection>();
-		area.MinimapSection.Sprites = new[] { new GameObject("RoomHere").AddComponent<exSprite>(), new GameObject("RoomAhead").AddComponent<exSprite>() };
-		area.MinimapSection.AutoShowFlags = new[] { false, false };
-		area.CurrentZoneSprite = area.MinimapSection.Sprites[0].transform;
-		Game.Frames(5);
 
 		RNRMinimapUI minimap = GlobalData.UIManager.Minimap;
-		Game.Press(KeyCode.M);
+		Game.Press(KeyCode.M);                     // open since the temple loaded
 		Assert.Null(Game.Panel);
-		Assert.True(minimap.IsMinimapOpen);
-		Assert.True(minimap.Sprites[0].enabled);
-		Assert.False(minimap.Sprites[1].enabled);
-		Assert.Contains("RoomHere", GlobalData.SaveData.MinimapIcons);
-
-		Game.Press(KeyCode.M);
 		Assert.False(minimap.IsMinimapOpen);
 		Assert.False(minimap.Sprites[0].enabled);
+
+		Game.Press(KeyCode.M);
+		Assert.True(minimap.IsMinimapOpen);
+		Assert.True(minimap.Sprites[0].enabled);   // the entrance room, found
+		Assert.False(minimap.Sprites[1].enabled);  // the spike hall, not yet
+		Assert.Contains("MapEntrance", GlobalData.SaveData.MinimapIcons);
 	}
 
 	[Fact]

@@ -1,13 +1,24 @@
 // Stand-in for the Unity engine (UnityEngine): written from callers and Unity's public documentation.
 // Nothing is animated: an Animation keeps a state per clip, whose time runs on with game time
-// while it plays; a clip stops when it reaches the end it runs towards.
+// while it plays; a clip stops when it reaches the end it runs towards. It is a script here, so
+// that each update sends (by SendMessage) the clip events that a playing clip passed forwards.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
+		internal readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+
 		public float length { get; set; }
+
+		public void AddEvent(AnimationEvent evt) => _events.Add(evt);
 	}
 
 	public class AnimationState
@@ -15,7 +26,8 @@ namespace UnityEngine
 		float _time;
 		float _stampedAt;
 		float _speed = 1f;
-		bool _enabled;
+		internal bool _enabled;
+		internal float _sent;   // the time up to which its clip's events are sent
 
 		internal AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; }
 
@@ -39,7 +51,13 @@ namespace UnityEngine
 				}
 				return _enabled;
 			}
-			set { _time = time; _stampedAt = Time.time; _enabled = value; }
+			set
+			{
+				// Starting sends the events after the time it starts at, or from the clip's start.
+				if (value && !_enabled)
+					_sent = time > 0f ? time : float.NegativeInfinity;
+				_time = time; _stampedAt = Time.time; _enabled = value;
+			}
 		}
 
 		public float time
@@ -61,9 +79,24 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour
+	public class Animation : MonoBehaviour
 	{
 		readonly List<AnimationState> _states = new List<AnimationState>();
+
+		void Update()
+		{
+			foreach (AnimationState state in _states.ToArray())
+			{
+				// The raw flag, so that a clip that ran to its end sends its last events.
+				if (!state._enabled)
+					continue;
+				float to = Mathf.Min(state.time, state.length);
+				foreach (AnimationEvent e in state.clip._events.ToArray())
+					if (e.time > state._sent && e.time <= to)
+						SendMessage(e.functionName);
+				state._sent = to;
+			}
+		}
 
 		public AnimationState this[string name] => _states.Find(s => s.name == name);
 
