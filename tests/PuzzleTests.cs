@@ -99,6 +99,19 @@ public class PuzzleTests
 	}
 
 	[Fact]
+	public void LitBeamReflectedOntoTheLightSwitchOpensTheLightDoorToWalkThrough()
+	{
+		RNRPlayer player = LoadInto(Puzzles.ForestTemple, "Field");
+		RNRForestTempleDoor door = Find<RNRForestTempleDoor>("PrimaryLightDoor");
+		Assert.False(door.IsOpen);
+		Game.FramesUntil(() => door.IsOpen, 300);          // once both beams have grown
+		MoveTo(new Vector3(-14f, 17f, 0f));
+		Game.Hold(KeyCode.W, 120);                         // its collider goes once it has opened
+		Assert.True(player.transform.position.y > 19f);     // through the door at 18
+		AssertNoExceptions();
+	}
+
+	[Fact]
 	public void RoomSwitchTurnsTheRoomsOneSlot()
 	{
 		LoadInto(Puzzles.ForestTemple, "Field");
