@@ -141,16 +141,6 @@ namespace UnityEngine
 			Vector3 center = b.center + offset;
 			return Vector3.Distance(wall.ClosestPoint(center), center) < Mathf.Max(b.extents.x, Mathf.Max(b.extents.y, b.extents.z));
 		}
-
-		// A transform's world scale (the product of the local scales up the hierarchy), used to map
-		// collider shapes between local and world space.
-		internal static Vector3 WorldScale(Transform t)
-		{
-			Vector3 s = Vector3.one;
-			for (; t != null; t = t.parent)
-				s = Vector3.Scale(s, t.localScale);
-			return s;
-		}
 	}
 
 	public struct RaycastHit
@@ -183,10 +173,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				for (Transform t = transform; t != null; t = t.parent)
-					if (t.GetComponent<Rigidbody>() != null)
-						return t.GetComponent<Rigidbody>();
-				return null;
+				Rigidbody body = null;
+				for (Transform t = transform; t != null && body == null; t = t.parent)
+					body = t.GetComponent<Rigidbody>();
+				return body;
 			}
 		}
 
@@ -199,7 +189,7 @@ namespace UnityEngine
 		{
 			hitInfo = default;
 			Transform t = transform;
-			Vector3 scale = Physics.WorldScale(t);
+			Vector3 scale = t.lossyScale;
 			Vector3 origin = t.InverseTransformPoint(ray.origin), direction = t.InverseTransformPoint(ray.origin + ray.direction) - origin;
 			Vector3 grow = new Vector3(radius / Mathf.Abs(scale.x), radius / Mathf.Abs(scale.y), radius / Mathf.Abs(scale.z));
 			if (!enabled || !LocalRaycast(origin, direction, grow, out float hit, out Vector3 normal) || hit > distance)
@@ -234,7 +224,7 @@ namespace UnityEngine
 			get
 			{
 				Transform t = transform;
-				Vector3 scale = Physics.WorldScale(t), extents = Vector3.Scale(size * 0.5f, scale);
+				Vector3 scale = t.lossyScale, extents = Vector3.Scale(size * 0.5f, scale);
 				Vector3 middle = t.position + t.rotation * Vector3.Scale(center, scale);
 				Bounds b = new Bounds(middle, Vector3.zero);
 				for (int i = 0; i < 8; i++)
@@ -298,7 +288,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 s = Physics.WorldScale(transform);
+				Vector3 s = transform.lossyScale;
 				float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 				return new Bounds(transform.position, Vector3.one * (2f * r));
 			}
