@@ -82,7 +82,6 @@ public static class HostGame
 		gameCamera.AddComponent<RNRCameraController>().LightMask = Build.Add<exSprite>("LightMask", gameCamera);
 
 		RNRUIManager uiManager = Build.Add<RNRUIManager>("UI", root);
-		uiManager.transform.position = new Vector3(0f, 0f, -1000f);   // apart from the zones, so its hit boxes block no one
 		GameObject uiCamera = Build.Obj("UICamera", uiManager.gameObject);
 		uiManager.Camera = uiCamera.AddComponent<Camera>();
 		inputHandler.UICamera = uiManager.Camera;
@@ -92,6 +91,7 @@ public static class HostGame
 
 		Menus.Create(globalData);
 		Items.Create(globalData);
+		uiManager.transform.position = new Vector3(0f, 0f, -1000f);   // once built, apart from the zones, so its hit boxes block no one
 		globalData.PopupDialogPanel.GetComponent<RNRDialogPrompt>().PromptImage.atlas = globalData.GUIAtlas;
 		foreach (string zone in ZoneNames)
 			globalData.Zones.Add(new RNRZoneInfo { ZoneName = zone, NormalLevel = zone, CorruptLevel = zone + "_Corrupt", LocationNameID = "LOCATION_" + zone.ToUpperInvariant() });

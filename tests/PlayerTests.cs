@@ -31,6 +31,10 @@ public class PlayerTests
 		Assert.Equal(0f, player.transform.position.y, 3);
 		Assert.Equal(EventsDelegatesAndEnums.ComplexDirection.East, player.ComplexFacingDirection);
 		Assert.Equal("Walk", player.CurrentAnimationState.Name);
+
+		Game.Hold(KeyCode.A, 60);                  // back across the point where he arrived
+		Assert.True(player.transform.position.x < -0.5f);
+		Assert.Equal(EventsDelegatesAndEnums.ComplexDirection.West, player.ComplexFacingDirection);
 	}
 
 	[Fact]
