@@ -40,8 +40,8 @@ public class INVSlot : MonoBehaviour
                     }
 
 
-                    // This branch never re-enables the icon, so a shield slot once hidden stays
-                    // hidden here.
+                    // The icon is re-enabled because an earlier empty state may have hidden it.
+                    Icon.gameObject.SetActive(true);
                     Icon.SetSprite(Icon.atlas, Icon.atlas.GetIndexByName(iconName), false);
                 }
                 else
@@ -68,6 +68,7 @@ public class INVSlot : MonoBehaviour
             Icon.SetSprite(Icon.atlas, Icon.atlas.GetIndexByName(aItem.GetGUIIcon()), false);
             if (CountLabel != null)
             {
+                CountLabel.gameObject.SetActive(true);
                 string newCount = aItem.Count.ToString();
                 CountLabel.text = newCount;
                 CountLabel.Commit();
