@@ -80,6 +80,7 @@ public class INVSpell : INVEquipment
 
         // With the default 0.25 interval and UpdateManaCost 1, a held cast costs about 4 mana per
         // second on top of StartManaCost.
+        _spellTimer += Time.deltaTime;
         if (_spellTimer > ManaDrainInterval)
         {
             _spellTimer = 0.0f;
