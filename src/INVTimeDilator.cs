@@ -16,6 +16,8 @@ public class INVTimeDilator : INVPlacedEquipment
 	protected override void PlaceItem ()
 	{
 		INVAbility ability = GlobalData.Player.Inventory.SlotAItem;
+		if (ability == null)
+			return;
 
 		// Unlike DropPosition, this point ignores obstructions.
 		Vector3 pos = GlobalData.Player.VisualCenter.position + GetSpawnDirection()*SpawnOffset;
