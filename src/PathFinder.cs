@@ -113,6 +113,8 @@ public class PathFinder : MonoBehaviour
 		{
 				float closestDist = Mathf.Infinity;
 				PathNodeLite closestNode = null;
+				int origLayer = gameObject.layer;
+				gameObject.layer = _ignoreRaycastLayer;
 				
 				for (int i = 0; i < AStarLite.Instance.PathNodeNetwork.Length; ++i) {
 						PathNodeLite node = AStarLite.Instance.PathNodeNetwork[i];
@@ -120,13 +122,14 @@ public class PathFinder : MonoBehaviour
 
 						if (dist < closestDist) {
 								Ray nodeRay = new Ray(_transform.position, node.Position - _transform.position);
-								if (!Physics.SphereCast(nodeRay, aRadius)) {
+								if (!Physics.SphereCast(nodeRay, aRadius, dist, PathfindingMask.value)) {
 										closestNode = node;
 										closestDist = dist;
 								}
 						}
 				}
 				
+				gameObject.layer = origLayer;
 				return closestNode;
 		}
 
@@ -181,9 +184,8 @@ public class PathFinder : MonoBehaviour
 				gameObject.layer = _ignoreRaycastLayer;
 				
 				RaycastHit raycastHit;
-				// direction is normalized, so the sphere cast reaches one unit. The line cast
-				// below covers the whole span.
-				bool hitSphere = Physics.SphereCast(ray, _actor.Radius * 0.9f, out raycastHit, direction.magnitude, PathfindingMask.value);
+				// The sphere cast and the line cast below both cover the whole span.
+				bool hitSphere = Physics.SphereCast(ray, _actor.Radius * 0.9f, out raycastHit, Vector3.Distance(aFrom, aTo), PathfindingMask.value);
 				bool hitLine = Physics.Linecast(aFrom, aTo, PathfindingMask.value);
 				
 				// The layer must be restored before returning, or the actor stays invisible to
