@@ -42,7 +42,7 @@ public class RNRAbilityTurretLightning : RNRAbilityTurret
 				
 				// A non-attachable target is not added, so it is found again on the next pass and
 				// the chain cannot reach past it.
-				if(nextInteractable != null && nextInteractable.IsAttachable)
+				if(nextInteractable == null || nextInteractable.IsAttachable)
 				{
 					targets.Add(target);					
 					previousTargetPos = target.TargetPoint.position;
