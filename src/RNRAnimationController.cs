@@ -455,6 +455,7 @@ public class RNRAnimationController : MonoBehaviour
             if(anim == null)
             {
                 Debug.LogWarning("Animation " + newAnimation + " is not valid in " + name);
+                return;
             }
 
             // The start frame is clamped to the new clip's length, so carrying frame 7 into a
