@@ -119,6 +119,7 @@ public class RNRAwaitActivationBehavior : RNRActivateBehavior
             Handler.Actor.SetAnimationState(ActivateState);
 
         _timer = 0.0f;
+        _activationLength = ActivationLength;
         _isActive = true;
 
         if (_soundFX != null && PowerOnSound != null)
@@ -141,8 +142,8 @@ public class RNRAwaitActivationBehavior : RNRActivateBehavior
     {
         if (_isActive)
         {
-            // _activationLength is never assigned here, so it stays 0 and the behavior completes
-            // on the frame after Activate.
+            // _activationLength is set by Activate, so the behavior completes once that
+            // duration has elapsed.
             if (_timer > _activationLength)
                 return true;
 
