@@ -77,8 +77,8 @@ public class RNRBezierLaunchBehavior : RNRActivateBehavior
 
 
         // Landing completes only after the land state is set and the sprite animation has
-        // finished; Sprite must be assigned here.
-        aIsLanded = !BezierMotor.IsMoving && aState == LandState && !Sprite.spanim.IsPlaying(string.Empty);
+        // finished, when a Sprite is assigned.
+        aIsLanded = !BezierMotor.IsMoving && aState == LandState && (Sprite == null || !Sprite.spanim.IsPlaying(string.Empty));
         return aIsLanded;
     }
 }
