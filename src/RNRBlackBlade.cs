@@ -159,7 +159,8 @@ public class RNRBlackBlade : MonoBehaviour
 		{
 			gameObject.SetActive(false);
 			
-			GlobalData.Player.Inventory.EndSlotAItem();
+			if(IsPlayerBlade)
+				GlobalData.Player.Inventory.EndSlotAItem();
 		}
 		else BeginSwing(); 
 		
@@ -199,14 +200,15 @@ public class RNRBlackBlade : MonoBehaviour
 			ApplyDamage();
 		}
 		
-		GlobalData.Player.SetDesiredFacingDirection(_currentSwingDirection);
+		if(IsPlayerBlade)
+			GlobalData.Player.SetDesiredFacingDirection(_currentSwingDirection);
 		
 		_swingTimer += Time.deltaTime;
 	}
 	
 	private void ApplyDamage()
 	{
-		Vector3 pos = GlobalData.Player.VisualCenter.position; 
+		Vector3 pos = (IsPlayerBlade) ? GlobalData.Player.VisualCenter.position : Owner.VisualCenter.position; 
 			
 		Collider[] cols = Physics.OverlapSphere(pos, BladeLength, ContactLayers.value); 
 		
@@ -258,7 +260,7 @@ public class RNRBlackBlade : MonoBehaviour
 			float sAngle  = RNRHelper.SignedAngleBetweenXYVectors(UnityHelper.AngleToXYVector(angle), 
 				c.transform.position-pos); 
 		
-			if(sAngle > SwingAngle/2.0f) continue;
+			if(Mathf.Abs(sAngle) > SwingAngle/2.0f) continue;
 			
 			RNRPhysicsHandler physics = c.GetComponent<RNRPhysicsHandler>(); 
 			
@@ -326,19 +328,6 @@ public class RNRBlackBlade : MonoBehaviour
 		if(IsStealMana && crystalCount > 0)
 		{
 			GlobalData.Player.HealMana(crystalCount * _regenPerHit);
-			
-			// A second essence charge is spent here for a mana-stealing hit on a buffed swing.
-			if(_isDamageBuffed)
-			{
-				INVAbility invAbility = GlobalData.Player.Inventory.GetItem("Black Blade") as INVAbility; 
-				
-				invAbility.EssenceBuffCount--; 
-				
-				if(invAbility.EssenceBuffCount <= 0)
-				{
-					GlobalData.UIManager.StatusEffectsUI.RemoveStatusIcon("STATUS_Shadow"); 
-				}
-			}
 		}
 		
 		_damageCalculated = true;
@@ -349,7 +338,7 @@ public class RNRBlackBlade : MonoBehaviour
 	
 	private float GetDamageOffset()
 	{
-		switch(GlobalData.Player.ComplexFacingDirection)
+		switch(Owner.ComplexFacingDirection)
 		{
 		case EventsDelegatesAndEnums.ComplexDirection.East:
 			return DamageOffsetEast; 
@@ -455,7 +444,7 @@ public class RNRBlackBlade : MonoBehaviour
 	{
 		Vector3 pos = Vector3.zero; 
 		
-		switch(GlobalData.Player.ComplexFacingDirection)
+		switch(Owner.ComplexFacingDirection)
 		{
 		case EventsDelegatesAndEnums.ComplexDirection.East:
 			// Every non-south direction uses the north depth offset.
