@@ -78,7 +78,10 @@ public class RNRBulletHellAttackBehavior : RNRDistanceActivateBehavior
     private void InterruptAttack(RNRAIBehavior aBehavior)
     {
         for (int i = 0; i < Launchers.Length; i++)
+        {
+            Launchers[i].StopAllCoroutines();
             Launchers[i].EndLaunch();
+        }
     }
 
     public override bool Perform()
