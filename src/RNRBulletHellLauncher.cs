@@ -378,7 +378,7 @@ public class RNRVolleyInfo
 		else if(_shotTimer > _shotsFired * _shotInterval + EndDelay)
 		{
 			_timesRan++;
-			if(_timesRan < RunCount)
+			if(RunCount <= 0 || _timesRan < RunCount)
 			{
 				_shotTimer = 0f;
 				_shotsFired = 0;
