@@ -82,9 +82,9 @@ public class RNRBurstAttackBehavior : RNRDistanceActivateBehavior
         // Fire in a 360 direction.
         float aAngleStartDegrees = 0.0f;
 
-        // If there is more than 1 shrapnel piece, then subtract 1 and divide 360 by it to
+        // If there is more than 1 shrapnel piece, then divide 360 by the count to
         // get the angle between each piece.
-        float aAngleDelta = ShrapnelCount > 1 ? 360.0f / (ShrapnelCount - 1) : 360.0f;
+        float aAngleDelta = ShrapnelCount > 1 ? 360.0f / ShrapnelCount : 360.0f;
 
 
         for (int i = 0; i < ShrapnelCount; i++)
