@@ -40,14 +40,14 @@ public class RNRCanopy : MonoBehaviour
 		if (this._isPlayerUnderCanopy)
 		{
 			// Compares material references so the swap happens only on a state change.
-			if (this._renderer.material == this.Opaque)
+			if (this._renderer.sharedMaterial == this.Opaque)
 			{
-				this._renderer.material = this.Transparent;
+				this._renderer.sharedMaterial = this.Transparent;
 			}
 		}
-		else if (this._renderer.material == this.Transparent)
+		else if (this._renderer.sharedMaterial == this.Transparent)
 		{
-			this._renderer.material = this.Opaque;
+			this._renderer.sharedMaterial = this.Opaque;
 		}
 	}
 

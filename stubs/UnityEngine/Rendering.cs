@@ -47,6 +47,13 @@ namespace UnityEngine
 			}
 			set { _sharedMaterial = value; _instancedBy = GetInstanceID(); }
 		}
+
+		// The material as assigned, with no copy made.
+		public Material sharedMaterial
+		{
+			get => _sharedMaterial;
+			set { _sharedMaterial = value; _instancedBy = 0; }
+		}
 	}
 
 	public class MeshRenderer : Renderer
