@@ -92,11 +92,14 @@ public class RNRCloneHandler : MonoBehaviour
             SpawnClone(spawnList, i);
         }
 
-        Comparison<GameObject> comp = new Comparison<GameObject>(RandomSort);
-
-        // The comparison returns random results, so the order this sort gives is arbitrary rather
-        // than a fair shuffle.
-        spawnList.Sort(comp);
+        // The list is shuffled in place, so the order of the row is random.
+        for (int i = spawnList.Count - 1; i > 0; --i)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            GameObject tmp = spawnList[i];
+            spawnList[i] = spawnList[j];
+            spawnList[j] = tmp;
+        }
 
         for (int i = 0; i < spawnList.Count; ++i)
         {
@@ -171,14 +174,6 @@ public class RNRCloneHandler : MonoBehaviour
         clone.GetComponent<RNRHealthComponent>().Sprite.SetSprite(CopySprite.atlas, CopySprite.index, false);
 
         _clones[aIndex] = clone.GetComponent<RNRActor>();
-    }
-
-    private static int RandomSort(GameObject a, GameObject b)
-    {
-        float aRand = UnityEngine.Random.value;
-        float bRand = UnityEngine.Random.value;
-
-        return aRand.CompareTo(bRand);
     }
 
     #endregion
