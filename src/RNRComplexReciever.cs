@@ -20,6 +20,7 @@ public class RNRComplexReciever : MonoBehaviour
 	public RNRPlayerTrigger[] PlayerTriggers = new RNRPlayerTrigger[0];
 	
 	private int _triggersEntered;
+	private bool[] _triggerEnteredFlags = new bool[0];
 	private RNRMessenger _messenger;
 	
 	// Use this for initialization
@@ -28,10 +29,12 @@ public class RNRComplexReciever : MonoBehaviour
 		_messenger = GetComponent<RNRMessenger>();
 		if (IsTrackTriggersEntered)
 		{
+			_triggerEnteredFlags = new bool[PlayerTriggers.Length];
 			for (int i = 0; i < PlayerTriggers.Length; i++)
 			{
 				// Subscribed in Awake so trigger entries before Start are counted.
-				PlayerTriggers[i].PlayerEnter += new EventsDelegatesAndEnums.NotifyHandler(UpdatePlayerTriggerCount);
+				int index = i;
+				PlayerTriggers[i].PlayerEnter += new EventsDelegatesAndEnums.NotifyHandler(delegate { MarkTriggerEntered(index); });
 			}
 		}
 	}
@@ -53,8 +56,16 @@ public class RNRComplexReciever : MonoBehaviour
 	
 	private void UpdatePlayerTriggerCount()
 	{
-		// Counts every entry event, so re-entering one trigger also counts towards the total.
+		// Called once per distinct trigger, the first time that trigger is entered.
 		_triggersEntered++;
+	}
+	
+	private void MarkTriggerEntered(int aIndex)
+	{
+		if (_triggerEnteredFlags[aIndex])
+			return;
+		_triggerEnteredFlags[aIndex] = true;
+		UpdatePlayerTriggerCount();
 	}
 	
 	[RNRMessengable]
