@@ -102,9 +102,9 @@ public class RNRConversationPanel : RNRMenuPanel
         // before IncrementDialogueSection moves _currentSection onto it.
         RNRDialogueSection lFirstSection = _conversation.DialogueSections[0];
         LeftPortrait.Initialize(GlobalData.GetAtlasWithImage(lFirstSection.LeftPortrait), lFirstSection.LeftPortrait, PortraitFadeIn, PortraitFadeOut,
-            lFirstSection.IsFlipLeft, ConvoInfo.GetCharacterInfo(lFirstSection.LeftCharacter).SpriteOffset);
+            lFirstSection.IsFlipLeft, ConvoInfo.GetSpriteOffset(lFirstSection.LeftCharacter));
         RightPotrait.Initialize(GlobalData.GetAtlasWithImage(lFirstSection.RightPortrait), lFirstSection.RightPortrait, PortraitFadeIn, PortraitFadeOut,
-            lFirstSection.IsFlipRight, ConvoInfo.GetCharacterInfo(lFirstSection.RightCharacter).SpriteOffset);
+            lFirstSection.IsFlipRight, ConvoInfo.GetSpriteOffset(lFirstSection.RightCharacter));
         TextLayout.SpriteFont.text = string.Empty;
 
         Option1.gameObject.SetActive(false);
@@ -595,15 +595,15 @@ public class RNRConversationPanel : RNRMenuPanel
 			CharRevealSource.Stop();
 		}
 
-        // Option1 is selected even when Options[0] is None and that item is hidden.
-        SelectMenuItem(Option1);
+        // The first shown option is selected; Option1 is used only when no option is shown.
+        SelectMenuItem(lMenuItems.Count > 0 ? lMenuItems[0] : Option1);
     }
 
     public void AdvanceNextSection()
     {
-        // SOTI is granted every time this runs for the section, including the second call that the
+        // SOTI is granted on the first call for the section only, not on the second call that the
         // item prompt makes.
-        if (_currentSection.IsGiveSOTI)
+        if (_currentSection.IsGiveSOTI && !_itemGiven)
         {
             GlobalData.Player.Inventory.GainSOTI(1);
         }
