@@ -45,6 +45,7 @@ public class RNRCorruptionSoul : MonoBehaviour
 		_soundFX.PlaySFX(ShootSFX);
 
 		_currentRotateSpeed = RotateSpeed;
+		_lifeTime = 0.0f;
 	}
 
 	void Update()
@@ -67,7 +68,7 @@ public class RNRCorruptionSoul : MonoBehaviour
 		}
 
 		// Turn rate grows linearly with age, so a soul that misses its target at first still
-		// curves in; _lifeTime is never reset on respawn.
+		// curves in; _lifeTime restarts from zero on each respawn.
 		_currentRotateSpeed = RotateSpeed + (_lifeTime * RotateSpeedIncreaseMod);
 
 		_lifeTime += Time.deltaTime;
