@@ -205,7 +205,7 @@ public class RNRCrystalMechFollowBehavior : RNRPatternBehavior
         _desiredPosition = _bossData.FlightOrigin.position + (playerCenter - _bossData.FlightOrigin.position).normalized * (_bossData.MinBossOffset + (_bossData.MaxBossOffset - _bossData.MinBossOffset) * clampDist);
 
 		// Set speed and move toward position
-        Handler.Actor.SetSpeed((CoreLauncher1.IsFiring || CoreLauncher2.IsFiring) ? SpeedLauncher : SpeedNormal);
+        Handler.Actor.SetSpeed(((CoreLauncher1 != null && CoreLauncher1.IsFiring) || (CoreLauncher2 != null && CoreLauncher2.IsFiring)) ? SpeedLauncher : SpeedNormal);
         // Stops moving inside ReachedDistance to avoid jitter around the target.
         if (Vector2.Distance(Handler.transform.position, _desiredPosition) > ReachedDistance)
 		    Handler.Actor.Move(_desiredPosition - Handler.transform.position);
@@ -214,7 +214,7 @@ public class RNRCrystalMechFollowBehavior : RNRPatternBehavior
 
         // Time is frozen while a core launcher fires, so a volley lengthens the phase rather than
         // eating into it.
-        if( !(CoreLauncher1.IsFiring || CoreLauncher2.IsFiring))
+        if( !((CoreLauncher1 != null && CoreLauncher1.IsFiring) || (CoreLauncher2 != null && CoreLauncher2.IsFiring)))
 		    _timer += Time.deltaTime;
         return false;
 	}
@@ -269,17 +269,19 @@ public class RNRCrystalMechFollowBehavior : RNRPatternBehavior
         else if (_attackType == CoreAttackType.Launcher1)
         {
             // The next launch waits for the previous volley to finish.
-            if (!CoreLauncher1.IsFiring && _attackCount < _maxAttacks)
+            if ((CoreLauncher1 == null || !CoreLauncher1.IsFiring) && _attackCount < _maxAttacks)
             {
-                CoreLauncher1.BeginLaunch();
+                if (CoreLauncher1 != null)
+                    CoreLauncher1.BeginLaunch();
                 _attackCount++;
             }
         }
         else if (_attackType == CoreAttackType.Launcher2)
         {
-            if (!CoreLauncher2.IsFiring && _attackCount < _maxAttacks)
+            if ((CoreLauncher2 == null || !CoreLauncher2.IsFiring) && _attackCount < _maxAttacks)
             {
-                CoreLauncher2.BeginLaunch();
+                if (CoreLauncher2 != null)
+                    CoreLauncher2.BeginLaunch();
                 _attackCount++;
             }
         }
