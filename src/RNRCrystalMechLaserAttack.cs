@@ -129,7 +129,7 @@ public class RNRCrystalMechLaserAttack : RNRActivateBehavior
 		else if (_moveState == LaserMovementState.Strafing)
 		{
 			// Transition to next state
-			float percent = Mathf.Clamp01((_timer - InLength - LaserSpinUpTime) / (InLength + LaserSpinUpTime + StrafeLength));
+			float percent = Mathf.Clamp01((_timer - InLength - LaserSpinUpTime) / StrafeLength);
 			Handler.transform.position = _strafeStart + (_strafeEnd - _strafeStart) * percent;
 			if (percent >= 1f)
 			{
