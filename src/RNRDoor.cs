@@ -221,6 +221,10 @@ public class RNRDoor : MonoBehaviour
 		this._anim = this.Sprite.spanim.GetAnimation(this.CloseAnimation);
 		this._currentFrame = this._anim.frameTimes.Count - 1 - this._currentFrame;
 		this.SetAnimFrame();
+		if (this._isOpening && this.IsPauseTimeOnOpen)
+		{
+			Time.timeScale = 1f;
+		}
 		this._isOpening = false;
 		this._isClosing = true;
 		this.SetDoorOpen(false);
