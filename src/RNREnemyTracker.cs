@@ -23,6 +23,11 @@ public class RNREnemyTracker : MonoBehaviour
 		RNRActor.ActorRemoved += DetermineActive;
 	}
 
+	private void OnDestroy()
+	{
+		RNRActor.ActorRemoved -= DetermineActive;
+	}
+
 	private void DetermineActive(RNRActor aActor)
 	{
 		if (Enemies.Contains(aActor))
