@@ -37,8 +37,7 @@ public class RNRFreezeEffect : MonoBehaviour {
 	//Accessor
     public bool IsStunned { get { return _isStunned; } }
     /// <summary>
-    /// When a health component is present its frozen flag is reported and a plain stun is ignored,
-    /// so stunned actors with health read false here.
+    /// Reports true while the actor is stunned, or frozen when a health component is present.
     /// </summary>
     public bool IsStunnedOrFrozen
     {
@@ -46,7 +45,7 @@ public class RNRFreezeEffect : MonoBehaviour {
         {
             if (Health != null)
             {
-                return Health.IsFrozen;
+                return _isStunned || Health.IsFrozen;
             }
             else
             {
