@@ -87,7 +87,7 @@ public class RNRHealthBarUIManager : MonoBehaviour
 	
 	private void PositionHealthBar(RNRFloatingHealthBar aHealthBar)
 	{
-		if (_gameCamera == null) 
+		if (_gameCamera == null || _uiCamera == null) 
 		{
 			return;
 		}
