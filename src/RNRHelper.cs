@@ -95,11 +95,12 @@ public static class RNRHelper
 	}
 
 	/// <summary>
-	/// Vector2.Angle is unsigned, so this result is never negative.
+	/// Positive when the angle vector lies counter-clockwise of the forward direction, negative when clockwise.
 	/// </summary>
 	public static float SignedAngleBetweenXYVectors(Vector3 aXYForwardDirection, Vector3 aXYAngleVector)
 	{
-		return Vector2.Angle(aXYForwardDirection, aXYAngleVector);
+		float cross = aXYForwardDirection.x * aXYAngleVector.y - aXYForwardDirection.y * aXYAngleVector.x;
+		return Vector2.Angle(aXYForwardDirection, aXYAngleVector) * Mathf.Sign(cross);
 	}
 	public static Vector3 CardinalDirectionToXYVector(CardinalDirection aDirection)
 	{
@@ -144,8 +145,12 @@ public static class RNRHelper
 	}
 	public static CardinalDirection GetRelativeCardinalDirection(Vector3 aForwardVector, Vector3 aDirection)
 	{
-		// The unsigned angle cannot tell left from right, so only sectors 0 to 2 can result.
-		float angle = RNRHelper.AngleDifferenceBetweenXYVectors(aForwardVector, aDirection);
+		// The signed angle is folded into 0 to 360 so left and right map to different sectors.
+		float angle = RNRHelper.SignedAngleBetweenXYVectors(aForwardVector, aDirection);
+		if(angle < 0)
+		{
+			angle += 360.0f;
+		}
 		return AngleToCardinalDirection(angle);
 	}
 	public static Vector3 GetBestCardinalDirection(Vector3 aStart, Vector3 aEnd)
@@ -192,8 +197,8 @@ public static class RNRHelper
 	public static Vector3 GetPerpendicularLine(Vector3 aStart, Vector3 aEnd, Vector3 aOrigin)
 	{
 		Vector2 direction = aEnd - aStart;
-		// The angle passed is never negative, so the overload below always takes the second
-		// branch.
+		// The angle passed is negative when the origin lies clockwise of the line, which selects
+		// the first branch below.
 		return GetPerpendicularLine(aStart, aEnd, RNRHelper.SignedAngleBetweenXYVectors(direction, aOrigin - aStart));
 	}
 	public static Vector3 GetPerpendicularLine(Vector3 aStart, Vector3 aEnd, float aOriginAngle)
