@@ -82,6 +82,7 @@ public class RNRHole : MonoBehaviour
 			GlobalData.Player.SetAnimationState("Fall Cliff");
 			this._tempCameraHolder.transform.position = GlobalData.Player.VisualCenter.position;
 			GlobalData.GameCamera.SetTarget(this._tempCameraHolder.transform);
+			this._holeFallStart = GlobalData.Player.VisualCenter.position;
 		}
 		else
 		{
@@ -100,8 +101,7 @@ public class RNRHole : MonoBehaviour
 
 	private void CompleteFall()
 	{
-		// For cliffs _holeFallStart is not set in BeginFall, so the return point is chosen from
-		// its previous value.
+		// The return point is chosen relative to where the player began falling.
 		Transform closestObject = UnityHelper.GetClosestObject(this._holeFallStart, this.ReturnPoints, false, new string[0]);
 		for (int i = 0; i < RNRActor.Actors.Count; i++)
 		{
@@ -113,7 +113,7 @@ public class RNRHole : MonoBehaviour
 				float num = rnractor.Radius + GlobalData.Player.Radius * 2f;
 				if (Vector2.Distance(closestObject.position, rnractor.VisualCenter.position) < num)
 				{
-					Vector3 vector = closestObject.position - this.HoleFallCenter.position;
+					Vector3 vector = closestObject.position - ((this.HoleFallCenter != null) ? this.HoleFallCenter.position : base.transform.position);
 					rnractor.transform.position = closestObject.position + vector.normalized * num;
 				}
 			}
