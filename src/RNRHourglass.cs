@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Aura that slows the time dilator of anything inside it except the player and options.
@@ -15,6 +16,7 @@ public class RNRHourglass : MonoBehaviour {
 	private RNRSpriteFader _fader;
 	private bool _isFadingOut;
 	private exSprite _sprite;
+	private List<Collider> _dilated = new List<Collider>();
 	
 	public bool IsActive
 	{
@@ -41,14 +43,16 @@ public class RNRHourglass : MonoBehaviour {
 		if(vDilator != null)
 		{
 			vDilator.BeginTimeDilation(AnimationTimeScale, MotorTimeScale, ProjectileTimeScale);
+			if(!_dilated.Contains(aOther)) { _dilated.Add(aOther); }
 		}
 	}
 	
 	private void OnTriggerExit(Collider aOther)
 	{
-		// Once fading out, exits are ignored, so objects inside stay dilated.
-		if(_isFadingOut || aOther.tag == "Player" || aOther.tag == "Option") { return; }
+		// Exits still end dilation while fading out; objects left inside are released at deactivation.
+		if(aOther.tag == "Player" || aOther.tag == "Option") { return; }
 		
+		_dilated.Remove(aOther);
 		aOther.gameObject.SendMessage("EndTimeDilation", SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -133,6 +137,16 @@ public class RNRHourglass : MonoBehaviour {
 		GlobalData.UIManager.StatusEffectsUI.RemoveStatusIcon("STATUS_Time");
 		
 		yield return new WaitForSeconds(_fader.FadeLength);
+		
+		Collider[] vInside = _dilated.ToArray();
+		_dilated.Clear();
+		foreach(Collider vCollider in vInside)
+		{
+			if(vCollider != null)
+			{
+				vCollider.gameObject.SendMessage("EndTimeDilation", SendMessageOptions.DontRequireReceiver);
+			}
+		}
 		
 		gameObject.SetActive(false);
 	}
