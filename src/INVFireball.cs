@@ -222,8 +222,6 @@ public class INVFireball : INVAbility
 			Vector2 inputVect = RNRInputHandler.GetTargetSwapDirection();
 			if(inputVect != Vector2.zero)
 			{
-				// Stick y is flipped so the analog direction matches world y.
-				inputVect.y *= -1;
 				_desiredFacing = inputVect;
 			}
 			// Get Mouse

@@ -228,7 +228,7 @@ public class RNRInputHandler : MonoBehaviour
         
         // Target Select Vertical
         if (!cInput.IsAxisDefined("Target Select Vertical")) {
-            cInput.SetAxis("Target Vertical", "Target Select Up", "Target Select Down");
+            cInput.SetAxis("Target Vertical", "Target Select Down", "Target Select Up");
         }
         
         // Target Select Horizontal
@@ -430,7 +430,7 @@ public class RNRInputHandler : MonoBehaviour
         
         // Target Select Vertical
         if (!cInput.IsAxisDefined("Target Select Vertical")) {
-            cInput.SetAxis("Target Vertical", "Target Select Up", "Target Select Down");
+            cInput.SetAxis("Target Vertical", "Target Select Down", "Target Select Up");
         }
         
         // Target Select Horizontal
@@ -631,7 +631,7 @@ public class RNRInputHandler : MonoBehaviour
         
         // Target Select Vertical
         if (!cInput.IsAxisDefined("Target Select Vertical")) {
-            cInput.SetAxis("Target Vertical", "Target Select Up", "Target Select Down");
+            cInput.SetAxis("Target Vertical", "Target Select Down", "Target Select Up");
         }
         
         // Target Select Horizontal
