@@ -31,12 +31,11 @@ public class RNRInteractionHandler : MonoBehaviour
 			return;
 		}
 
-		// Walks backwards so removing a destroyed entry or one with no interaction point does not
-		// skip the next item.
+		// Walks backwards so removing a destroyed entry does not skip the next item.
 		for (int i = RNRInteractableObject.InteractableObjects.Count - 1; i >= 0; i--)
 		{
 			RNRInteractableObject interactable = RNRInteractableObject.InteractableObjects[i];
-			if (interactable == null || interactable.InteractionPoint == null)
+			if (interactable == null)
 			{
 				RNRInteractableObject.InteractableObjects.Remove(interactable);
 			}
@@ -53,7 +52,7 @@ public class RNRInteractionHandler : MonoBehaviour
 		for (int i = 0; i < RNRInteractableObject.InteractableObjects.Count; i++)
 		{
 			RNRInteractableObject interactable = RNRInteractableObject.InteractableObjects[i];
-			if (interactable.IsInteractable == false || interactable.gameObject.activeSelf == false)
+			if (interactable.InteractionPoint == null || interactable.IsInteractable == false || interactable.gameObject.activeSelf == false)
 			{
 				if (interactable == CurrentInteractionTarget)
 				{
@@ -140,13 +139,13 @@ public class RNRInteractionHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Needs GlobalData.Player and every InteractionPoint non-null, which Update ensures before
-	/// sorting.
+	/// Needs GlobalData.Player non-null, which Update ensures before sorting. Objects without an
+	/// InteractionPoint sort last.
 	/// </summary>
 	static int CompareDistanceToPlayer(RNRInteractableObject a, RNRInteractableObject b)
 	{
-		float aDist = Vector2.Distance(a.InteractionPoint.position, GlobalData.Player.VisualCenter.position);
-		float bDist = Vector2.Distance(b.InteractionPoint.position, GlobalData.Player.VisualCenter.position);
+		float aDist = a.InteractionPoint == null ? float.MaxValue : Vector2.Distance(a.InteractionPoint.position, GlobalData.Player.VisualCenter.position);
+		float bDist = b.InteractionPoint == null ? float.MaxValue : Vector2.Distance(b.InteractionPoint.position, GlobalData.Player.VisualCenter.position);
 
 		return aDist.CompareTo(bDist);
 	}
