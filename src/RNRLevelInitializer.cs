@@ -76,7 +76,8 @@ public class RNRLevelInitializer : MonoBehaviour
     {
         aAnimation.Play(animName);
         aAnimation[animName].time = aAnimation[animName].length;
-        aAnimation.Stop(animName);
+        aAnimation.Sample();
+        aAnimation[animName].enabled = false;
     }
 
     public void DeactivateCollider(Collider aCollider)

@@ -146,6 +146,11 @@ namespace UnityEngine
 			}
 		}
 
+		// Nothing is posed here, so sampling the clips' current times changes nothing.
+		public void Sample()
+		{
+		}
+
 		// Starting a clip that is not playing and sits at its end (for its direction) rewinds it.
 		static void Start(AnimationState state)
 		{
