@@ -65,6 +65,7 @@ public class RNRLightReflector : MonoBehaviour {
         // check.
         _igniteBeams.Clear();
         CanReflectLight = false;
+        UpdateReflectorState();
         // The world position is fixed at pickup so Update can pin the beam there while the
         // reflector is carried.
         _liftPosition = ReflectBeam.transform.position;
@@ -85,8 +86,11 @@ public class RNRLightReflector : MonoBehaviour {
         }
 
         // Runs even for a beam already in the list, but the IsActive check keeps the output from
-        // restarting.
-        UpdateReflectorState();
+        // restarting. While carried, the beam is only recorded until the reflector is put down.
+        if( _canReflectLight )
+        {
+            UpdateReflectorState();
+        }
     }
 
     public void RemoveIgniteBeam( RNRLightBeam aBeam )
