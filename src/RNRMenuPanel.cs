@@ -205,7 +205,7 @@ public class RNRMenuPanel : MonoBehaviour
 		}
 		else
 		{
-			Tooltip.SetText("Tooltip for " + SelectedItem.Name + " Menu Item Not Found!");
+			Tooltip.SetText("Tooltip for " + (SelectedItem != null ? SelectedItem.Name : string.Empty) + " Menu Item Not Found!");
 		}
 	}
 	
