@@ -54,8 +54,12 @@ public class RNRMouseTargetHelper : MonoBehaviour
 
     private void OnTriggerEnter(Collider aCollider)
     {
-        // Adds the collider's RNRActor lookup as is. Exit removes one matching entry.
-        this._mouseOverActors.Add(aCollider.GetComponent<RNRActor>());
+        // Adds the collider's RNRActor, if it has one. Exit removes one matching entry.
+        RNRActor actor = aCollider.GetComponent<RNRActor>();
+        if (actor != null)
+        {
+            this._mouseOverActors.Add(actor);
+        }
     }
 
     private void OnTriggerExit(Collider aCollider)
