@@ -60,8 +60,9 @@ public class RNROptionsVideoMenuPanel : RNRMenuPanel
 		{
 			Resolution resolution = Screen.resolutions[i];
 			
-			if (Mathf.Approximately((resolution.width / resolution.height), (4 / 3)) ||
-				Mathf.Approximately((resolution.width/ resolution.height), (16 / 9)))
+			// Near-ratios pass too, so 1366x768 counts as 16:9.
+			if (Mathf.Abs(((float)resolution.width / resolution.height) - (4f / 3f)) < 0.01f ||
+				Mathf.Abs(((float)resolution.width/ resolution.height) - (16f / 9f)) < 0.01f)
 			{
 				_availableResolutions.Add(resolution);
 			}
