@@ -95,6 +95,11 @@ public class RNRPatrolBehavior : RNRPatternBehavior
             PatrolRoute = UnityHelper.GetClosestObject<RNRPatrolRoute>(transform.position, RNRPatrolRoute.PatrolRoutes.ToArray());
         }
 
+        if (PatrolRoute == null)
+        {
+            return;
+        }
+
         // Find which node is closest to the patroller specifically -
         float closestDist = float.PositiveInfinity;
         int closestNodeIndex = 0;
