@@ -132,9 +132,8 @@ public class RNRPhysicsHandler : MonoBehaviour {
 		}
 		else
 		{
-			// Subtraction binds after the multiply, so this is 1 minus the scaled ratio, not a
-			// scaled inverse.
-			vStrength = 1.0f - Mathf.Clamp01((aEnd - aStart).magnitude / aRadius) * aMaxStrength;
+			// Pull strength is the scaled inverse of the ratio, so it shrinks with distance.
+			vStrength = (1.0f - Mathf.Clamp01((aEnd - aStart).magnitude / aRadius)) * aMaxStrength;
 		}
 		
 		// MinStrength sets a floor on both push and pull.
