@@ -115,6 +115,10 @@ public class RNRPlayArea : MonoBehaviour
         if (_activeTriggers <= 0)
         {
             _triggeredPlayAreas.Remove(this);
+            if (_mostRecentActivation == this && _triggeredPlayAreas.Count > 0)
+            {
+                _mostRecentActivation = _triggeredPlayAreas[_triggeredPlayAreas.Count - 1];
+            }
         }
         DetermineCurrentPlayArea();
     }
