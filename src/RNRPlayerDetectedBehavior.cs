@@ -167,9 +167,9 @@ public class RNRPlayerDetectedBehavior : RNRDistanceActivateBehavior
         }
 
         // Shot n fires once the timer passes n * ShotInterval, so the first shot goes out on the
-        // first frame the timer is above zero. The shot count is bounded only by the attack
-        // duration.
-        if (BulletPrefab != null && _timer > ShotInterval * _shotsFired)
+        // first frame the timer is above zero. The shot count is bounded by ShotCount and the
+        // attack duration.
+        if (BulletPrefab != null && _shotsFired < ShotCount && _timer > ShotInterval * _shotsFired)
         {
             Vector3 shotLoc = Detector.position + Detector.right * ShotOffset;
 
