@@ -227,7 +227,7 @@ public class RNRPlayerVitalBar : MonoBehaviour
     /// </summary>
     public void HardSetHealthFill()
     {
-        // Sets only the fill height and leaves _healthHeight alone, unlike HardSetManaFill.
+        // Sets both the fill height and _healthHeight, like HardSetManaFill.
         int health = GlobalData.Player.Health;
         float targetHeight = 0;
 
@@ -244,6 +244,7 @@ public class RNRPlayerVitalBar : MonoBehaviour
         }
 
         HealthFill.height = targetHeight;
+        _healthHeight = targetHeight;
     }
 
     /// <summary>
