@@ -88,10 +88,10 @@ public class RNRPressureSwitch : RNRSwitch
         }
 
         // RELEASE PLATE
-        if (IsPressed)
+        if (IsPressed && CanBeReleased)
         {
-            // Reached only when no presser qualified this frame, so the plate releases as soon as
-            // the last presser leaves.
+            // Reached only when no presser qualified this frame, so a releasable plate releases as
+            // soon as the last presser leaves.
             ReleasePlate();
         }
     }
