@@ -42,9 +42,9 @@ public class RNRRotatingRoom : MonoBehaviour
         for (int i = 0; i < _containedNodes.Count; i++)
         {
             PathNodeLite node = _containedNodes[i];
-            // Displacement is old room position minus node position, so the node is mirrored
-            // around the room's new centre, not translated by positionDelta.
-            Vector3 oldNodeDisplacement = oldPosition - node.Position;
+            // Displacement is node position minus old room position, so the node keeps its
+            // offset from the room's new centre, i.e. it is translated by positionDelta.
+            Vector3 oldNodeDisplacement = node.Position - oldPosition;
             Vector3 newPosition = aPosition + oldNodeDisplacement;
 
             node.Position =  newPosition;
