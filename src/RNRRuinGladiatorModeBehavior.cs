@@ -177,10 +177,10 @@ public class RNRRuinGladiatorModeBehavior : RNRPatternBehavior {
 			
 			// This stops any claw swipe or smash coroutines still running from this phase.
 			StopAllCoroutines();
+			return;
 		}
 		
-		// Even after the hand-off, this still puts the phase into a launcher or summon state and
-		// counts it.
+		// Otherwise this puts the phase into a launcher or summon state and counts it.
 		if(UnityEngine.Random.value > 0.5f)
 			SetLauncherState();
 		else
@@ -253,11 +253,11 @@ public class RNRRuinGladiatorModeBehavior : RNRPatternBehavior {
 		// The claw spread depends on the clamped distance, while the dash check in Perform uses
 		// the raw distance. MaxPlayerDistance must exceed MinPlayerDistance, or the division below
 		// fails.
-		_distanceToPlayer = Mathf.Clamp(_distanceToPlayer, MinPlayerDistance, MaxPlayerDistance);
+		float clampedDistance = Mathf.Clamp(_distanceToPlayer, MinPlayerDistance, MaxPlayerDistance);
 		
 		// This is 1 when the player is at MinPlayerDistance or closer and 0 at MaxPlayerDistance
 		// or beyond. With 2 and 3, a distance of 2.5 gives 0.5.
-		float percentageFromClosest = 1.0f - ((_distanceToPlayer - MinPlayerDistance) / (MaxPlayerDistance - MinPlayerDistance));
+		float percentageFromClosest = 1.0f - ((clampedDistance - MinPlayerDistance) / (MaxPlayerDistance - MinPlayerDistance));
 		
 		_clawStart = transform.position - _directionToPlayer.normalized * ClawVerticalOffsetMin;
 		// The claws slide along a line behind the boss, pointing away from the player. A closer
