@@ -56,5 +56,6 @@ public class RNRSetFrameByRotation : MonoBehaviour
 		Frames = aFrames;
 		_frameIncrement = 360.0f/Frames.Length;
 		GetRotation();
+		UpdateRotationFrame(true);
 	}
 }
