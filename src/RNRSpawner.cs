@@ -85,6 +85,11 @@ public class RNRSpawner : MonoBehaviour
     bool _isSpawning;
 
     /// <summary>
+    /// Is a looped run waiting for the cooldown to finish?
+    /// </summary>
+    bool _isLoopPending;
+
+    /// <summary>
     /// Does this spawner destroy the spawned objects after a specified time?
     /// </summary>
     public bool IsDestroySpawnedObjects;
@@ -177,6 +182,10 @@ public class RNRSpawner : MonoBehaviour
         {
             _cooldownTimer += Time.deltaTime;
         }
+        if (_isLoopPending && IsReady)
+        {
+            BeginSpawn();
+        }
     }
 
     /// <summary>
@@ -214,6 +223,7 @@ public class RNRSpawner : MonoBehaviour
         _spawnTimer = 0;
         _cooldownTimer = 0;
         _isSpawning = true;
+        _isLoopPending = false;
     }
 
     /// <summary>
@@ -248,15 +258,17 @@ public class RNRSpawner : MonoBehaviour
         // If is loop, spawn again
         if (aIsAllowLoop && IsLooping)
         {
-            // Looping goes through the non-forced BeginSpawn, so with HasCooldown set it returns
-            // at once and _isSpawning stays true; nothing then advances the cooldown timer in that
-            // state.
+            // Looping goes through the non-forced BeginSpawn; if the cooldown is not over, the
+            // spawner waits in cooldown and the next run begins once it is ready.
+            _isSpawning = false;
+            _isLoopPending = true;
             BeginSpawn();
         }
         // Otherwise reset all the stats
         else
         {
             _isSpawning = false;
+            _isLoopPending = false;
             _cooldownTimer = 0;
             _spawnTimer = 0;
         }
