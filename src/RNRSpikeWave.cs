@@ -49,7 +49,7 @@ public class RNRSpikeWave : MonoBehaviour {
 			// the array, so only a limited trail stays visible.
 			int previousIndex = (i + ActiveSpikes) % Spikes.Length;
 			Spikes[previousIndex].gameObject.SetActive(false);
-			previousIndex = i - ActiveSpikes;
+			previousIndex = (i - ActiveSpikes) % Spikes.Length;
 			if (previousIndex < 0)
 				previousIndex += Spikes.Length;
 			Spikes[previousIndex].gameObject.SetActive(false);
