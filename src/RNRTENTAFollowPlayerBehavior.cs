@@ -17,6 +17,7 @@ public class RNRTENTAFollowPlayerBehavior : RNRPatternBehavior
     private void BeginFollow(RNRAIBehavior aBehavior)
     {
         Handler.Actor.SetSpeed(Speed);
+        _timer = 0.0f;
     }
 
     public override bool Perform()
@@ -30,8 +31,7 @@ public class RNRTENTAFollowPlayerBehavior : RNRPatternBehavior
             Handler.Actor.Move(playerDiff);
         }
 
-        // The timer is never reset on start, so after the first run the behavior completes at once
-        // on later runs.
+        // The timer is reset on start, so each run of the behavior lasts BehaviorLength.
         _timer += Time.deltaTime;
 
         return _timer > BehaviorLength;
