@@ -167,7 +167,7 @@ public class RNRTargetHandler : MonoBehaviour
 		for (int i = 0; i < _potentialTargets.Count; ++i)
 		{
 			RNRTargetable targetable = _potentialTargets[i];
-			if (targetable != null && _previousTargets.Contains(targetable) == false)
+			if (targetable != null && targetable != CurrentTarget && _previousTargets.Contains(targetable) == false)
 			{
 				SetTarget(targetable);
 				return;
