@@ -13,6 +13,8 @@ public class RNRTriggerSpawner : MonoBehaviour
     /// </summary>
     public int MaxCount = 10;
 
+    private int _pendingSpawnCount;
+
     public List<RNRSpawnInfo> SpawnInfos = new List<RNRSpawnInfo>();
 
     public GameObject SpawnParticle;
@@ -39,16 +41,26 @@ public class RNRTriggerSpawner : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        // Deactivating the object ends the waiting coroutines, so their spawns never come.
+        if (!gameObject.activeInHierarchy)
+        {
+            _pendingSpawnCount = 0;
+        }
+    }
+
     [RNRMessengable]
     public void SpawnObjects()
     {
         for (int i = 0; i < SpawnInfos.Count; i++)
         {
             // Ensure Max Count Is Not Exceeded
-            if (SpawnedObjects.Count < MaxCount)
+            if (SpawnedObjects.Count + _pendingSpawnCount < MaxCount)
             {
                 RNRSpawnInfo info = SpawnInfos[i];
                 info.Reset();
+                _pendingSpawnCount++;
                 // Each info gets its own coroutine, so infos wait their own Time in parallel
                 // rather than one after another.
                 StartCoroutine("SpawnObjectAfterDelay", info);
@@ -59,6 +71,7 @@ public class RNRTriggerSpawner : MonoBehaviour
     IEnumerator SpawnObjectAfterDelay(RNRSpawnInfo aSpawnInfo)
     {
         yield return new WaitForSeconds(aSpawnInfo.Time);
+        _pendingSpawnCount--;
 
         SpawnedObjects.Add(aSpawnInfo.SpawnObject(LevelData, SpawnParticle, SpawnSound, true, IsDestroySpawnedObjects));
         if (SpawnParticle != null)
