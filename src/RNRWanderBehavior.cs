@@ -98,7 +98,7 @@ public class RNRWanderBehavior : RNRPatternBehavior
 		{
 			if (_rigidBody.SweepTest(_moveDirection, out rayHit, Handler.Actor.Radius))
 			{
-				Handler.Actor.GetFuzzyDirection(-_moveDirection, RetreatAngle);
+				_moveDirection = Handler.Actor.GetFuzzyDirection(-_moveDirection, RetreatAngle);
 			}
 		}
 	}
