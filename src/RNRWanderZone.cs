@@ -127,10 +127,10 @@ public class RNRWanderZone : MonoBehaviour
 		{
 			RNRWanderZone zone = Zones[i];
 			
-			Vector3 direction = aPosition - zone.Center;
+			Vector3 direction = zone.Center - aPosition;
 			float distance = direction.magnitude;
 			
-			// The ray starts at the agent and points away from the zone centre, not toward it.
+			// The ray starts at the agent and points toward the zone centre.
 			Ray ray = new Ray(aPosition, direction);
 			if (Physics.Raycast(ray, distance, aObstructionLayers.value))
 			{
