@@ -157,9 +157,9 @@ public class RNR_BOSS_TENTA_Anim_Controller : MonoBehaviour
         {
             RNRHealthComponent tentacle = Tentacles[i];
 			
-            // Resumes only slots that have thawed and are not playing, restoring the saved clip
-            // time before blending back in.
-            if(tentacle.FreezeHP > 0 && !Body.IsPlaying(Animations[i]))
+            // Resumes only living slots that have thawed and are not playing, restoring the saved
+            // clip time before blending back in.
+            if(tentacle.HitPoints > 0 && tentacle.FreezeHP > 0 && !Body.IsPlaying(Animations[i]))
             {
                 Body[Animations[i]].time = _animTimes[i];
                 Body.Blend(Animations[i]);
@@ -183,6 +183,7 @@ public class RNR_BOSS_TENTA_Anim_Controller : MonoBehaviour
     void CutTentacle()
     {
         int tentacleCount = 0;
+        bool anyCut = false;
         for(int i = 0; i < 8; ++i)
         {
             RNRHealthComponent tentacle = Tentacles[i];
@@ -193,6 +194,7 @@ public class RNR_BOSS_TENTA_Anim_Controller : MonoBehaviour
             if (tentacle.HitPoints == 0 && meshNormal.activeSelf)
             {
                 KillTentacle(tentacle);
+                anyCut = true;
             }
             else if (tentacle.HitPoints > 0)
             {
@@ -200,7 +202,7 @@ public class RNR_BOSS_TENTA_Anim_Controller : MonoBehaviour
             }
         }
 
-        if(tentacleCount == 0 && AllTentaclesKilled != null)
+        if(anyCut && tentacleCount == 0 && AllTentaclesKilled != null)
         {
             AllTentaclesKilled();
         }
