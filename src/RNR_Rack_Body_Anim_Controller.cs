@@ -140,6 +140,7 @@ public class RNR_Rack_Body_Anim_Controller : RNRAnimationController
 		// Time dilation is removed only on leaving Big Cast Out. A cast that leaves by another
 		// path keeps the dilation applied.
 		state.Exit += RemoveSpellTimescale;
+		state.Exit += ResetBigCastInSpeed;
 		
 		/***** SLASH STATES *****/
 		state = GetAnimationState("Slash Forward");
@@ -584,9 +585,9 @@ public class RNR_Rack_Body_Anim_Controller : RNRAnimationController
 	private void MoveToShootState(RNRAnimationState aState)
 	{
 		exSpriteAnimState currentAnim = Sprite.spanim.GetCurrentAnimation();
-		// The null check stops a finished clip from being read. Shoot begins once the elapsed time
-		// passes the Shoot In clip length.
-		if(currentAnim != null && _shootInTimer > currentAnim.length)
+		// A null clip, meaning it has already finished, or elapsed time past the Shoot In clip
+		// length both begin Shoot.
+		if(currentAnim == null || _shootInTimer > currentAnim.length)
 		{
 			_shootInTimer = 0.0f;
 			actor.SetAnimationState("Shoot");
@@ -719,7 +720,7 @@ public class RNR_Rack_Body_Anim_Controller : RNRAnimationController
 	{
 		// This branch runs when the cast is released before Big Cast In finished. The same clip is
 		// reversed from the last frame it reached. Its speed is set to -1 on the shared clip and
-		// never reset here.
+		// restored when Big Cast Out exits.
 		if(!_isBigCastInComplete)
 		{
 			//	if the big cast out is skipped, there will be a jump to the last frame of the big cast out animation, shifting the big cast in animation down.
@@ -769,6 +770,11 @@ public class RNR_Rack_Body_Anim_Controller : RNRAnimationController
 				_castOutTimer = 0.0f;
 			}
 		}
+	}
+	
+	private void ResetBigCastInSpeed(RNRAnimationState aState)
+	{
+		Sprite.spanim.GetAnimation("RACK_South_BigCastIn").speed = 1;
 	}
 	
 	public void ApplySpellTimescale(RNRAnimationState aState)
