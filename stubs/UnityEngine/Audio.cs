@@ -6,6 +6,7 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples => 0;
+		public int channels => 1;
 		public float length => 0f;
 
 		public bool GetData(float[] data, int offsetSamples)

@@ -32,9 +32,9 @@ namespace Sony.PS4.PSVR
 		/// </summary>
 		public static int ProcessAudioClip(AudioClip audioClip)
 		{
-			// samples counts per channel, so a multi-channel clip supplies only part of its
-			// interleaved data here.
-			int dataLength = audioClip.samples;
+			// samples counts per channel, so it is scaled by the channel count to cover all of
+			// the interleaved data here.
+			int dataLength = audioClip.samples * audioClip.channels;
 			float[] audioData = new float[dataLength];
 
 			audioClip.GetData(audioData, 0);
