@@ -69,9 +69,14 @@ public class RNRRuinMeteorAttackBehavior : RNRActivateBehavior
                 _actors.Add(CloneHandler.Clones[i]); 
             }
 
-            // The comparer returns a fresh random result on every call, so the order is random but
-            // not a uniform shuffle.
-            _actors.Sort(RandomSort);
+            // The list is shuffled in place, so the order is random.
+            for (int i = _actors.Count - 1; i > 0; --i)
+            {
+                int j = UnityEngine.Random.Range(0, i + 1);
+                RNRActor tmp = _actors[i];
+                _actors[i] = _actors[j];
+                _actors[j] = tmp;
+            }
         }
     }
 
@@ -127,12 +132,5 @@ public class RNRRuinMeteorAttackBehavior : RNRActivateBehavior
         RNRProjectile meteor = go.GetComponent<RNRProjectile>();
         meteor.MoveTarget = playerPos;
         _meteorsFired++;
-    }
-
-    private static int RandomSort(RNRActor a, RNRActor b)
-    {
-        float valueA = UnityEngine.Random.Range(0, 1.0f);
-        float valueB = UnityEngine.Random.Range(0, 1.0f);
-        return valueA.CompareTo(valueB);
     }
 }
