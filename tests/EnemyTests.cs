@@ -117,6 +117,16 @@ public class EnemyTests : IDisposable
 	}
 
 	[Fact]
+	public void ABuffedBladeSwingThatStealsManaSpendsOneEssenceCharge()
+	{
+		LockOnToGrunt("Black Blade", KeyCode.F2);
+		INVAbility blade = (INVAbility)GlobalData.Player.Inventory.GetItem("Black Blade");
+		blade.EssenceBuffCount = 2;
+		Use();
+		Assert.Equal(1, blade.EssenceBuffCount);
+	}
+
+	[Fact]
 	public void IceShotFreezesTheGruntAfterEnoughHitsSpendingManaOnEachHit()
 	{
 		RNRActor grunt = LockOnToGrunt("Ice Shot", KeyCode.F4);

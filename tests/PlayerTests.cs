@@ -72,6 +72,16 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void AHeldSpellDrainsManaWhileItLoops()
+	{
+		RNRPlayer player = Game.NewGame();
+		INVSpell ritual = (INVSpell)player.Inventory.AddItem("Chaos Ritual", 1, false);
+
+		Game.Hold(KeyCode.Mouse1, 60);
+		Assert.True(player.Mana < 10 - ritual.StartManaCost);
+	}
+
+	[Fact]
 	public void ShieldIsUpWhileInteractIsHeld()
 	{
 		RNRPlayer player = Game.NewGame();
@@ -122,6 +132,7 @@ public class PlayerTests
 		Game.Hold(KeyCode.D, 20);
 		Transform respawnPoint = RNRLevelData.ActiveLevelData.CheckpointHandler.RespawnPoint;
 		Assert.True(player.transform.position.x > respawnPoint.position.x);
+		Assert.Equal(9f + 9 * 6f, GlobalData.UIManager.VitalBar.HealthFill.height);
 
 		player.HealthComponent.TakeDamage(Damage(3));
 		Assert.Equal(7, player.Health);
