@@ -77,8 +77,8 @@ public class RNRHole : MonoBehaviour
 		GlobalData.Player.HealthComponent.enabled = false;
 		if (this.IsCliff)
 		{
-			bool flag = GlobalData.Player.transform.position.x > base.transform.position.x;
-			GlobalData.Player.SendMessage("SetFallDirection", flag);
+			bool isWestFall = GlobalData.Player.transform.position.x > base.transform.position.x;
+			GlobalData.Player.SendMessage("SetFallDirection", isWestFall);
 			GlobalData.Player.SetAnimationState("Fall Cliff");
 			this._tempCameraHolder.transform.position = GlobalData.Player.VisualCenter.position;
 			GlobalData.GameCamera.SetTarget(this._tempCameraHolder.transform);
@@ -105,16 +105,16 @@ public class RNRHole : MonoBehaviour
 		Transform closestObject = UnityHelper.GetClosestObject(this._holeFallStart, this.ReturnPoints, false, new string[0]);
 		for (int i = 0; i < RNRActor.Actors.Count; i++)
 		{
-			RNRActor rnractor = RNRActor.Actors[i];
-			if (rnractor.CompareTag("Enemy"))
+			RNRActor actor = RNRActor.Actors[i];
+			if (actor.CompareTag("Enemy"))
 			{
 				// Enemies within their radius plus twice the player radius of the return point are
 				// pushed out to exactly that distance, away from the hole center.
-				float num = rnractor.Radius + GlobalData.Player.Radius * 2f;
-				if (Vector2.Distance(closestObject.position, rnractor.VisualCenter.position) < num)
+				float pushDistance = actor.Radius + GlobalData.Player.Radius * 2f;
+				if (Vector2.Distance(closestObject.position, actor.VisualCenter.position) < pushDistance)
 				{
-					Vector3 vector = closestObject.position - ((this.HoleFallCenter != null) ? this.HoleFallCenter.position : base.transform.position);
-					rnractor.transform.position = closestObject.position + vector.normalized * num;
+					Vector3 awayFromHole = closestObject.position - ((this.HoleFallCenter != null) ? this.HoleFallCenter.position : base.transform.position);
+					actor.transform.position = closestObject.position + awayFromHole.normalized * pushDistance;
 				}
 			}
 		}
@@ -176,11 +176,11 @@ public class RNRHole : MonoBehaviour
 		Gizmos.color = Color.green;
 		for (int i = 0; i < this.ReturnPoints.Length; i++)
 		{
-			Transform transform = this.ReturnPoints[i];
-			if (!(transform == null))
+			Transform returnPoint = this.ReturnPoints[i];
+			if (!(returnPoint == null))
 			{
-				Gizmos.DrawCube(transform.position, new Vector3(0.2f, 0.05f, 0.25f));
-				Gizmos.DrawCube(transform.position, new Vector3(0.05f, 0.2f, 0.25f));
+				Gizmos.DrawCube(returnPoint.position, new Vector3(0.2f, 0.05f, 0.25f));
+				Gizmos.DrawCube(returnPoint.position, new Vector3(0.05f, 0.2f, 0.25f));
 			}
 		}
 	}
