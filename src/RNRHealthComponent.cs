@@ -455,13 +455,13 @@ public class RNRHealthComponent : MonoBehaviour
             // Spawn n happens once the timer passes Interval × n. With 0.4 and a count of 5,
             // spawns happen at 0, 0.4, 0.8, 1.2 and 1.6 s. The list must be non-empty, because the
             // index is taken modulo its count.
-            if (this.IsRollingDeath && this._rollingDeathSpawns < this.RollingDeathSpawnCount && this._deathTimer > this.RollingDeathInterval * (float)this._rollingDeathSpawns)
+            if (this.IsRollingDeath && this._rollingDeathSpawns < this.RollingDeathSpawnCount && this._deathTimer > this.RollingDeathInterval * this._rollingDeathSpawns)
             {
-                Vector3 vector = UnityEngine.Random.insideUnitCircle * this.RollingDeathSpawnRadius;
+                Vector3 offset = UnityEngine.Random.insideUnitCircle * this.RollingDeathSpawnRadius;
                 // The index advances before it is used, so with several particles the first spawn
                 // uses element 1.
                 this._rollingDeathSpawnIndex = (this._rollingDeathSpawnIndex + 1) % this.RollingDeathParticles.Count;
-                UnityEngine.Object.Instantiate(this.RollingDeathParticles[this._rollingDeathSpawnIndex], this.Center.position + vector, Quaternion.identity);
+                UnityEngine.Object.Instantiate(this.RollingDeathParticles[this._rollingDeathSpawnIndex], this.Center.position + offset, Quaternion.identity);
                 this._rollingDeathSpawns++;
             }
             this._deathTimer += Time.deltaTime;
@@ -600,18 +600,18 @@ public class RNRHealthComponent : MonoBehaviour
         }
         // The damage is calculated first, because CalculateDamage also records whether the
         // requirements were met. DamageTaken handlers read that result.
-        int num = this.CalculateDamage(aDamageInfo);
-        this.ApplyDamage(num, aDamageInfo);
+        int finalDamage = this.CalculateDamage(aDamageInfo);
+        this.ApplyDamage(finalDamage, aDamageInfo);
         this.OnDamageTaken(aDamageInfo);
         if (Debug.isDebugBuild && GlobalData.DebugConsole != null)
         {
             if (base.CompareTag("Player"))
             {
-                GlobalData.DebugConsole.IncrementDamageTaken(num);
+                GlobalData.DebugConsole.IncrementDamageTaken(finalDamage);
             }
             else if (base.CompareTag("Enemy") || base.CompareTag("Boss"))
             {
-                GlobalData.DebugConsole.IncrementDamageDealt(num);
+                GlobalData.DebugConsole.IncrementDamageDealt(finalDamage);
             }
         }
         // Hit invincibility is granted only if the hit was survived.
@@ -644,15 +644,15 @@ public class RNRHealthComponent : MonoBehaviour
         // FreezeHP at 1 and deals no HP damage.
         if (this.CanBeFrozen && !this.IsFrozen && aDamageInfo.DamageType == EventsDelegatesAndEnums.DamageType.Ice)
         {
-            int num = aFinalDamage - this.FreezeHP;
+            int overflowDamage = aFinalDamage - this.FreezeHP;
             this.FreezeHP = Mathf.Max(0, this.FreezeHP - aFinalDamage);
             if (this.FreezeHP == 0 && !this.IsFrozen)
             {
                 this.OnFreezeBegin(aDamageInfo.FreezeLength);
             }
-            if (num > 0)
+            if (overflowDamage > 0)
             {
-                this.HitPoints = Mathf.Max(0, this.HitPoints - num);
+                this.HitPoints = Mathf.Max(0, this.HitPoints - overflowDamage);
             }
         }
         else
@@ -695,8 +695,8 @@ public class RNRHealthComponent : MonoBehaviour
                 return true;
             }
             Vector3 aVectorB = aDamageInfo.Damager.position - this.Center.position;
-            float num = Mathf.Abs(RNRHelper.SignedAngleBetweenXYVectors(RNRHelper.CardinalDirectionToXYVector(this._actor.CardinalFacingDirection), aVectorB));
-            if (num < this.AngleThreshold / 2f)
+            float angleToDamager = Mathf.Abs(RNRHelper.SignedAngleBetweenXYVectors(RNRHelper.CardinalDirectionToXYVector(this._actor.CardinalFacingDirection), aVectorB));
+            if (angleToDamager < this.AngleThreshold / 2f)
             {
                 return true;
             }
@@ -962,56 +962,56 @@ public class RNRHealthComponent : MonoBehaviour
     {
         // Formula: (base + frozen bonus) × (type multiplier + FrozenMultiplier when frozen).
         // Normal damage adds no frozen bonus.
-        int num = aDamageInfo.GetDamageAmount(this);
-        float num2 = 1f;
-        int num3 = 0;
+        int baseDamage = aDamageInfo.GetDamageAmount(this);
+        float multiplier = 1f;
+        int frozenBonus = 0;
         AudioClip audioClip = null;
         switch (aDamageInfo.DamageType)
         {
             case EventsDelegatesAndEnums.DamageType.Normal:
-                num2 = this.NormalMultiplier;
+                multiplier = this.NormalMultiplier;
                 break;
             case EventsDelegatesAndEnums.DamageType.Fire:
-                num2 = this.FireMultiplier;
+                multiplier = this.FireMultiplier;
                 audioClip = GlobalData.Instance.SFXDamageFire;
-                num3 = GlobalData.Instance.FreezeDamageNormal;
+                frozenBonus = GlobalData.Instance.FreezeDamageNormal;
                 break;
             case EventsDelegatesAndEnums.DamageType.Ice:
-                num2 = this.IceMultiplier;
+                multiplier = this.IceMultiplier;
                 audioClip = GlobalData.Instance.SFXDamageIce;
-                num3 = GlobalData.Instance.FreezeDamageIce;
+                frozenBonus = GlobalData.Instance.FreezeDamageIce;
                 break;
             case EventsDelegatesAndEnums.DamageType.Poison:
-                num2 = this.PoisonMultiplier;
+                multiplier = this.PoisonMultiplier;
                 audioClip = GlobalData.Instance.SFXDamagePoison;
-                num3 = GlobalData.Instance.FreezeDamagePoison;
+                frozenBonus = GlobalData.Instance.FreezeDamagePoison;
                 break;
             case EventsDelegatesAndEnums.DamageType.Shadow:
-                num2 = this.ShadowMultiplier;
+                multiplier = this.ShadowMultiplier;
                 audioClip = GlobalData.Instance.SFXDamageShadow;
-                num3 = GlobalData.Instance.FreezeDamageShadow;
+                frozenBonus = GlobalData.Instance.FreezeDamageShadow;
                 break;
             case EventsDelegatesAndEnums.DamageType.Light:
-                num2 = this.ElectricMultiplier;
+                multiplier = this.ElectricMultiplier;
                 audioClip = GlobalData.Instance.SFXDamageLight;
-                num3 = GlobalData.Instance.FreezeDamageLight;
+                frozenBonus = GlobalData.Instance.FreezeDamageLight;
                 break;
         }
-        float num4 = (float)num;
+        float damage = baseDamage;
         if (this.IsFrozen)
         {
             // Example: base 4, multiplier 1.5, FrozenMultiplier 1 and a bonus of 2 give (4 + 2) ×
             // 2.5 = 15.
-            num2 += this.FrozenMultiplier;
-            num4 += (float)num3;
+            multiplier += this.FrozenMultiplier;
+            damage += frozenBonus;
         }
-        num4 *= num2;
+        damage *= multiplier;
         // A hit that fails the requirement is scaled down but never below 1. Example: 15 × 0.5 =
         // 7.5, which becomes 7 after truncation.
         if (!this.RequirementsFulfilled(aDamageInfo))
         {
-            num4 *= this.RequirementDamageReduction;
-            num4 = Mathf.Max(num4, 1f);
+            damage *= this.RequirementDamageReduction;
+            damage = Mathf.Max(damage, 1f);
             this._reqsFulfilledLastHit = false;
         }
         else
@@ -1024,7 +1024,7 @@ public class RNRHealthComponent : MonoBehaviour
         }
         // The cast truncates toward zero, so fractional damage is dropped. Example: 0.9 becomes 0
         // when the requirements were met.
-        return (int)num4;
+        return (int)damage;
     }
 
     private void RaiseSpecificEvent(RNRDamageInfo aDamageInfo)
