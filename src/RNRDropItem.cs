@@ -74,22 +74,21 @@ public class RNRDropItem : MonoBehaviour
 		// not read here.
 		if (Vector2.Distance(base.transform.position, GlobalData.Player.VisualCenter.position) < this.Radius)
 		{
-			string str = string.Empty;
-			bool flag = false;
+			string textID = string.Empty;
 			if (this._item != null)
 			{
 				// Inventory items give FirstAddAmount on first pickup and NormalAddAmount once the
 				// player already holds one.
-				int normalAddAmount = 1;
+				int addAmount = 1;
 				if (GlobalData.Player.Inventory.ContainsItem(this._itemName))
 				{
-					normalAddAmount = this._item.NormalAddAmount;
+					addAmount = this._item.NormalAddAmount;
 				}
 				else
 				{
-					normalAddAmount = this._item.FirstAddAmount;
+					addAmount = this._item.FirstAddAmount;
 				}
-				GlobalData.Player.Inventory.AddItem(this._itemName, normalAddAmount);
+				GlobalData.Player.Inventory.AddItem(this._itemName, addAmount);
 			}
 			else if (this._itemName == "Large Health Pickup")
 			{
@@ -147,32 +146,29 @@ public class RNRDropItem : MonoBehaviour
 			}
 			else if (this._itemName == "Potion Upgrade 1")
 			{
-				INVBloodOfTheInnocent potionBottleIfNone = this.GetPotionBottleIfNone();
+				INVBloodOfTheInnocent potionBottle = this.GetPotionBottleIfNone();
 				// A level 2 bottle is not downgraded: the method returns before disabling or
 				// destroying, so this drop stays in the world.
-				if (potionBottleIfNone.UpgradeLevel == 2)
+				if (potionBottle.UpgradeLevel == 2)
 				{
 					return;
 				}
-				potionBottleIfNone.UpgradeLevel = 1;
-				flag = true;
-				str = this.PotionUpgrade1TextID;
+				potionBottle.UpgradeLevel = 1;
+				textID = this.PotionUpgrade1TextID;
 				GlobalData.Player.Inventory.UpdatePotionBottleArt();
 			}
 			else if (this._itemName == "Potion Upgrade 2")
 			{
 				// Level 2 is set unconditionally, skipping level 1 if the player never had it.
-				INVBloodOfTheInnocent potionBottleIfNone2 = this.GetPotionBottleIfNone();
-				potionBottleIfNone2.UpgradeLevel = 2;
-				flag = true;
-				str = this.PotionUpgrade2TextID;
+				INVBloodOfTheInnocent potionBottle = this.GetPotionBottleIfNone();
+				potionBottle.UpgradeLevel = 2;
+				textID = this.PotionUpgrade2TextID;
 				GlobalData.Player.Inventory.UpdatePotionBottleArt();
 			}
 			else if (this._itemName == "Rune of Power")
 			{
 				GlobalData.Player.HasTattoo = true;
-				str = this.TatooTextID;
-				flag = true;
+				textID = this.TatooTextID;
 			}
 			else if (this._itemName == "Demon Horn")
 			{
@@ -181,14 +177,12 @@ public class RNRDropItem : MonoBehaviour
 			else if (this._itemName == "Item Bag")
 			{
 				GlobalData.Player.HasItemBag = true;
-				str = this.ItemBagTextID;
-				flag = true;
+				textID = this.ItemBagTextID;
 			}
 			else if (this._itemName == "God Eye")
 			{
 				GlobalData.Player.HasGodEye = true;
-				str = this.GodEyeTextID;
-				flag = true;
+				textID = this.GodEyeTextID;
 			}
 			else
 			{
@@ -199,9 +193,9 @@ public class RNRDropItem : MonoBehaviour
 			base.enabled = false;
 			this._soundFX.PlaySFX(GlobalData.Instance.ItemPickupSound);
 			// Only unlock-style pickups set a text ID, so only they open a dialog prompt.
-			if (str != string.Empty)
+			if (textID != string.Empty)
 			{
-				RNRGameManager.OpenDialogPrompt(string.Empty, str, null, string.Empty);
+				RNRGameManager.OpenDialogPrompt(string.Empty, textID, null, string.Empty);
 			}
 			RNRAchievementHandler.CheckHoarderAchievement();
 			UnityEngine.Object.Destroy(base.gameObject);
