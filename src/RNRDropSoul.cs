@@ -79,18 +79,18 @@ public class RNRDropSoul : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 vector = GlobalData.Player.VisualCenter.position - this._transform.position;
-		if (vector.magnitude < this.PickupRadius)
+		Vector2 toPlayer = GlobalData.Player.VisualCenter.position - this._transform.position;
+		if (toPlayer.magnitude < this.PickupRadius)
 		{
 			GlobalData.Player.Inventory.GainSouls(this.Value);
 			this._soundFX.PlaySFX(this.PickupSFX);
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
-		if (vector.magnitude < GlobalData.Player.SoulSuckRadius)
+		if (toPlayer.magnitude < GlobalData.Player.SoulSuckRadius)
 		{
 			// Pull grows linearly and caps: with defaults 0.5 + 2t reaches the 6 max after 2.75
 			// seconds.
-			this._movement = vector.normalized * Mathf.Min(this.PullForceMax, this.PullForceStart + this._suckTimer * this.PullAcceleration);
+			this._movement = toPlayer.normalized * Mathf.Min(this.PullForceMax, this.PullForceStart + this._suckTimer * this.PullAcceleration);
 			this._suckTimer += Time.deltaTime;
 		}
 		else
