@@ -32,10 +32,10 @@ public class RNRMouseTargetHelper : MonoBehaviour
 
     private void Update()
     {
-        Vector3 vector = this.GameCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 mousePoint = this.GameCamera.ScreenToWorldPoint(Input.mousePosition);
         // The helper follows the mouse but sits at the player's depth, so its trigger overlaps
         // characters on that plane.
-        base.transform.position = new Vector3(vector.x, vector.y, GlobalData.Player.VisualCenter.position.z);
+        base.transform.position = new Vector3(mousePoint.x, mousePoint.y, GlobalData.Player.VisualCenter.position.z);
         if (this._mouseOverActors.Count > 1)
         {
             // Nearest first, so MouseActor is the character closest to the pointer.
@@ -47,9 +47,9 @@ public class RNRMouseTargetHelper : MonoBehaviour
     {
         // Distance is measured in x and y only, to this helper's position, which is the mouse
         // point.
-        float num = Vector2.Distance(x.VisualCenter.position, RNRMouseTargetHelper.Instance.transform.position);
-        float num2 = Vector2.Distance(y.VisualCenter.position, RNRMouseTargetHelper.Instance.transform.position);
-        return num.CompareTo(num2);
+        float xDistance = Vector2.Distance(x.VisualCenter.position, RNRMouseTargetHelper.Instance.transform.position);
+        float yDistance = Vector2.Distance(y.VisualCenter.position, RNRMouseTargetHelper.Instance.transform.position);
+        return xDistance.CompareTo(yDistance);
     }
 
     private void OnTriggerEnter(Collider aCollider)
