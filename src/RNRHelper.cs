@@ -155,13 +155,11 @@ public static class RNRHelper
 	}
 	public static Vector3 GetBestCardinalDirection(Vector3 aStart, Vector3 aEnd)
 	{
-		Vector2 vector = GetXYVectorBetweenPoints(aStart, aEnd);
-		return CardinalDirectionToXYVector(Vector2ToCardinalDirection(vector));
+		return CardinalDirectionToXYVector(Vector2ToCardinalDirection(GetXYVectorBetweenPoints(aStart, aEnd)));
 	}
 	public static Vector3 GetBestComplexDirection(Vector3 aStart, Vector3 aEnd)
 	{
-		Vector2 vector = GetXYVectorBetweenPoints(aStart, aEnd);
-		return ComplexDirectionToXYVector(Vector2ToComplexDirection(vector));
+		return ComplexDirectionToXYVector(Vector2ToComplexDirection(GetXYVectorBetweenPoints(aStart, aEnd)));
 	}
 	public static Quaternion FacePlayerRotation(Transform aTransform)
 	{
