@@ -92,14 +92,8 @@ public class RNRCloneHandler : MonoBehaviour
             SpawnClone(spawnList, i);
         }
 
-        // The list is shuffled in place, so the order of the row is random.
-        for (int i = spawnList.Count - 1; i > 0; --i)
-        {
-            int j = UnityEngine.Random.Range(0, i + 1);
-            GameObject tmp = spawnList[i];
-            spawnList[i] = spawnList[j];
-            spawnList[j] = tmp;
-        }
+        // The list is shuffled, so the order of the row is random.
+        spawnList = UnityHelper.ShuffleList(spawnList);
 
         for (int i = 0; i < spawnList.Count; ++i)
         {

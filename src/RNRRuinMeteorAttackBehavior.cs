@@ -69,14 +69,8 @@ public class RNRRuinMeteorAttackBehavior : RNRActivateBehavior
                 _actors.Add(CloneHandler.Clones[i]); 
             }
 
-            // The list is shuffled in place, so the order is random.
-            for (int i = _actors.Count - 1; i > 0; --i)
-            {
-                int j = UnityEngine.Random.Range(0, i + 1);
-                RNRActor tmp = _actors[i];
-                _actors[i] = _actors[j];
-                _actors[j] = tmp;
-            }
+            // The list is shuffled, so the order is random.
+            _actors = UnityHelper.ShuffleList(_actors);
         }
     }
 
