@@ -60,9 +60,6 @@ public class RNRBouncingLaserHandler : MonoBehaviour {
 		{
 			Physics.IgnoreCollision(newLaser.collider, aContact.collider);
 		}
-		// Every laser fired lowers the count by one, including the first, so a bounce raises the
-		// net count by zero until the reaching of MaxBounces is decided elsewhere.
-		_bounces--;
 	}
 	
 	private void DestroyHandler()
