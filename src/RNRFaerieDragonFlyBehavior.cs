@@ -46,8 +46,7 @@ public class RNRFaerieDragonFlyBehavior : RNRPatternBehavior
     {
         GetPotentialDirections();
 
-        // The turn options come from the direction held before this change, so the new direction
-        // can match the current one.
+        // The turn options are the three directions other than the current one.
         _previousDirection = _currentDirection;
         _currentDirection = _potentialDirections[UnityEngine.Random.Range(0, 3)];
         Handler.Actor.ForceSetFacingDirection(_currentDirection);
@@ -62,7 +61,7 @@ public class RNRFaerieDragonFlyBehavior : RNRPatternBehavior
 
     private void GetPotentialDirections()
     {
-        switch (_previousDirection)
+        switch (_currentDirection)
         {
             case EventsDelegatesAndEnums.CardinalDirection.East:
                 _potentialDirections[0] = EventsDelegatesAndEnums.CardinalDirection.North;
