@@ -158,7 +158,7 @@ public class RNRStatusEffectHandler : MonoBehaviour
 		_player = GetComponent<RNRPlayer>();
 		_spriteEffects = GetComponent<RNRSpriteEffects>();
 		
-		_player.HealthComponent.Killed += StopAllCoroutines;
+		_player.HealthComponent.Killed += EndStatusEffects;
 	}
 	
 	// Update is called once per frame
@@ -198,10 +198,24 @@ public class RNRStatusEffectHandler : MonoBehaviour
 	
 	public void EndStatusEffects()
 	{
-		// Stopping the coroutines skips their decrement steps. The ability, slow and soul counters
-		// keep their raised values and the icon or slow they added is not removed. Cleared effects
-		// also never call EndEffect, so their icons stay.
+		// Stopping the coroutines skips their decrement steps, so what the waiting buff, slow and
+		// soul bonus routines added is taken back here, and the cleared effects are ended.
 		StopAllCoroutines();
+		
+		if (_abilityBuffs > 0)
+			GlobalData.UIManager.StatusEffectsUI.RemoveStatusIcon("STATUS_Buffed");
+		
+		if (_slowCount > 0)
+			_player.Actor.RemoveSlow();
+		
+		GlobalData.Player.Inventory.RemoveSoulBonus(2.0f * _soulBonusCount);
+		
+		_abilityBuffs = 0;
+		_slowCount = 0;
+		_soulBonusCount = 0;
+		
+		for (int i = 0; i < _activeEffects.Count; ++i)
+			_activeEffects[i].EndEffect();
 		
 		_activeEffects.Clear();
 	}
