@@ -73,7 +73,7 @@ public class RNRCorruptionSoul : MonoBehaviour
 
 		_lifeTime += Time.deltaTime;
 		transform.rotation = Quaternion.Lerp(transform.rotation, RNRHelper.GetZRotation(rotation), Time.deltaTime * _currentRotateSpeed);
-		// Moves MoveSpeed units per frame along its heading, not scaled by deltaTime.
-		transform.position += transform.right * MoveSpeed;
+		// Moves MoveSpeed units per second along its heading.
+		transform.position += transform.right * MoveSpeed * Time.deltaTime;
 	}
 }
