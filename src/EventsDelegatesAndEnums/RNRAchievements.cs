@@ -49,6 +49,5 @@ namespace EventsDelegatesAndEnums
 		iOS,
 		Android,
 		Xone,
-		PS3,
 	}
 }
