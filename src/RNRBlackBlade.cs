@@ -217,11 +217,11 @@ public class RNRBlackBlade : MonoBehaviour
 		// ApplyDamage.
 		int playerBuffs = (IsPlayerBlade) ? GlobalData.Player.StatusEffects.AbilityBuffs : 0;  
 		
-		ContactDamage.DamageInfo.StaticDamage = playerBuffs; 
-		
 		INVBlackBlade invBlade = GlobalData.Player.Inventory.GetItem("Black Blade") as INVBlackBlade;
-		// Damage is rebuilt here from the base value, replacing what BeginSwing set.
-		ContactDamage.DamageInfo.StaticDamage += invBlade.DamageNormal;
+		// A player blade's damage is rebuilt here from the base value, replacing what BeginSwing
+		// set; another blade keeps its own.
+		if(IsPlayerBlade)
+			ContactDamage.DamageInfo.StaticDamage = playerBuffs + invBlade.DamageNormal;
 		
 		// One essence charge swaps in buffed damage and is spent only when an enemy or boss is
 		// within reach, at most once per swing.
