@@ -232,6 +232,79 @@ public class EnemyTests : IDisposable
 	}
 
 	[Fact]
+	public void AFaerieDragonTurnsToAnotherDirectionAtEachChange()
+	{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		RNRAIBehaviorHandler ai = grunt.GetComponent<RNRAIBehaviorHandler>();
+		ai.enabled = false;
+		GameObject art = Build.Obj("DragonArt", grunt.gameObject);
+		art.SetActive(false);
+		RNR_MON_Faerie_Dragon_Anim_Controller anim = art.AddComponent<RNR_MON_Faerie_Dragon_Anim_Controller>();
+		anim.Sprite = Sprites.Animated("Sprite", art, "FD_FlyUp_TurnSide", "FD_FlyUp_TurnDown", "FD_FlySide_TurnAround",
+			"FD_FlySide_TurnUp", "FD_FlySide_TurnDown", "FD_FlyDown_TurnUp", "FD_FlyDown_TurnSideways");
+		RNRFaerieDragonFlyBehavior fly = ai.RegisterBehavior<RNRFaerieDragonFlyBehavior>();
+		fly.AnimController = anim;
+		fly.MinFlyLength = fly.MaxFlyLength = 0.05f;
+
+		int turns = 0;
+		for (int i = 0; i < 150; i++)
+		{
+			Game.Frames(1);
+			EventsDelegatesAndEnums.CardinalDirection heading = fly._currentDirection;
+			fly.Perform();
+			Assert.NotEqual(fly._previousDirection, fly._currentDirection);
+			if (fly._currentDirection != heading)
+				turns++;
+		}
+		Assert.True(turns > 30);
+	}
+
+	[Fact]
+	public void ABouncingLaserStopsAtItsLastBounce()
+	{
+		Game.Start();
+		GameObject wall = Build.Obj("Wall");
+		wall.transform.position = new Vector3(1.5f, 0f, 0f);
+		BoxCollider wallCollider = wall.AddComponent<BoxCollider>();
+		GameObject laserPrefab = EngineHost.CreatePrefab("Laser");
+		laserPrefab.AddComponent<BoxCollider>();
+		RNRBouncingLaserHandler handler = Build.Add<RNRBouncingLaserHandler>("Handler", null);
+		handler.TravellingLaserPrefab = laserPrefab;
+		GameObject laserObject = Build.Obj("Travelling");
+		laserObject.SetActive(false);
+		RNRTravellingLaser laser = laserObject.AddComponent<RNRTravellingLaser>();
+		Game.Frames(1);
+
+		for (int i = 0; i < handler.MaxBounces - 1; i++)
+			Assert.True(handler.BounceLaser(laser, wallCollider));
+		Game.Frames(1);
+		Assert.True(handler != null);
+		Assert.True(handler.BounceLaser(laser, wallCollider));
+		Game.Frames(1);
+		Assert.True(handler == null);
+	}
+
+	[Fact]
+	public void ABossBladeDealsItsOwnDamage()
+	{
+		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");
+		grunt.GetComponent<RNRAIBehaviorHandler>().enabled = false;
+		UnityEngine.Object.Destroy(grunt.GetComponent<RNRContactDamage>());
+		RNRPlayer player = GlobalData.Player;
+		Game.Frames(30);
+		player.transform.position = grunt.transform.position + new Vector3(-0.8f, 0f, 0f);
+
+		RNRBlackBlade blade = ((GameObject)UnityEngine.Object.Instantiate(GlobalData.Instance.ItemData.BlackBlade.UsePrefab)).GetComponent<RNRBlackBlade>();
+		blade.IsPlayerBlade = false;
+		blade.Owner = grunt;
+		blade.ContactLayers = Build.PlayerMask;
+		blade.ContactDamage.DamageInfo = new RNRDamageInfo { Damager = grunt.transform, StaticDamageNormal = 4, Targets = { "Player" } };
+		blade.RequestSwing(Vector3.left);
+		Game.Frames(30);
+		Assert.Equal(16, player.Health);
+	}
+
+	[Fact]
 	public void EnemyHealthIgnoresImmuneTypesAndHitsWhileInvincibleAndDiesOnceAtZero()
 	{
 		RNRActor grunt = EnterZone(Enemies.FieldZone, "Grunt");

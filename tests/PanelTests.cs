@@ -186,4 +186,22 @@ public class PanelTests
 		Assert.Equal(30, inventory.SoulCount);
 		Assert.True(GlobalData.Player.HasVampiricRing);
 	}
+
+	[Fact]
+	public void AShrineSoulFliesAtItsSpeedPerSecondAndLandsOnThePlayer()
+	{
+		RNRPlayer player = Game.NewGame();
+		GameObject soulObject = Build.Obj("CorruptionSoul");
+		soulObject.AddComponent<ParticleSystem>();
+		soulObject.AddComponent<RNRSoundFX>();
+		RNRCorruptionSoul soul = soulObject.AddComponent<RNRCorruptionSoul>();
+		soul.Particle = soulObject.GetComponent<ParticleSystem>();
+		GameObject start = Build.Obj("Shrine");
+		start.transform.position = player.VisualCenter.position + new Vector3(3f, 0f, 0f);
+
+		soul.SpawnSoul(start.transform, player.VisualCenter);
+		Game.Frames(60);
+		Assert.InRange(Vector2.Distance(start.transform.position, soulObject.transform.position), 0.5f, soul.MoveSpeed + 0.05f);
+		Game.FramesUntil(() => !soulObject.activeSelf, 900);
+	}
 }

@@ -166,6 +166,32 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void EndingStatusEffectsOrDyingTakesBackTheirSlowSoulBonusBuffAndIcons()
+	{
+		RNRPlayer player = Game.NewGame();
+		RNRStatusEffectHandler effects = player.StatusEffects;
+		effects.ApplySlow();
+		effects.ApplySoulBonus();
+		effects.ApplyAbilityBuff();
+		effects.ApplyDOT();
+		Game.Frames(2);
+
+		effects.EndStatusEffects();
+		Game.Frames(1);
+		Assert.Equal(1f, player.Motor.SpeedDamping);
+		Assert.Equal(0, effects.AbilityBuffs);
+		Assert.Empty(GlobalData.UIManager.StatusEffectsUI.ListParent.GetComponentsInChildren<Transform>().Where(aIcon => aIcon.name.StartsWith("STATUS_")));
+		player.GainSouls(1);
+		Assert.Equal(1, player.Inventory.SoulCount);
+
+		effects.ApplySlow();
+		Game.Frames(70);                           // past the invincibility of the damage over time's hit
+		player.HealthComponent.TakeDamage(Damage(20));
+		Assert.True(player.IsDying);
+		Assert.Equal(1f, player.Motor.SpeedDamping);
+	}
+
+	[Fact]
 	public void AZoneChangeAutosavesAndTheSaveLoadsBackAfterARestart()
 	{
 		RNRPlayer player = Game.NewGame();

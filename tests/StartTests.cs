@@ -13,4 +13,16 @@ public class StartTests
 		Game.Choose("Play Game");
 		Assert.Equal("SaveSlots", Game.Panel.PanelName);
 	}
+
+	[Fact]
+	public void APlatformDependentObjectStaysOnlyOnItsPlatform()
+	{
+		Game.Start();
+		RNRPlatformDependentActivation pc = Build.Add<RNRPlatformDependentActivation>("PCOnly", null);
+		RNRPlatformDependentActivation console = Build.Add<RNRPlatformDependentActivation>("PS4Only", null);
+		console.Platform = EventsDelegatesAndEnums.RNRPlatform.PS4;
+		Game.Frames(1);
+		Assert.True(pc.gameObject.activeSelf);
+		Assert.False(console.gameObject.activeSelf);
+	}
 }
